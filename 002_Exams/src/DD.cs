@@ -1,0 +1,19 @@
+using System;
+
+namespace Exams
+{
+    static class DD
+    {
+        internal static void Log(string tag, string value)
+        {
+            D.Log(Application.Running.Infos, tag, value);
+        }
+
+        internal static void Log(string tag, Exception ex)
+        {
+            D.Log(Application.Running.Infos, tag, ex);
+        }
+
+        public static bool Forced { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Exams.Licensing
+{
+    internal enum TimeFileStatus
+    {
+        Missing,
+        Tempered,
+        Invalid,
+        Ok
+    }
+}

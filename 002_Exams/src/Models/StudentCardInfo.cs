@@ -1,0 +1,17 @@
+using System;
+
+namespace Exams.Models
+{
+    [Serializable]
+    public class StudentCardInfo : Exams.Models.IIdentifiable
+    {
+        public string DownloadLink { get; set; }
+        public string Id { get;  }
+        public string Name { get; set; }
+        public string Version { get; set; }
+        public DateTime LastModified { get; set; }
+        public string Uid { get; set; }
+        public string GroupName { get; set; }
+      
+    }
+}

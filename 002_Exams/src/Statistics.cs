@@ -1,0 +1,32 @@
+using System;
+using System.Linq;
+
+namespace Exams
+{
+    public static class Statistics
+    {
+        public static double StandardDeviation(double[] values)
+        {
+            var avg = values.Average();
+            return StandardDeviation(values, avg);
+        }
+        
+        public static double StandardDeviation(double[] values, double average)
+        {
+            var avg = values.Average(x => System.Math.Abs(x - average));
+            var adr = Master.Math.Round(avg);
+            return adr;
+        }
+
+        public static double GetMedian(double[] values, bool orderedAscending = false)
+        {
+            values = orderedAscending ? values : values.OrderBy(x => x).ToArray();
+            if (values.Length % 2 == 1)
+            {
+                return values[values.Length / 2];
+            }
+            var m = values.Length / 2;
+            return (values[m - 1] + values[m]) / 2;
+        }
+    }
+}

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Exams.Rating
+{
+    public class RatingTemplate
+    {
+        public const string EXEMPTED = "-";
+
+        public RatingTemplate(string name, double ceiling, IEnumerable<string> locales) : this(System.Guid.NewGuid().ToString("D"), name, ceiling, locales)
+        {
+        }
+        /// <summary>
+        /// stops
+        /// value -> [locale]
+        /// </summary>
+        public Dictionary<double, string[]> Stops { get; } = new Dictionary<double, string[]>();
+
+        public int Source { get; set; } = 1;
+
+        public RatingTemplate(string id, string name, double ceiling, IEnumerable<string> locales)
+        {
+            Id = id;
+            Name = name;
+            Ceiling = ceiling;
+            Locales = locales;
+
+            Stops = new Dictionary<double, string[]>();
+        }
+
+        public IEnumerable<string> Locales { get; }
+
+        public string Id { get; }
+
+        public bool IsLocalized { get { return Locales.Count() > 1; } }
+
+        public int Version { get; private set; }
+        public string Name { get; set; }
+        public double Ceiling { get; set; }
+
+        public bool IsDefault { get; internal set; }
+
+        public string Get(double value)
+        {
+            return Get(value, 0);
+        }
+
+        public string Get(double value, string language)
+        {
+            int index = getLanguageIndex(language);
+            if (index < 0)
+                return null;
+            return Get(value, index);
+        }
+
+        public string Get(double value, int localIndex)
+        {
+            if (Stops.Count == 0)
+                return null;
+
+            var stops = Stops.Select(x => x).OrderBy(x => x.Key).ToList();
+
+            if (value < stops[0].Key)
+                return null;
+
+            if (value >= stops.Last().Key)
+                return stops.Last().Value[localIndex];
+
+            for (int i = 0; i < stops.Count - 1; i++)
+            {
+                if (stops[i].Key <= value)
+                {
+                    if (stops[i + 1].Key > value)
+                        return stops[i].Value[localIndex];
+                }
+            }
+            return null;
+        }
+
+        private int getLanguageIndex(string language)
+        {
+            string lan = language.Split('-')[0];
+            string local = Locales.FirstOrDefault(x => string.Compare(x.Split('-')[0], lan, true) == 0);
+
+            if (local == null)
+                return -1;
+
+            return Locales.ToList().IndexOf(local);
+        }
+
+        public string Description { get; set; }
+    }
+}
