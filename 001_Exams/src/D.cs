@@ -4,12 +4,13 @@ using System.IO;
 
 namespace Exams
 {
-	public class AppLogger
+	public class D
 	{
 		public static  void Initialize(string logFilePath)
 		{
 			try {
 				Location = logFilePath;
+				Directory.CreateDirectory(Path.GetDirectoryName(Location));
 
 				if (!File.Exists(Location))
 				{
@@ -129,7 +130,7 @@ namespace Exams
 
 			sb.AppendLine("message: " + ex.Message);
 			sb.AppendLine("source: " + ex.Source);
-			sb.AppendLine("target: " + ex.TargetSite.Name);
+			sb.AppendLine("target: " + ex.TargetSite?.Name);
 			sb.AppendLine("stack_trace:::");
 			sb.AppendLine(ex.StackTrace);
 
