@@ -297,6 +297,14 @@ namespace Exams
             }
         }
 
+        private string _id, _phone, _email;
+        /// <summary>
+        /// Gets or sets the identifier the user enters for this person; Uid is the generated one.
+        /// </summary>
+        public string Id { get => _id; set { if (value != _id) { _id = value; OnPropertyChanged(); } } }
+        public string Phone { get => _phone; set { if (value != _phone) { _phone = value; OnPropertyChanged(); } } }
+        public string Email { get => _email; set { if (value != _email) { _email = value; OnPropertyChanged(); } } }
+
         /// <summary>
         /// Occurs when a property value changes.
         /// </summary>

@@ -63,6 +63,10 @@ namespace Exams.Data {
             Table.Remove(module);
         }
 
+        public override void Dispose() {
+            Session.Students.ToList().ForEach(RemoveStudent);
+        }
+
         private void OnEntryModified(object sender, ModificationEventArgs e) {
             e.Container = this;
 

@@ -5,7 +5,6 @@
  * to the session and seeds it with the session's current students. AddStudent therefore runs
  * before any derived constructor body has executed.
  */
-using Exams.Logic.Rating;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -94,6 +94,7 @@ namespace Exams.Data
                 if (value != _isSealed)
                 {
                     _isSealed = value;
+                    _setModifiable();
                     OnPropertyChanged(22, value);
                 }
             }
@@ -180,6 +181,7 @@ namespace Exams.Data
             Salt = Convert.ToBase64String(bytes);
             Hash = _ch(password, Salt);
             IsProtected = true;
+            IsLocked = true;
             return true;
         }
         private bool VerifyPass(string password)

@@ -1,5 +1,4 @@
 using Exams.Rating;
-using Exams.Data.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,5 +1,3 @@
-using Exams.Data.BaseP;
-
 namespace Exams.Data {
     public class ModuleA1 : ModuleA {
         #region Members

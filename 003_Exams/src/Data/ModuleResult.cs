@@ -38,7 +38,7 @@ namespace Exams.Data
         /// <summary>
         ///     Initializes a new instance of the ModuleResult class
         /// </summary>
-        public ModuleResult(SessionBase session, ModuleBase module, IEnumerable<Student> students, ResultOptions options)
+        public ModuleResult(SessionBase session, ModuleBase module, IEnumerable<Student> students, ResultOptions options = ResultOptions.AverageOnly)
         {
             Module = module.Cast<ModuleA>();
             Session = session;

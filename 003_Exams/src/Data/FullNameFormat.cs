@@ -1,0 +1,9 @@
+namespace Exams.Data
+{
+    public enum FullNameFormat
+    {
+        LastNameFirstName,
+        FirstNameLastName,
+        LastFirst = LastNameFirstName
+    }
+}

@@ -1,0 +1,4 @@
+namespace Exams.Data
+{
+    public delegate void ModificationEventHandler(object sender, ModificationEventArgs e);
+}

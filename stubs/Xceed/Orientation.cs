@@ -1,0 +1,9 @@
+// A stand-in for the outside library Xceed DocX, which no registry here serves; only the members this program calls.
+namespace Xceed.Document.NET
+{
+    /// <summary>The page orientation.</summary>
+    public enum Orientation
+    {
+        Portrait, Landscape
+    }
+}
