@@ -34,5 +34,15 @@ namespace Exams
         /// of the criterias mentioned here
         /// </summary>
         None = 0x5,
+
+        /// <summary>
+        /// Same as <see cref="Succes"/>
+        /// </summary>
+        SuccessFlag = Succes,
+
+        /// <summary>
+        /// Same as <see cref="Fail"/>
+        /// </summary>
+        FailureFlag = Fail,
     }
 }

@@ -1,7 +1,10 @@
 using System;
 using System.ComponentModel;
+using System.IO;
+using System.Linq;
 using System.Timers;
 using Exams.Properties;
+using Exams.Serialization;
 
 namespace Exams
 {
@@ -20,13 +23,45 @@ namespace Exams
 
         public static void Init()
         {
+            Interval = (double)Settings.Default["Auto_saver_interval"];
+            IsEnabled = (bool)Settings.Default["Auto_saver_status"];
+            IsLoaded = true;
         }
 
         public static string UnsavedFolder => System.IO.Path.Combine(Appdata, Env.Expand("$CompanyName$"), Env.Expand("$AppName$"), "Unsaved");
 
         private static void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            
+            // The document belongs to the UI thread.
+            System.Windows.Application.Current?.Dispatcher.Invoke(_save);
+        }
+
+        private static void _save()
+        {
+            var doc = Document.Current;
+            if (doc == null) return;
+            try
+            {
+                Directory.CreateDirectory(UnsavedFolder);
+                // A copy is not the document's file: its state is kept as it was.
+                var state = doc.FileState;
+                bool isFromFile = state.IsFromFile;
+                var fileId = state.FileId;
+                var created = state.CreationDate;
+                var creator = state.Creator;
+                new SerializerV1_1(doc).Serialize(Path.Combine(UnsavedFolder, $"{doc.Id}_{DateTime.Now:yyyyMMddHHmmss}.xmdb"));
+                state.IsFromFile = isFromFile;
+                state.FileId = fileId;
+                state.CreationDate = created;
+                state.Creator = creator;
+
+                foreach (var old in new DirectoryInfo(UnsavedFolder).GetFiles("*.xmdb").OrderByDescending(x => x.LastWriteTime).Skip(AutoSavedCount))
+                    old.Delete();
+            }
+            catch (Exception ex)
+            {
+                DD.Log("AutoSaver.Save", ex);
+            }
         }
 
         public static bool IsEnabled

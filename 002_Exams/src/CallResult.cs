@@ -1,5 +1,3 @@
-using Exams.Api;
-using Exams.Api.Security;
 using Exams.Data;
 
 namespace Exams

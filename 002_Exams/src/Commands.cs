@@ -1,3 +1,4 @@
+using Exams.Commands;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

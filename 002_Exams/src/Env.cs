@@ -19,7 +19,7 @@ namespace Exams
         static void RegisterVariables()
         {
             Register("AppName", "Exams");
-            Register("Version", Application.Running.Infos.Version);
+            Register("Version", Application.Running.Infos.Version ?? Constants.APP_VERSION);
             Register("CompanyName", "Norladex Systems");
             Register("AppVersion", System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString());
 

@@ -40,13 +40,7 @@ namespace Exams
 		/// </summary>
 		public static T SelectItemFromDialog<T>(string title, IEnumerable<T> items, bool multiselect = false, bool includesCeiling = false) where T : class, IIdentifiable
 		{
-			var els = new ElementSelector<T>()
-			{
-				ItemsCollection = items,
-				Title = title,
-				IncludesCeiling = includesCeiling,
-				MultiSelect = multiselect
-			};
+			var els = new ElementSelector<T>(title, items, multiselect, includesCeiling);
 
 			els.ShowDialog();
 			return els.SelectedItem;

@@ -26,6 +26,7 @@ namespace Exams
                                 } catch (Exception e) {
                                     if (DD.Forced) DD.Log ("Copying unkown download lenght data to destination", e);
                                 }
+                                return;
                             }
 
                             var relativeProgress = new Progress<long> (totalBytes => progress?.Report ((float) totalBytes / contentLength.Value, contentLength));

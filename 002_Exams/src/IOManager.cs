@@ -161,6 +161,7 @@ namespace Exams
 
                 doc.FileState.FilePath = path;
                 doc.FileState.IsFromFile = true;
+                if (Viewer.Current != null) Viewer.Current.IsSaved = true;
 
                 return true;
             }

@@ -20,7 +20,7 @@ namespace Exams
 			Initialize(title, autoClose);
 		}
 
-		public InputForm(string title) => Initialize(title, true);
+		public InputForm(string title = null) => Initialize(title, true);
 
 		void Initialize(string title, bool autoClose)
 		{
@@ -91,7 +91,7 @@ namespace Exams
 			return e;
 		}
 
-		public Views.InputFormItem AddCheckBox(string label, bool def, Predicate<object> pred = null)
+		public Views.InputFormItem AddCheckBox(string label, bool def = false, Predicate<object> pred = null)
 		{
 			var e = new Views.InputFormItem(FormInputType.Bit, def) { Title = label, Predicate = pred };
 			AddItem(new Views.InputFormsElements.InputSwitchElement(e));

@@ -74,7 +74,7 @@ namespace Exams
                     src.BeginInit();
                     // The provider's icon string must be an absolute URI, otherwise the Uri
                     // constructor throws.
-                    src.UriSource = new Uri(this.Template.Provider.GetIcon(), UriKind.Absolute);
+                    src.UriSource = new Uri(this.Template.Provider.GetIcon() as string, UriKind.Absolute);
                     // OnLoad reads the whole image during EndInit, and IgnoreImageCache skips any
                     // cached copy for the same URI, so a changed file is read again; Freeze then
                     // makes the image usable from other threads.
@@ -131,7 +131,7 @@ namespace Exams
 
         public object GetUserManual()
         {
-            return (((object)this.Provider) as LocalReportCardTemplateV3).GetUserManual();
+            return this.Template.Provider.GetUserManual();
         }
     }
 

@@ -113,6 +113,11 @@ namespace Exams
             else
                 (this.View as Viewer).Switch(sheet);
         }
+        private History _history => (this.View as Viewer)?.Sheet?.History;
+        private void _undo(object sender, ExecutedRoutedEventArgs e) => _history.Undo();
+        private void _redo(object sender, ExecutedRoutedEventArgs e) => _history.Redo();
+        private void _canUndo(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = _history?.CanUndo == true;
+        private void _canRedo(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = _history?.CanRedo == true;
         private void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
             //Set remaining values.

@@ -7,13 +7,13 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 
+using Exams.Commands;
 using Exams.Data;
 using Exams.Helpers;
 using Exams.Models;
 using Exams.Properties;
 using Exams.Rating;
 using Exams.Serialization;
-using Exams.Structures;
 using Exams.Views;
 
 namespace Exams
@@ -101,7 +101,7 @@ namespace Exams
                     // Second language
                     l1 = form.AddText(Resources.Name, exam.NameL1, 1, 255, null, cult);
                 }
-                var w = form.AddDouble(Resources.Weight, 1, 0, 255);
+                var w = form.AddDouble(Resources.Weight, exam.Weight, 0, 255);
                 form.ShowDialog();
                 if (form.Result.IsValid)
                 {
@@ -178,10 +178,14 @@ namespace Exams
             var cult_nms = new string[] { Resources.FRENCH_NAME, Resources.ARABIC_NAME, Resources.ENGLISH_NAME };
             var C = InfoFactory.Root.Get<string>("Locale", "fr-fr");
             form.AddSelection<string>(Resources.Language, cult_codes, cult_nms, C, InputFormDisplay.List);
+            var iautosave = form.AddCheckBox("Auto-save", AutoSaver.IsEnabled);
+            var iinterval = form.AddDouble("Auto-save interval (minutes)", AutoSaver.Interval, 1, 60);
             form.ShowDialog();
             if (form.Result.IsValid)
             {
                 InfoFactory.Root.SetValue("Locale", form.Result.Get<string>(0)); InfoFactory.Root.Save();
+                AutoSaver.Interval = form.Result.Get<double>(iinterval);
+                AutoSaver.IsEnabled = form.Result.Get<bool>(iautosave);
             }
         }
 
@@ -265,6 +269,37 @@ namespace Exams
                 var prs = new Dictionary<string, object>();
                 prs.Add("Phone", form.Result.Get<string>(0));
                 prs.Add("Email", form.Result.Get<string>(1));
+                History.Execute(new EditCommand<Teacher>(teacher, prs));
+            }
+        }
+
+        internal static void EditTeacherIdInfo()
+        {
+            if (!Document.Current.Instance.IsModifiable) return;
+
+            var teacher = Document.Current.Instance.Teacher;
+            var ml = Document.Current.IsMultilingual;
+
+            var form = new InputForm(Resources.Edit);
+            InputFormItem ifirst2 = null, ilast2 = null;
+            var ifirst = form.AddText(Resources.Name, teacher.FirstName, 0, NAME_MAX);
+            if (ml) ifirst2 = form.AddText(Resources.Name, teacher.FirstNameL1, 0, NAME_MAX, null, cult);
+            var ilast = form.AddText(Resources.LastName, teacher.LastName, 0, NAME_MAX);
+            if (ml) ilast2 = form.AddText(Resources.LastName, teacher.LastNameL1, 0, NAME_MAX, null, cult);
+            var isex = form.AddSelection("Sex", new[] { Sex.Male, Sex.Female }, new[] { "Male", "Female" }, teacher.Sex, InputFormDisplay.ComboBox);
+            form.ShowDialog();
+
+            if (form.Result.IsValid)
+            {
+                var prs = new Dictionary<string, object>();
+                prs.Add("FirstName", form.Result.Get<string>(ifirst));
+                prs.Add("LastName", form.Result.Get<string>(ilast));
+                prs.Add("Sex", form.Result.Get<Sex>(isex));
+                if (ml)
+                {
+                    prs.Add("FirstNameL1", form.Result.Get<string>(ifirst2));
+                    prs.Add("LastNameL1", form.Result.Get<string>(ilast2));
+                }
                 History.Execute(new EditCommand<Teacher>(teacher, prs));
             }
         }
@@ -939,7 +974,7 @@ namespace Exams
             form.ShowDialog();
             if (form.Result.IsValid)
             {
-                document.Language = form.Result.Get<ObjectEncapsulator>(0).Value as string;
+                document.Language = form.Result.Get<string>(0);
                 return true;
             }
             return false;

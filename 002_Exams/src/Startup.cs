@@ -76,6 +76,9 @@ namespace Exams
 
         private void ValidateInstallation(Application application)
         {
+            // The folders the program writes to without creating them
+            foreach (var folder in new[] { "Activity", "Updates", "Startup" })
+                Directory.CreateDirectory(Env.ExpandAll(@"$ProgramData$\" + folder));
         }
 
         private void ExecuteUpdate()
@@ -343,17 +346,17 @@ namespace Exams
 
 		public override void Flush()
 		{
-			throw new NotImplementedException();
 		}
 
 		public override int Read(byte[] buffer, int offset, int count)
 		{
-			return Base.Read(buffer, offset, count);
+			return Base.Read(buffer, offset, (int)System.Math.Min(count, System.Math.Max(0, Length - Position)));
 		}
 
 		public override long Seek(long offset, SeekOrigin origin)
 		{
-			return Base.Seek(offset + _start, origin);
+			Position = (origin == SeekOrigin.Begin ? 0 : origin == SeekOrigin.Current ? Position : Length) + offset;
+			return Position;
 		}
 
 		public override void SetLength(long value)
@@ -579,8 +582,7 @@ namespace Exams
 
         public void Commit(bool crash = false)
         {
-            string docs = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            string path = Env.ExpandAll(Path.Combine(docs, "$CompanyName$", "$AppName$", "Activity", "sessions.dt"));
+            string path = Env.ExpandAll(@"$ProgramData$\Activity\sessions.dt");
             using (var fs = new StreamWriter(path, true, Encoding.UTF8))
             {
                 fs.WriteLine(_pop("*", 100));

@@ -1,3 +1,4 @@
+using Exams.Commands;
 using Exams.Views;
 
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using Exams.Serialization;
 using System.Windows.Media;
 using System.IO;
 using System.Windows;
-using Data;
 using System.Windows.Controls;
 using System.Windows.Media.Effects;
 

@@ -1,4 +1,3 @@
-using Exams.Core.Models.DTO;
 using static Exams.Misc;
 
 namespace Exams.Commands

@@ -104,7 +104,7 @@ namespace Exams.Helpers
 
         public bool IsServerError { get; private set; }
 
-        public void RequestFailed(bool serverError, HttpStatusCode code)
+        public void RequestFailed(bool serverError, HttpStatusCode code = default)
         {
             // Both values are stored before Failed fires, so handlers can read them or call
             // GetErrorMessage.

@@ -56,16 +56,16 @@ public class LocalStudentCardTemplate(IStudentCardTemplateV1 template, LocalStud
     internal LocalStudentCardProvider Provider { get; } = provider;
 
     /// <summary>
-    /// Both this call and GetDocument pass a fixed false as the plug-in's third argument.
+    /// Both this call and GetDocument ask for the front unless back is true.
     /// </summary>
-    public StudentCardQueryResponse GetPreview(InstanceBase instance, Student student)
+    public StudentCardQueryResponse GetPreview(InstanceBase instance, Student student, bool back = false)
     {
-        return this.SourceTemplate.GetPreview(instance, student, false);
+        return this.SourceTemplate.GetPreview(instance, student, back);
     }
 
-    public StudentCardQueryResponse GetDocument(InstanceBase instance, IEnumerable<Student> students)
+    public StudentCardQueryResponse GetDocument(InstanceBase instance, IEnumerable<Student> students, bool back = false)
     {
-        return this.SourceTemplate.GetDocument(instance, students, false);
+        return this.SourceTemplate.GetDocument(instance, students, back);
     }
 
     public string Id { get; set; } = template.Id;

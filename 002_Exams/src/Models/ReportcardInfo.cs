@@ -5,10 +5,10 @@ using System.Net.Http;
 namespace Exams.Models
 {
     [Serializable]
-    public class ReportcardInfo : Exams.Models.IIdentifiable
+    public class ReportcardInfo : IIdentifiable
     {
         public string DownloadLink { get; set; }
-        public string Id { get;  }
+        public string Id { get; set; }
         public string Name { get; set; }
         public string Version { get; set; }
         public DateTime LastModified { get; set; }

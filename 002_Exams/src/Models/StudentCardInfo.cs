@@ -3,7 +3,7 @@ using System;
 namespace Exams.Models
 {
     [Serializable]
-    public class StudentCardInfo : Exams.Models.IIdentifiable
+    public class StudentCardInfo : IIdentifiable
     {
         public string DownloadLink { get; set; }
         public string Id { get;  }

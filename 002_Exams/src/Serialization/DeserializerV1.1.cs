@@ -156,6 +156,7 @@ namespace Exams.Serialization
                 Instance.School.Town = node.GetProperty<string>("Town", null);
                 Instance.School.Address = node.GetProperty<string>("Address", null);
                 Instance.School.ShortName = node.GetProperty<string>("ShortName", null);
+                Instance.School.Slogan = node.GetProperty<string>("Slogan", null);
 
                 string phonesStr = node.GetProperty<string>("Phones", string.Empty);
                 string emailStr = node.GetProperty<string>("Emails", string.Empty);
@@ -186,7 +187,7 @@ namespace Exams.Serialization
         private void readExcludedStuents()
         {
             Log();
-            const string EXCLUDED = "https://schemas.exam.com/relationships/students.excluded";
+            const string EXCLUDED = "https://schemas.exams.com/2022/relationships/students.exclusions";
 
             var parentNode = getNodeByFormat(EXCLUDED);
 
@@ -480,7 +481,7 @@ namespace Exams.Serialization
                     return;
 
                 var session = GetByRef(_sessions, node.GetProperty<string>("Session", null));
-                var exam = new ExamA1(node.Uid, session, node.GetProperty<string>("Name", string.Empty), node.GetProperty<int>("Weight", 1));
+                var exam = new ExamA1(node.Uid, session, node.GetProperty<string>("Name", string.Empty), node.GetProperty<double>("Weight", 1));
 
                 exam.NameL1 = GetL1<string>(node, "Name", string.Empty);
                 _exams.Add(exam.Uid, exam);
@@ -624,13 +625,13 @@ namespace Exams.Serialization
         {
             if (!BitConverter.IsLittleEndian) return value;
 
-            return BitConverter.ToInt32(BitConverter.GetBytes(value).Reverse().ToArray(), 0);
+            return BitConverter.ToInt32(BitConverter.GetBytes(value).AsEnumerable().Reverse().ToArray(), 0);
         }
         private long ResolveEndianess(long value)
         {
             if (!BitConverter.IsLittleEndian) return value;
 
-            return BitConverter.ToInt64(BitConverter.GetBytes(value).Reverse().ToArray(), 0);
+            return BitConverter.ToInt64(BitConverter.GetBytes(value).AsEnumerable().Reverse().ToArray(), 0);
         }
 
         public bool GetFlag(int position)

@@ -1,4 +1,4 @@
-using Exams.Logic;
+using System;
 using System.IO;
 using System.Linq;
 
@@ -8,10 +8,19 @@ namespace Exams.Serialization
     {
         public static DeserializationResult Deserialize(string path, bool forOpening)
         {
-            using (var fileStream =
-                new FileStream(path, FileMode.Open, FileAccess.Read, forOpening ? FileShare.Read : FileShare.ReadWrite))
+            // A file that cannot be read gives a failed result, which the callers show, instead of an exception.
+            try
             {
-                return Deserialize(fileStream);
+                using (var fileStream =
+                    new FileStream(path, FileMode.Open, FileAccess.Read, forOpening ? FileShare.Read : FileShare.ReadWrite))
+                {
+                    return Deserialize(fileStream);
+                }
+            }
+            catch (Exception e)
+            {
+                DD.Log("FileSerializer.Deserialize", e);
+                return new DeserializationResult(path, false, DeserializationResult.FailReasons.Unknown);
             }
         }
 

@@ -308,6 +308,10 @@ namespace Exams.Serialization
         {
             return GetProperty(name, fallback, null);
         }
+        public T GetProperty<T>(string name) where T : IConvertible
+        {
+            return GetProperty(name, default(T), null);
+        }
 
         internal static Node Parse(Stream stream)
         {

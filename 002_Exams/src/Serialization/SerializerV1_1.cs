@@ -138,9 +138,17 @@ namespace Exams.Serialization
 			node.SetProperty("Emails", string.Join(",", Instance.School.Emails));
 			node.SetProperty("Website", Instance.School.Website);
 			node.SetProperty("PostCode", Instance.School.PostCode);
+			node.SetProperty("Town", Instance.School.Town);
+			node.SetProperty("State", Instance.School.State);
+			node.SetProperty("Address", Instance.School.Address);
+			node.SetProperty("Slogan", Instance.School.Slogan);
 			if(Bilingual){
 				node.SetProperty("Name", Instance.School.NameL1, Namespace.Url);
 				node.SetProperty("ShortName", Instance.School.ShortNameL1, Namespace.Url);
+				node.SetProperty("Town", Instance.School.TownL1, Namespace.Url);
+				node.SetProperty("State", Instance.School.StateL1, Namespace.Url);
+				node.SetProperty("Address", Instance.School.AddressL1, Namespace.Url);
+				node.SetProperty("Slogan", Instance.School.SloganL1, Namespace.Url);
 			}
 			saveToFile(node,"/document/School.xml", "/school");
 		}
@@ -180,6 +188,7 @@ namespace Exams.Serialization
 		/// </summary>
 		void end() { 
 			Document.FileState.IsFromFile = true;
+			Document.FileState.FileId = file.Id;
 			Document.FileState.CreationDate = file.Created;
 			Document.FileState.Creator = file.CreatedBy;
 		}
@@ -383,7 +392,7 @@ namespace Exams.Serialization
 				node.SetProperty("Name", module.Name);
 				node.SetProperty("Ceiling", module.Ceiling);
 				node.SetProperty("IsUnweighted", module.IsUnweighted);
-				if (module.Family!=null)
+				if (module.Family!=null && Instance.ModuleFamilies.Contains(module.Family))
 					node.SetProperty("Family", Ref(module.Family));
 				if (Bilingual) 
 					node.SetProperty("Name", module.NameL1, Namespace.Url);
@@ -513,7 +522,7 @@ namespace Exams.Serialization
 		/// <param name="value">命名空间</param>
 		/// <returns>完整的命名空间</returns>
 		string getNs(string value) { 
-			return $"https://schemas.exams.example/2022/relationships{value}";
+			return $"https://schemas.exams.com/2022/relationships{value}";
 		}
 
 		/// <summary>

@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Exams.Services
 {
-    class NoteService : DocumentServiceBase
+    partial class NoteService : DocumentServiceBase
     {
          Document _doc;
 

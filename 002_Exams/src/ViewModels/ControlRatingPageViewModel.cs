@@ -266,7 +266,7 @@ namespace Exams.ViewModels
             /// </summary>
             internal void CommitChanges()
             {
-                bool newSource = this._source == null;
+                bool newSource = this.Source == null;
                 string[] lcs = null;
                 if (IsLocalized) lcs = new[] { Language, Local };
                 else lcs = new[] { string.IsNullOrEmpty(Language) ? "-" : Language };

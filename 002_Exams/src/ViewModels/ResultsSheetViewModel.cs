@@ -11,6 +11,7 @@ using Exams.Commands;
 using Exams.Data;
 using Exams.Properties;
 using Exams.Views;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 
@@ -38,6 +39,7 @@ namespace Exams.ViewModels
             SelectFullYearCommand = new BasicCommand(x => { IsFullYear = true; });
             SelectSessionCommand = new BasicCommand(x => { _selectSession(x); });
             SelectModuleCommand = new BasicCommand(x => { _selectModule(x); });
+            ExportCommand = new BasicCommand(x => { Page?.Serialize(); });
         }
 
         /// <summary>
@@ -103,7 +105,11 @@ namespace Exams.ViewModels
             else if (IsModule) result = new ModuleResult(ModuleSession, Module, default(ResultOptions));
 
             if (result != null)
+            {
                 Assessement = new AssessmentViewData(result);
+                FemaleCount = result.Students.Count(x => x.Sex == Sex.F);
+                MaleCount = result.Students.Count() - FemaleCount;
+            }
         }
 
         /// <summary>
@@ -112,7 +118,7 @@ namespace Exams.ViewModels
         /// </summary>
         private bool _selectSession(object obj)
         {
-            var vue = new Exams.Views.SessionSelector(Instance, fullYearAllowed: false);
+            var vue = new Exams.Views.SessionSelector(Instance, multiselect: false);
             vue.ShowDialog();
             if (vue.SelectedItem != null)
             {

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
-using Exams.Core.Mark;
 using Exams.Data;
 
 namespace Exams.ViewModels

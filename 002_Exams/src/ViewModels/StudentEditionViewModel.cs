@@ -162,7 +162,7 @@ namespace Exams.ViewModels
         /// Starts editing the given student with a new model; BeginAdd below starts one with no
         /// student.
         /// </summary>
-        internal void BeginEdit(Data.Student student)
+        internal void BeginEdit(Student student)
         {
             StudentEditionModel = new StudentEditionModel(this, Instance, student);
         }

@@ -68,6 +68,7 @@ namespace Exams.Views
             {
                 Views.Viewer.Current.Sheets.Add(sheet);
                 Views.Viewer.Current.Switch(sheet.Type);
+                IOManager.MainWindow.IsBackstageOpened = false;
             }
         }
         

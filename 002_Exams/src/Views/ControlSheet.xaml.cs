@@ -36,7 +36,7 @@ namespace Exams.Views
         }
 
 
-        public ControlSheet(Models.ControlPath path) : base(SheetType.Control)
+        public ControlSheet(ControlPath path) : base(SheetType.Control)
         {
             this.InitializeComponent();
             this.TabIndex = -1;
@@ -52,7 +52,7 @@ namespace Exams.Views
 
         public override void OnHistoryAction(IHistoryCommand command, CommandDirection action)
         {
-            if (action == CommandDirection.UnDo)
+            if (action == CommandDirection.Undo)
                 return;
 
             if (command is CommandBase cmd
@@ -68,11 +68,11 @@ namespace Exams.Views
             }
         }
 
-        private void _analyse(Models.ControlPath rule)
+        private void _analyse(ControlPath rule)
         {
-            if (rule.Target == Models.ControlPath.ControlTarget.Resume)
+            if (rule.Target == ControlPath.ControlTarget.Class)
                 this.SelectedIndex = 0;
-            else if (rule.Target == Models.ControlPath.ControlTarget.Session)
+            else if (rule.Target == ControlPath.ControlTarget.Session)
             {
                 this.Session = rule.Session;
                 _ = this.Page;
@@ -196,7 +196,7 @@ namespace Exams.Views
                 return;
             }
 
-            _analyse((Models.ControlPath)items[0]);
+            _analyse((ControlPath)items[0]);
         }
 
         public IEnumerable<string> ListSource

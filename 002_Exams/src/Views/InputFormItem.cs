@@ -225,7 +225,7 @@ namespace Exams.Views
 
         public InputItemRule Rule { get; set; }
 
-        internal static InputFormItem Range(Exams.Views.Range range, Predicate<object> pred)
+        internal static InputFormItem Range(Range range, Predicate<object> pred)
         {
             return new InputFormItem
             {

@@ -7,8 +7,6 @@
  * makes sure each outcome is reported only once, and Completed is only ever invoked with null
  * here.
  */
-using Exams.Alerts;
-using Exams.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -82,7 +82,6 @@ namespace Exams.Views {
         }
 
         private void _init() {
-            Footer = new ScoresTableFooter(this);
             Exams = new ObservableCollection<ExamBase>(Instance.Sessions.SelectMany(x => x.Exams));
 
             var prefs = PreferenceFactory.Query(this);
@@ -91,6 +90,7 @@ namespace Exams.Views {
 
             ExportCommand = new BasicCommand(x => _export());
             TransposeCommand = new BasicCommand(_transpose);
+            Footer = new ScoresTableFooter(this);
             if (Page == null)
                 switch (Display) {
                     case ScoresTableDisplay.StudentContext:

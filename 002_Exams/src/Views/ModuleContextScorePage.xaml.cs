@@ -20,7 +20,6 @@ namespace Exams.Views
     using Data;
     using Helpers;
     using Properties;
-    using Shapes;
 
     /// <summary>
     /// Interaction logic for ModuleContextScorePage.xaml
@@ -200,8 +199,8 @@ namespace Exams.Views
             if (filename != null && !System.IO.File.Exists(filename))
             {
                 var table = new TextTable();
-                table.Headers.Add(Resources.Student);
-                table.Headers.Add(Resources.Score);
+                table.Headers.Add(Properties.Resources.Student);
+                table.Headers.Add(Properties.Resources.Score);
                 foreach (var item in Model.Collection)
                 {
                     // Scores are cast to double and formatted with the current culture, so 12.5

@@ -154,7 +154,7 @@ namespace Exams.Views
         /// A grid row for one student; Index is a dependency property so the number that
         /// View_LoadingRow writes shows up in the bound "#" column.
         /// </summary>
-        class ModuleResultItem : DependencyObject, IStudent 
+        public class ModuleResultItem : DependencyObject, IStudent 
         {
             public static readonly DependencyProperty IndexProperty =
                 DependencyProperty
@@ -179,7 +179,7 @@ namespace Exams.Views
                 .Register("Items", typeof(List<ModuleResultItem>), typeof(ModuleResults),
                     new PropertyMetadata(null));
 
-        List<ModuleResultItem> Items
+        public List<ModuleResultItem> Items
         {
             get => (List<ModuleResultItem>)GetValue(ItemsProperty);
             set => SetValue(ItemsProperty, value);

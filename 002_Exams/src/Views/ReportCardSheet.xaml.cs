@@ -32,8 +32,8 @@ namespace Exams.Views
         static readonly PdfViewerControl printM = new PdfViewerControl();
 
         /// <summary>
-        /// Read from preferences at start-up, passed to the view model's PrintEx and written back
-        /// by GetPreferences.
+        /// Read from preferences at start-up, passed to the view model's PrintEx, which gives back
+        /// the printer it used, and written back by GetPreferences.
         /// </summary>
         string DefaultPrinterName;
 
@@ -95,7 +95,7 @@ namespace Exams.Views
 
         void _printEx()
         {
-            Model.PrintEx(this.DefaultPrinterName);
+            this.DefaultPrinterName = Model.PrintEx(this.DefaultPrinterName);
         }
 
         void _printDocument()

@@ -124,7 +124,7 @@ namespace Exams.Views
             };
             viewmodel.IsCompleted = viewmodel.Length == viewmodel.Filled;
             viewmodel.Percentage = (double)viewmodel.Filled / viewmodel.Length;
-            viewmodel.Percentage = double.IsNaN(viewmodel.Percentage) ? 0 : Math.Floor(viewmodel.Percentage * 10000) / 100;
+            viewmodel.Percentage = double.IsNaN(viewmodel.Percentage) ? 0 : System.Math.Floor(viewmodel.Percentage * 10000) / 100;
             DataContext = viewmodel;
         }
     }

@@ -178,8 +178,4 @@ namespace Exams.Views
             this.BrowseNext();
         }
     }
-    /// <summary>
-    /// args carries the selected item, or null.
-    /// </summary>
-    public delegate void SelectorSelectionChangedEventHandler(object sender, object args);
 }

@@ -8,7 +8,6 @@
 using Exams.Commands;
 using Exams.Controls;
 using Exams.Data;
-using Exams.Dialogs;
 using Exams.ViewModels;
 using System.Collections;
 using System.Collections.Generic;
@@ -141,13 +140,15 @@ namespace Exams.Views
 
         /// <summary>
         /// With no student the method returns early and HasLastName keeps its previous value.
-        /// Otherwise a last name of only whitespace, such as "  ", counts as missing.
+        /// Otherwise a last name of only whitespace, such as "  ", counts as missing, and the custom
+        /// properties are read again.
         /// </summary>
         public void Refresh()
         {
             if (Student == null) return;
 
 			HasLastName = string.IsNullOrWhiteSpace(Student.LastName) == false;
+            _setCustomProperties();
         }
     }
 }

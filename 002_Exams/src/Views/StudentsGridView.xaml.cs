@@ -33,7 +33,7 @@ namespace Exams.Views
 			var container = _list.ItemContainerGenerator.ContainerFromItem(student);
 			if(container != null)
 			{
-				var ellipse = container.GetChildObjectOfTypeInVisualTree<Ellipse>();
+				var ellipse = ScorePageBase.GetChildObjectOfTypeInVisualTree<Ellipse>(container);
 				if(ellipse != null)
 				{
 					var brush = ellipse.Fill as ImageBrush;

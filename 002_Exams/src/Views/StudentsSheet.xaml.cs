@@ -52,6 +52,7 @@ namespace Exams.Views
         {
 			// The footer is built before InitializeComponent and receives this sheet as its Sheet.
 			Footer = new StudentsSheetFooter(this);
+			_setCommands();
 
 			InitializeComponent();
 

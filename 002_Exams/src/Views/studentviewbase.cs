@@ -52,7 +52,7 @@ namespace Exams.Views
         /// </summary>
         public static readonly DependencyProperty SelectorProperty =
             DependencyProperty.Register("Selector",
-                typeof(Selector), typeof(StudentViewBase),
+                typeof(System.Windows.Controls.Primitives.Selector), typeof(StudentViewBase),
                 new PropertyMetadata(null));
 
         /// <summary>
@@ -103,9 +103,9 @@ namespace Exams.Views
         /// <summary>
         /// Permite obtener o establecer el control selector proveedor de datos para esta clase.
         /// </summary>
-        public Selector Selector
+        public System.Windows.Controls.Primitives.Selector Selector
         {
-            get { return (Selector)GetValue(SelectorProperty); }
+            get { return (System.Windows.Controls.Primitives.Selector)GetValue(SelectorProperty); }
             set { SetValue(SelectorProperty, value); }
         }
 

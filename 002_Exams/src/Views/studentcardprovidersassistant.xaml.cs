@@ -1,8 +1,9 @@
-using Exams.Account;
 using Exams.Commands;
 using Exams.Helpers;
 using Exams.Models;
+using Exams.Packaging;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -83,6 +84,8 @@ namespace Exams.Views
         /// </summary>
         public StudentCardProvidersAssistant()
         {
+            // Set before InitializeComponent, since the command properties raise no change.
+            _setCommands();
             InitializeComponent();
             init();
         }
@@ -105,12 +108,40 @@ namespace Exams.Views
         {
         }
 
+        /// <summary>
+        /// Installs a provider from a zip holding its folder, or from its folder, chosen through
+        /// the folder's Manifest.xml, then reloads the providers.
+        /// </summary>
         private void _add(object obj)
         {
+            var file = FileHelper.GetExistingFileName("Zip files, Manifest.xml|*.zip;Manifest.xml");
+            if (file == null) return;
+            if (Path.GetExtension(file).ToLower() == ".zip")
+                ZipUtility.Extract(file, StudentCardHub.ProviderDirectory);
+            else
+            {
+                var source = Path.GetDirectoryName(file);
+                _copy(source, Path.Combine(StudentCardHub.ProviderDirectory, Path.GetFileName(source)));
+            }
+            StudentCardHub.Load(true);
         }
 
+        static void _copy(string source, string destination)
+        {
+            Directory.CreateDirectory(destination);
+            foreach (var f in Directory.GetFiles(source))
+                File.Copy(f, Path.Combine(destination, Path.GetFileName(f)), true);
+            foreach (var d in Directory.GetDirectories(source))
+                _copy(d, Path.Combine(destination, Path.GetFileName(d)));
+        }
+
+        /// <summary>
+        /// The provider's folder is marked deleted and goes at the next scan.
+        /// </summary>
         private void _delete(object obj)
         {
+            if (SelectedProvider == null) return;
+            Forms.Confirm(Properties.Resources.Label_DeleteItemQuestion, () => StudentCardHub.Delete(SelectedProvider), null, true);
         }
     }
 }
