@@ -36,6 +36,7 @@ namespace Exams
                 else OpenError(des);
 
             }
+            else OpenError(new DeserializationResult(path, false, DeserializationResult.FailReasons.Unknown));
         }
 
         private static void OpenError(DeserializationResult des)
@@ -97,7 +98,9 @@ namespace Exams
 
             if (f.Result.HasValue)
             {
-                if (f.Result.Value) Viewer.Current.Save();
+                // A save that fails or whose file dialog is cancelled keeps the file open
+                if (f.Result.Value && !Save()) return false;
+                Viewer.Current.Close();
 
                 CloseAndDismiss();
                 return true;
@@ -141,7 +144,7 @@ namespace Exams
                     RecentFilesManager.Add(path);
                     return Save(path);
                 }
-                else return true;
+                else return false;
             }
             catch (Exception e)
             {

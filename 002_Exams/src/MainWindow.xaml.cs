@@ -37,6 +37,7 @@ namespace Exams
             {
                 XRibbonBackstage main = XRibbon.XRibbon.GetBackstage(Ribbon);
                 main.SelectedItem = main.Items[0];
+                _appHome.SetupView = null;
             }
         }
         #endregion
@@ -118,6 +119,10 @@ namespace Exams
         private void _redo(object sender, ExecutedRoutedEventArgs e) => _history.Redo();
         private void _canUndo(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = _history?.CanUndo == true;
         private void _canRedo(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = _history?.CanRedo == true;
+        private void _hasFile(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = Viewer.Current != null;
+        private void _save(object sender, ExecutedRoutedEventArgs e) => Viewer.Current.Save();
+        private void _saveAs(object sender, ExecutedRoutedEventArgs e) => IOManager.SaveAs();
+        private void _close(object sender, ExecutedRoutedEventArgs e) => IOManager.CloseActiveFile();
         private void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
             //Set remaining values.
@@ -171,6 +176,7 @@ namespace Exams
         {
             OpenBackstage(BackstageTabs.Home);
             this.CanDismissBackstage = false;
+            _appHome.SetupView = null;
         }
 
         public bool IsHome

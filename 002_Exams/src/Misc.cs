@@ -138,6 +138,7 @@ namespace Exams
                     if (picker.SelectedStudents != null)
                     {
                         picker.SelectedStudents.ToList().ForEach(x => session.Include(x));
+                        Viewer.Current.IsSaved = false;
                     }
                 }
             }
@@ -160,6 +161,7 @@ namespace Exams
                 Document.Current.Language = form.Result.Get<string>(0);
                 if (Document.Current.IsMultilingual)
                     Document.Current.AltLanguage = form.Result.Get<string>(1);
+                Viewer.Current.IsSaved = false;
             }
         }
 
@@ -218,6 +220,7 @@ namespace Exams
                     s.StateL1 = form.Result.Get<string>(iver2);
                     s.AddressL1 = form.Result.Get<string>(itow2);
                 }
+                Viewer.Current.IsSaved = false;
             }
         }
 
@@ -247,6 +250,7 @@ namespace Exams
                     if (picker.SelectedStudents != null)
                     {
                         picker.SelectedStudents.ToList().ForEach(x => session.Exclude(x));
+                        Viewer.Current.IsSaved = false;
                     }
                 }
             }
@@ -366,6 +370,7 @@ namespace Exams
                 {
                     family.Name = form.Result.Get<string>(0);
                     if (Document.Current.IsMultilingual) family.NameL1 = form.Result.Get<string>(1);
+                    Viewer.Current.IsSaved = false;
                 }
             }
         }
@@ -392,6 +397,7 @@ namespace Exams
                 {
                     family.Name = form.Result.Get<string>(0);
                     if (Document.Current.IsMultilingual) family.NameL1 = form.Result.Get<string>(1);
+                    Viewer.Current.IsSaved = false;
                 }
             }
         }
@@ -583,6 +589,7 @@ namespace Exams
                 ex.NameL1 = form.Result.Get<string>(1);
             }
             current.Sessions.Add(session);
+            Viewer.Current.IsSaved = false;
         }
 
         internal static void BeginStudentImport(bool successOnly = false)
@@ -778,6 +785,7 @@ namespace Exams
                     m.IsUnweighted = x.Get<bool>(3 + pos);
                     if (Document.Current.IsMultilingual) m.NameL1 = x.Get<string>(1);
                     session.Modules.Add(m);
+                    Viewer.Current.IsSaved = false;
                 };
             }
         }
@@ -809,6 +817,7 @@ namespace Exams
                     m.IsUnweighted = x.Get<bool>(iunweighted);
                     if (Document.Current.IsMultilingual) m.NameL1 = x.Get<string>(iname2);
                     instance.Modules.Add(m);
+                    Viewer.Current.IsSaved = false;
                 };
             }
         }
@@ -882,6 +891,7 @@ namespace Exams
                     family.NameL1 = x.Get<string>(1);
                 }
                 session.ModuleFamilies.Add(family);
+                Viewer.Current.IsSaved = false;
             };
             form.Show();
         }
@@ -908,6 +918,7 @@ namespace Exams
                     mf.NameL1 = x.Get<string>(1);
                 }
                 instance.ModuleFamilies.Add(mf);
+                Viewer.Current.IsSaved = false;
             };
             form.Show();
             return mf;
@@ -1164,6 +1175,7 @@ namespace Exams
                 instance.Tolerance = form.Result.Get<double>(1);
                 instance.Math.Precision = form.Result.Get<int>(2);
                 instance.Math.RoundingMode = form.Result.Get<RoundingMode>(3);
+                Viewer.Current.IsSaved = false;
             }
         }
         #endregion
@@ -1172,6 +1184,21 @@ namespace Exams
 
         private static void downloadStudentCard(string id)
         {
+            var dr = new DownloadRequest();
+            dr.Completed += x =>
+            {
+                try
+                {
+                    Packaging.ZipUtility.Extract(dr.FileName, StudentCardHub.ProviderDirectory);
+                }
+                catch (Exception ex)
+                {
+                    DD.Log("Misc.DownloadStudentCardProvider", ex);
+                }
+                StudentCardHub.Load(true);
+            };
+            dr.Failed += x => dr.ShowError();
+            Request.DownloadFromAction("download-student-card-provider", dr, "id", id);
         }
 
         public static async void BeginStudentCardProviderDownload()
@@ -1187,6 +1214,7 @@ namespace Exams
                 "accessId", accessId, "accessKey", accessKey);
             if (result.IsSuccess)
                 downloadStudentCard(result.Result.Uid);
+            else result.ShowError();
         }
         #endregion
 

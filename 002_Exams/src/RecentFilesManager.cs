@@ -11,6 +11,11 @@ namespace Exams
     /// </summary>
     internal static class RecentFilesManager
     {
+        /// <summary>
+        /// The most unpinned files kept: the oldest beyond are dropped, pinned files are always kept
+        /// </summary>
+        private const int MaxCount = 10;
+
         private static string Location => Env.ExpandAll(@"$ProgramData$\recent.dt");
 
         public static ObservableCollection<RecentFileViewModel> Files { get; } = new ObservableCollection<RecentFileViewModel>();
@@ -33,6 +38,7 @@ namespace Exams
             var file = Files.FirstOrDefault(x => string.Equals(x.FileLocation, path, StringComparison.OrdinalIgnoreCase));
             if (file != null) Files.Remove(file);
             Files.Insert(0, file ?? _create(path, false));
+            foreach (var old in Files.Where(x => !x.IsPinned).Skip(MaxCount).ToList()) Files.Remove(old);
             _save();
         }
 

@@ -119,12 +119,14 @@ namespace Exams
                         }
                         default:
                         {
-                            Providers.Add(new DummyLocalReportCardProvider(item.Item1));
+                            if (!Providers.Any(x => x.ProviderManifest.Directory == item.Item1.Directory))
+                                Providers.Add(new DummyLocalReportCardProvider(item.Item1));
                             break;
                         }
                     }
                 }
             }
+            Modified?.Invoke();
         }
 
         private static IEnumerable<Tuple<ReportCardManifest, object>> _getReportCards() =>

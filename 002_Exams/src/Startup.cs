@@ -139,6 +139,7 @@ namespace Exams
         public void ConfigureServices(Application application)
         {
             RecentFilesManager.Initialize();
+            AutoSaver.Init();
             InitializeRatingTemplates();
         }
 

@@ -111,7 +111,8 @@ namespace Exams
                             if (!Providers.Any(x => x.IsValid && x.Provider.Id == (provider as IPlugin).Id))
                                 Providers.Add(new LocalStudentCardProvider(provider, tuple.Item1));
                         }
-                        else Providers.Add(new LocalStudentCardProvider(null, tuple.Item1));
+                        else if (!Providers.Any(x => x.Manifest.Directory == tuple.Item1.Directory))
+                            Providers.Add(new LocalStudentCardProvider(null, tuple.Item1));
                     }
 
                 }

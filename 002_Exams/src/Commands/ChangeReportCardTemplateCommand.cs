@@ -14,6 +14,8 @@ namespace Exams.Commands
         /// <param name="parameter">Paramètre de la commande</param>
         public override void Execute(object parameter)
         {
+            if (parameter is IUnifiedLocalReportCardTemplate template && Views.Viewer.Current?.Sheet is Views.ReportCardSheet sheet)
+                sheet.Model.Template = template;
         }
     }
 }

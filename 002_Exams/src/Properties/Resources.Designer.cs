@@ -38,6 +38,7 @@ namespace Exams.Properties
         public static string Error => ResourceManager.GetString("Error", Culture);
         public static string ExamFiles => ResourceManager.GetString("ExamFiles", Culture);
         public static string Exams => ResourceManager.GetString("Exams", Culture);
+        public static string FirstName => ResourceManager.GetString("FirstName", Culture);
         public static string Families => ResourceManager.GetString("Families", Culture);
         public static string Family => ResourceManager.GetString("Family", Culture);
         public static string FRENCH_NAME => ResourceManager.GetString("FRENCH_NAME", Culture);

@@ -114,7 +114,7 @@ namespace Exams.Serialization
                 string locale = node.Children[0].GetProperty<string>("Code", null);
                 string _namespace = node.Children[0].GetProperty<string>("Namespace", null);
 
-                altCulture = new CultureInfo(locale);
+                altCulture = locale == "-" ? CultureInfo.InvariantCulture : new CultureInfo(locale);
                 Namespace2 = _namespace;
             }
         }
@@ -390,9 +390,13 @@ namespace Exams.Serialization
                 Instance.Teacher.Sex = (Sex)taNode.GetProperty<int>("Sex", 1);
                 Instance.Teacher.Phone = taNode.GetProperty<string>("Phone", null);
                 Instance.Teacher.Email = taNode.GetProperty<string>("Email", null);
+                Instance.Teacher.PlaceOfBirth = taNode.GetProperty<string>("PlaceOfBirth", null);
+                if (taNode.HasProperty("Birthdate"))
+                    Instance.Teacher.Birthdate = taNode.GetProperty<DateTime>("Birthdate");
 
                 Instance.Teacher.FirstNameL1 = GetL1<string>(taNode, "FirstName", string.Empty);
                 Instance.Teacher.LastNameL1 = GetL1<string>(taNode, "LastName", string.Empty);
+                Instance.Teacher.PlaceOfBirthL1 = GetL1<string>(taNode, "PlaceOfBirth", string.Empty);
             }
             else
             {

@@ -155,7 +155,7 @@ namespace Exams.Serialization
 
 		void setNamespace() {
 			if (Bilingual)
-				Namespace = new Namespace(Document.Current.AltLanguage.ToLower().Replace("-",string.Empty),
+				Namespace = new Namespace(Document.Current.AltLanguage.Trim('-') == "" ? "l1" : Document.Current.AltLanguage.ToLower().Replace("-",string.Empty),
 					$"https://schemas.exams.example/2022/localization/{Document.Current.AltLanguage.ToLower()}");
 		}
 
@@ -167,7 +167,7 @@ namespace Exams.Serialization
 			var locale = node.AppendNormal("Locale");
 			var code = Document.Current.AltLanguage.ToString().ToLower();
 			locale.SetProperty("Code", code);
-			locale.SetProperty("Namespace",getLocalNamespace(code));
+			locale.SetProperty("Namespace", Namespace.Url);
 			saveToFile(node, "/document/Localization.xml", "/localization");
 		}
 

@@ -151,10 +151,8 @@ namespace Exams.ViewModels
                 dialog.ShowDialog();
                 if (dialog.SelectedItems != null)
                 {
-                    (dialog.SelectedItems.Cast<ModuleBase>().ToList()).ForEach(x =>
-                    {
-                        x.Family = ModuleFamily;
-                    });
+                    var modules = dialog.SelectedItems.Cast<ModuleBase>().ToArray();
+                    History.Execute(new EditCommand<ModuleBase>(modules, modules.Select(x => new System.Collections.Generic.Dictionary<string, object> { { "Family", ModuleFamily } }).ToArray()));
                 }
 
                 // Runs whether or not the dialog returned a selection.

@@ -245,6 +245,7 @@ namespace Exams.ViewModels
             PlaceOfBirth = Student.PlaceOfBirth;
             IsMale = Student.Sex == Sex.Male;
             Id = Student.Id;
+            Phone = Student.Phone;
             // The date parts are loaded only when a birthdate exists; otherwise Day, Month and
             // Year stay null, which validateBirthdate treats as no error.
             if (Student.Birthdate.HasValue)
@@ -345,6 +346,7 @@ namespace Exams.ViewModels
             data.Add("LastName", lastName);
             data.Add("Sex", IsMale ? Sex.Male : Sex.Female);
             data.Add("PlaceOfBirth", PlaceOfBirth);
+            data.Add("Phone", Phone);
             // The Birthdate key is added only when day, month and year are all set; an incomplete
             // date leaves the key out of the dictionary.
             if(Year.HasValue && Month.HasValue && Day.HasValue)
@@ -462,7 +464,7 @@ namespace Exams.ViewModels
         void validateId()
         {
             // A missing ID is not an error.
-            if (Id == null)
+            if (string.IsNullOrEmpty(Id))
             {
                 IsIdError = false; return;
             }
@@ -470,8 +472,10 @@ namespace Exams.ViewModels
             var student = Instance.Students.FirstOrDefault(x => x.Id == Id);
             if (student != null)
             {
-                if (!IsEditing || student == Student)
-                    IsIdError = true;
+                if (student != Student)
+                {
+                    IsIdError = true; return;
+                }
             }
 
             IsIdError = false;

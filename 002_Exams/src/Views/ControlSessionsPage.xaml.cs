@@ -39,6 +39,7 @@ namespace Exams.Views
             IncludeStudentsCommand = new BasicCommand(_includeStudent);
             ExcludeStudentsCommnad = new BasicCommand(_excludeStudents);
             EditMathCommand = new BasicCommand((x) => { Misc.EditMath(Session.Math); });
+            LockCommand = new BasicCommand((x) => { if (Session is Data.SessionA1 s) History.Execute(new LockSessionCommand(s)); });
         }
 
         private void _excludeStudents(object obj)
@@ -49,7 +50,7 @@ namespace Exams.Views
             var picker = new StudentPicker(Session, true);
             picker.ShowDialog();
             if (picker.SelectedStudents != null)
-                picker.SelectedStudents.ToList().ForEach(x => Session.Exclude(x));
+                picker.SelectedStudents.ToList().ForEach(x => History.Execute(new ExcludeCommand(Session as Data.SessionA1, x)));
         }
 
         private void _includeStudent(object obj)
@@ -63,7 +64,7 @@ namespace Exams.Views
                 var picker = new StudentPicker(available, true);
                 picker.ShowDialog();
                 if (picker.SelectedStudents != null)
-                    picker.SelectedStudents.ToList().ForEach(x => Session.Include(x));
+                    picker.SelectedStudents.ToList().ForEach(x => History.Execute(new IncludeStudentCommand(Session as Data.SessionA1, x)));
             }
             else
             {
@@ -140,6 +141,8 @@ namespace Exams.Views
         }
 
         public ICommand EditMathCommand { get; set; }
+
+        public ICommand LockCommand { get; set; }
     }
 
 }

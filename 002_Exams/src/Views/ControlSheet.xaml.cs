@@ -62,7 +62,7 @@ namespace Exams.Views
                 if (command is EditCommand<Exams.Data.ModuleA1> sel)
                     (Page as ControlModulesPage).Model.Module = sel.Item;
             }
-            else
+            else if (!(Page is ControlSessionsPage))
             {
                 SelectedIndex = 0;
             }

@@ -38,9 +38,10 @@ namespace Exams.Views
         private void _progressChanged(float progress, long? length)
         {
             // Example: 0 keeps the bar indeterminate, 0.4 stops it, and exactly 1 closes the
-            // window.
+            // window. 1 comes twice (the last chunk, then the end), and a closed window must not
+            // be closed again.
             if (progress > 0f) IsWaiting = false;
-            if (progress == 1f) Dispatcher.Invoke(() => Close());
+            if (progress == 1f) Dispatcher.Invoke(() => { if (IsVisible) Close(); });
         }
 
         public DownloadRequest FileDownloader

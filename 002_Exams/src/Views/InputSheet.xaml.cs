@@ -42,6 +42,8 @@ namespace Exams.Views {
                 Exam = Instance.Sessions[0].Exams[0];
             InitializeComponent();
             _init();
+            // A page that was unloaded (the sheet switched away) let go of its exam: it is rebuilt.
+            Loaded += (s, e) => { if (Page?.Exam == null) _changeDisplay(); };
         }
         public string PreferenceId { get; } = "Spaces/Input";
 
@@ -134,8 +136,10 @@ namespace Exams.Views {
         }
 
         private void SessionsCollectionModified(object sender, ModificationEventArgs e) {
+            Exams = new ObservableCollection<ExamBase>(Instance.Sessions.SelectMany(x => x.Exams));
             if (e.Action == ModificationAction.Added) {
                 IsEmpty = false;
+                if (Exam == null) Exam = Instance.Sessions[0].Exams.FirstOrDefault();
             }
 
             if (e.Action == ModificationAction.Removed) {
@@ -189,6 +193,7 @@ namespace Exams.Views {
         }
 
         private void ExamsCollectionModified(object sender, ModificationEventArgs e) {
+            Exams = new ObservableCollection<ExamBase>(Instance.Sessions.SelectMany(x => x.Exams));
             if (e.Action == ModificationAction.Removed) Exam = Session.Exams[0];
         }
 
@@ -219,11 +224,11 @@ namespace Exams.Views {
         }
 
         private void _open_module_context(object sender, RoutedEventArgs e) {
-            Page = new ModuleContextScorePage(Exam);
+            Display = ScoresTableDisplay.ModuleContext;
         }
 
         private void _open_student_context(object sender, RoutedEventArgs e) {
-            Page = new StudentContextScoreTable(Exam);
+            Display = ScoresTableDisplay.StudentContext;
         }
 
         public event Action<DataGrid, CellInfo> SelectionChanged;
@@ -430,6 +435,8 @@ namespace Exams.Views {
         internal void OpenInWord() {
             Page?.OpenInWord();
         }
+
+        private void _openInWord(object sender, RoutedEventArgs e) => OpenInWord();
 
         private void _add_supplement(object sender, RoutedEventArgs e) {
 

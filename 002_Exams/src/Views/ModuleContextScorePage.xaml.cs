@@ -203,9 +203,10 @@ namespace Exams.Views
                 table.Headers.Add(Properties.Resources.Score);
                 foreach (var item in Model.Collection)
                 {
-                    // Scores are cast to double and formatted with the current culture, so 12.5
-                    // becomes "12,5" under a French locale.
-                    table.Rows.Add(new[] { item.Student.FullName, ((double)item.Entry.Value).ToString() });
+                    // Scores are formatted with the current culture, so 12.5 becomes "12,5" under a
+                    // French locale; an empty score leaves its cell empty, an absence shows OverrideString.
+                    var value = item.Entry.Value;
+                    table.Rows.Add(new[] { item.Student.FullName, value == null ? string.Empty : double.IsNaN(value.Value) ? EntryCell.OverrideString : value.Value.ToString() });
                 }
 
                 // The selected subject's name titles the document, which is saved and then opened

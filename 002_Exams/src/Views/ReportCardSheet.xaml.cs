@@ -72,8 +72,9 @@ namespace Exams.Views
             this._setPreferences();
             this.Model.FileChanged = this.FileChanged;
             this.Model.Command = this._command;
-            // When the hub is already loaded the template is chosen right away; Current_Loaded
-            // performs the same step through _setModel.
+            // When the hub is already loaded the template is chosen right away; Modified, raised
+            // when a load finishes (after start, an install or a delete), runs _setModel again.
+            ReportCardHub.Modified += this._setModel;
             if (!ReportCardHub.IsLoaded)
                 ReportCardHub.Load(false);
             else
@@ -178,15 +179,15 @@ namespace Exams.Views
         {
 
             IUnifiedLocalReportCardTemplate temp = null;
-            // Only the first template in the hub is used; with none, Model.Template is left
-            // unchanged.
+            // The first template in the hub is used when the one chosen is no longer there; with
+            // none, Model.Template is left unchanged.
             if (ReportCardHub.Templates.Any())
                 temp = ReportCardHub.Templates[0];
             // Model is a dependency property, which WPF allows only on the thread that owns the
             // sheet, so the assignment is marshalled there through the Dispatcher.
             this.Dispatcher.Invoke(() =>
             {
-                if (temp != null)
+                if (temp != null && !ReportCardHub.Templates.Contains(Model.Template))
                     Model.Template = temp;
             });
         }
@@ -218,6 +219,7 @@ namespace Exams.Views
 
         public override void Dispose()
         {
+            ReportCardHub.Modified -= this._setModel;
             base.Dispose();
             PreferenceFactory.Save(this);
         }

@@ -59,7 +59,9 @@ namespace Exams.Views
 
 		private void _setPreferences()
 		{
-			PreferenceFactory.Query(this);
+			var prefs = PreferenceFactory.Query(this);
+			Scale = prefs.Get("Scale", 1d);
+			IsPaneOpened = prefs.Get("Pane.Width", 0d) > 0;
 		}
 				
 		public void GetPreferences(System.Collections.Generic.IDictionary<string,object> h)

@@ -105,7 +105,7 @@ namespace Exams.Views
             }
             if (e.Key == Key.Delete && !entryCell.IsOpen && !(entryCell.Entry is null) && Exam.IsModifiable)
             {
-                entryCell.Entry.Value = null;
+                History.Execute(new EditCommand<EntryBase>(entryCell.Entry, new System.Collections.Generic.Dictionary<string, object> { { "Value", null } }));
             }
         }
 

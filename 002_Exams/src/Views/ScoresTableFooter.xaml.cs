@@ -16,5 +16,7 @@ namespace Exams.Views
         }
 
         public ScoresTableFooterViewModel Model { get; }
+
+        private void _showProgress(object sender, System.Windows.RoutedEventArgs e) => new ScoresInputProgress().ShowDialog();
     }
 }

@@ -11,7 +11,8 @@ namespace Exams.Views
     /// </summary>
     public class SheetBase : UserControl
     {
-        public static readonly DependencyProperty ScaleProperty = DependencyProperty.Register("Scale", typeof(double), typeof(SheetBase), new PropertyMetadata(1.0));
+        public static readonly DependencyProperty ScaleProperty = DependencyProperty.Register("Scale", typeof(double), typeof(SheetBase), new PropertyMetadata(1.0,
+            (d, e) => ((SheetBase)d).LayoutTransform = new System.Windows.Media.ScaleTransform((double)e.NewValue, (double)e.NewValue)));
 
         public SheetBase()
         {

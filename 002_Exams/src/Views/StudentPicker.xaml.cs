@@ -70,7 +70,7 @@ namespace Exams.Views
             _setPreferences();
             SizeToContent = SizeToContent.Manual;
             ResizeMode = ResizeMode.CanResizeWithGrip;
-            View = CollectionViewSource.GetDefaultView(_lv.ItemsSource) as CollectionView;
+            View = CollectionViewSource.GetDefaultView(Students) as CollectionView;
             View.Filter = _Filter;
         }
 

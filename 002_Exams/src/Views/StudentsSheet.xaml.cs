@@ -110,7 +110,7 @@ namespace Exams.Views
 		{
 			var input = new InputForm(string.Empty);
 			var values = new string[] { nameof(Person.LastName), nameof(Person.FirstName), nameof(Person.Id), nameof(Person.Birthdate), nameof(Person.PlaceOfBirth) };
-			var display = new string[] { Properties.Resources.LastName, Properties.Resources.LastName, Properties.Resources.Id, Properties.Resources.Birthdate, Properties.Resources.PlaceOfBirth };
+			var display = new string[] { Properties.Resources.LastName, Properties.Resources.FirstName, Properties.Resources.Id, Properties.Resources.Birthdate, Properties.Resources.PlaceOfBirth };
 			// The choice is a property name string and defaults to LastName; SortDescription later
 			// sorts by that property.
 			input.AddSelection("Sort", values, display, values.First(), InputFormDisplay.List);
@@ -182,6 +182,12 @@ namespace Exams.Views
 		#endregion
 
 		public string PreferenceId => "Spaces/Students";
+
+		private void _showSummary(object sender, RoutedEventArgs e)
+		{
+			if (Model.DisplayModel.Student != null)
+				new StudentResultSummary { Student = Model.DisplayModel.Student }.ShowDialog();
+		}
 
 		private void _searching_student(object sender, string value)
 		{

@@ -106,6 +106,7 @@ namespace Exams.Views
 
         private void _download(object obj)
         {
+            Misc.BeginStudentCardProviderDownload();
         }
 
         /// <summary>

@@ -142,8 +142,8 @@ namespace Exams.Views
 
         private void _deleteStudent()
         {
-            var t = GetSelectedStudents();
-            if (t != null)
+            var t = GetSelectedStudents()?.ToList();
+            if (t != null && t.Any())
             {
                 var first = Instance.Students.IndexOf(t.ElementAt(0));
 
@@ -171,9 +171,9 @@ namespace Exams.Views
 
         private void _editStudent()
         {
-            if (Instance.IsModifiable)
+            if (Instance.IsModifiable && ParentModel.Student != null)
             {
-                Misc.JumpToAddingStudent();
+                (Viewer.Current.Sheet as StudentsSheet)?.Model.Edition.BeginEdit(ParentModel.Student);
             }
         }
 

@@ -1,0 +1,148 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Exams.Helpers;
+using Exams.Models;
+using Exams.Rating;
+using Exams.ViewModels;
+using ICSharpCode.SharpZipLib.Zip;
+using Xunit;
+
+namespace Exams.Tests.Requests
+{
+    /// <summary>
+    /// Request against the stand-in service, started here on a free loopback port with a temporary data folder.
+    /// </summary>
+    public class RequestTests : IDisposable
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        readonly global::WebService.Service service;
+        readonly RatingTemplate template = new RatingTemplate("Standard", 20, new[] { "fr" });
+
+        public RequestTests()
+        {
+            foreach (var version in new[] { "1.1.0", "1.2.0" })
+            {
+                Directory.CreateDirectory(Path.Combine(folder, "update", version));
+                File.WriteAllBytes(Path.Combine(folder, "update", version, "setup.exe"), new byte[version == "1.2.0" ? 3000 : 10]);
+            }
+            File.WriteAllText(Path.Combine(folder, "accounts.txt"), "school secret\n");
+
+            var provider = Path.Combine(folder, "provider", "Cards");
+            Directory.CreateDirectory(provider);
+            File.WriteAllText(Path.Combine(provider, "Manifest.xml"),
+                "<Manifest For=\"Exams\" Version=\"3.0\"><ReportCard Name=\"Cards\" Id=\"cards-1\" Types=\"-\" Path=\"Cards.dll\" /></Manifest>");
+            Directory.CreateDirectory(Path.Combine(folder, "report-cards"));
+            new FastZip().CreateZip(Path.Combine(folder, "report-cards", "cards.zip"), Path.Combine(folder, "provider"), true, null);
+
+            template.Stops[0] = new[] { "Faible" };
+            template.Stops[10] = new[] { "Passable" };
+            Directory.CreateDirectory(Path.Combine(folder, "rating-templates"));
+            var ratings = new RatingService();
+            ratings.Initialize(Path.Combine(folder, "rating-templates"));
+            ratings.Add(template);
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            service = new global::WebService.Service(port, folder);
+            service.Start();
+
+            // ServiceAddress is an application setting of the program; here it points at the stand-in
+            var settings = typeof(Request).Assembly.GetType("Exams.Properties.Settings").GetProperty("Default").GetValue(null);
+            settings.GetType().GetProperty("Item", typeof(object), new[] { typeof(string) }).SetValue(settings, service.Address, new object[] { "ServiceAddress" });
+        }
+
+        public void Dispose()
+        {
+            service.Stop();
+            Directory.Delete(folder, true);
+        }
+
+        static async Task<T> Bounded<T>(Task<T> task)
+        {
+            Assert.Same(task, await Task.WhenAny(task, Task.Delay(10000)));
+            return await task;
+        }
+
+        static Task<DownloadRequest> Download(string action, params string[] nameValuePairs)
+        {
+            var done = new TaskCompletionSource<DownloadRequest>();
+            var request = new DownloadRequest();
+            request.Completed += x => done.TrySetResult(x);
+            request.Failed += x => done.TrySetResult(x);
+            Request.DownloadFromAction(action, request, nameValuePairs);
+            return Bounded(done.Task);
+        }
+
+        [Fact]
+        public async Task UpdateCheck_OffersTheHighestVersionWithItsInstaller()
+        {
+            var result = await Bounded(Request.Get<UpdateModel.UpdateResult>("update", "version", "1.0.0.0", "Edition", "Personal", "Channel", "Release"));
+
+            Assert.True(result.IsSuccess);
+            Assert.Equal("1.2.0", result.Result.Version);
+            Assert.Equal(3000, result.Result.Length);
+            Assert.Equal("setup.exe", result.Result.FileName);
+            Assert.Equal(service.Address + "files/update/1.2.0/setup.exe", result.Result.DownloadLink);
+            Assert.NotNull(result.Result.LastModified);
+        }
+
+        [Fact]
+        public async Task ReportCardProviders_ListEachZipByItsManifest()
+        {
+            var result = await Bounded(Request.Get<ReportcardInfo[]>("report-card-providers", "version", "1.0.0.0", "accessId", "school", "accessKey", "secret"));
+
+            var info = Assert.Single(result.Result);
+            Assert.Equal("cards-1", info.Id);
+            Assert.Equal("Cards", info.Name);
+            Assert.Equal(service.Address + "files/report-cards/cards.zip", info.DownloadLink);
+        }
+
+        [Theory]
+        [InlineData("report-card-providers", "wrong", HttpStatusCode.Unauthorized)]
+        [InlineData("get-student-card-providers", "secret", HttpStatusCode.NotFound)]
+        public async Task ProviderLists_AreRefusedToUnknownAccountsAndMissingWhenEmpty(string action, string key, HttpStatusCode status)
+        {
+            var result = await Bounded(Request.Get<ReportcardInfo[]>(action, "accessId", "school", "accessKey", key));
+
+            Assert.False(result.IsSuccess);
+            Assert.True(result.IsServerError);
+            Assert.Equal(status, result.StatusCode);
+        }
+
+        [Fact]
+        public async Task RatingTemplate_DownloadsToAFileTheRatingServiceReads()
+        {
+            var request = await Download("download-rating-template", "id", template.Id, "version", "2.0");
+
+            var downloaded = new RatingService().Deserialize(request.FileName);
+            Assert.Equal(template.Id, downloaded.Id);
+            Assert.Equal("Standard", downloaded.Name);
+            Assert.Equal(new[] { 0d, 10d }, downloaded.Stops.Keys.OrderBy(x => x));
+        }
+
+        [Fact]
+        public async Task Download_OfAnUnknownItem_FailsWithTheServersStatus()
+        {
+            var request = await Download("download-rating-template", "id", "none", "version", "2.0");
+
+            Assert.True(request.IsServerError);
+            Assert.Equal(HttpStatusCode.NotFound, request.Code);
+        }
+
+        [Fact]
+        public async Task Activation_IsRefused()
+        {
+            var result = await Bounded(Request.Get<string>("activate", "trial", "false", "key", "ABCD", "device", "device-id", "version", "1.0.0.0"));
+
+            Assert.False(result.IsSuccess);
+            Assert.True(result.IsServerError);
+            Assert.Equal(HttpStatusCode.Forbidden, result.StatusCode);
+        }
+    }
+}
