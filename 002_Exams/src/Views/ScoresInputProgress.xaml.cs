@@ -78,7 +78,8 @@ namespace Exams.Views
             if (Viewer.Current.Sheet is InputSheet sheet)
             {
                 ex = sheet.Exam as ExamA1;
-            } else return;
+            }
+            if (ex == null) return;
             if (SelectedScope == 0) //Exam
             {
                 entries = ex.Session.Students.SelectMany(x => ex.Session.Modules.Select(y => ex.GetEntry(x, y))).ToList();
