@@ -415,7 +415,7 @@ namespace Exams.ViewModels
 
             // True if any of these listed flags is set; a single error among them makes the whole
             // form invalid.
-            var bb = new[] { IsBirthdateError,IsPlaceOfBirthError,IsFirstName2Error,IsLastName2Error,
+            var bb = new[] { IsBirthdateError,IsPlaceOfBirthError,IsFirstNameError,IsLastNameError,IsFirstName2Error,IsLastName2Error,
                 IsPlaceOfBirth2Error,IsIdError,IsPhoneError, IsFullNameError, IsFullName2Error}.Any(x => x);
 
             // Valid requires the name rules in nameOk, no listed error flag set, and a first name
