@@ -439,7 +439,17 @@ namespace Exams.Views {
         private void _openInWord(object sender, RoutedEventArgs e) => OpenInWord();
 
         private void _add_supplement(object sender, RoutedEventArgs e) {
-
+            if (SelectedCell?.Student == null || !Exam.IsModifiable) return;
+            Supplement = Exam.Supplements[SelectedCell.Student];
+            var form = new InputForm(SelectedCell.Student.FullName);
+            form.AddDouble("Supplement", Supplement.Value, -Exam.Session.Ceiling, Exam.Session.Ceiling);
+            form.AddText("Reason", Supplement.Reason ?? string.Empty, 0, 255);
+            form.ShowDialog();
+            if (!form.Result.IsValid) return;
+            History.Execute(new EditCommand<Supplement>(Supplement, new Dictionary<string, object> {
+                { nameof(Supplement.Value), form.Result.Get<double>(0) },
+                { nameof(Supplement.Reason), form.Result.Get<string>(1) }
+            }));
         }
 
         private TextTable GatherPrintData() {

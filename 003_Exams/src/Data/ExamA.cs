@@ -15,7 +15,9 @@ namespace Exams.Data {
         protected override void AddStudent(Student student) {
             Table.Add(student);
 
-            SupplementsCollection.Add(student, new Supplement(student));
+            var supplement = new Supplement(student);
+            supplement.Modified += OnSupplementModified;
+            SupplementsCollection.Add(student, supplement);
 
             foreach (var module in Session.Modules) {
                 var entry = new ModuleEntry(student, module);

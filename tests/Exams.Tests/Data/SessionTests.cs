@@ -119,6 +119,18 @@ namespace Exams.Tests.Data
             Assert.Equal(13.5, seen.Parameter);
         }
 
+        [Fact]
+        public void SupplementOfAStudent_IsKeptByTheExam_AndRaisedThroughIt()
+        {
+            Supplement seen = null;
+            exam.SupplementModified += (o, e) => seen = e.Origin as Supplement;
+
+            exam.Supplements[a].Value = 1.5;
+
+            Assert.Same(exam.Supplements[a], seen);
+            Assert.Equal(1.5, exam.Supplements[a].Value);
+        }
+
         [Theory]
         [InlineData(null, 0d)]
         [InlineData(double.NaN, double.NaN)]
