@@ -587,7 +587,7 @@ namespace Exams.ViewModels
 
         /// <summary>
         /// A committed template is reloaded from Source and edit mode ends. An uncommitted one is
-        /// removed, and the first remaining template, or nothing, is selected.
+        /// removed, edit mode ends too, and the first remaining template, or nothing, is selected.
         /// </summary>
         private void _cancel(object param)
         {
@@ -600,6 +600,7 @@ namespace Exams.ViewModels
             {
                 Templates.Remove(SelectedTemplate);
                 SelectedTemplate = Templates.FirstOrDefault();
+                IsEdition = false;
             }
         }
 
