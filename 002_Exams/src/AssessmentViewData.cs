@@ -23,6 +23,7 @@ namespace Exams
             Datamap = resultData;
             Formatter = value => value.ToString();
             ColumnChartSeriesCollection = new SeriesCollection();
+            PieChartColors = new ColorsCollection { System.Windows.Media.Colors.SeaGreen, System.Windows.Media.Colors.IndianRed };
             _init();
             _initSeries();
         }
