@@ -141,8 +141,9 @@ namespace Exams
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
                     var path = dialog.FileName;
+                    if (!Save(path)) return false;
                     RecentFilesManager.Add(path);
-                    return Save(path);
+                    return true;
                 }
                 else return false;
             }

@@ -26,7 +26,8 @@ namespace Exams
         {
             ProviderDirectory = Env.Expand(@"$ProgramData$\Report cards");
             Providers.CollectionChanged += Providers_CollectionChanged;
-            Load();
+            // once the message loop runs, so that the loading ends on the UI thread
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => Load()));
         }
 
         private static void Providers_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

@@ -79,6 +79,7 @@ namespace Exams
             // The folders the program writes to without creating them
             foreach (var folder in new[] { "Activity", "Updates", "Startup" })
                 Directory.CreateDirectory(Env.ExpandAll(@"$ProgramData$\" + folder));
+            Directory.CreateDirectory(Paths.GetReportCardLocation());
         }
 
         private void ExecuteUpdate()

@@ -58,7 +58,8 @@ namespace Exams
             ProviderDirectory = Env.Expand(@"$ProgramData$\Student cards");
 
             Providers.CollectionChanged += Providers_CollectionChanged;
-            Load();
+            // once the message loop runs, so that the loading ends on the UI thread
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => Load()));
         }
 
         public static void Delete(LocalStudentCardProvider provider)

@@ -36,7 +36,7 @@ namespace Exams.ViewModels
             Instance = Document.Current.Instance;
             StudentList = new ListCollectionView(Instance.Students);
             Session = Instance.Sessions.FirstOrDefault();
-            PrintCommand = new BasicCommand(x => Command?.Invoke("Print"));
+            PrintCommand = new BasicCommand(x => Command?.Invoke("Print"), x => Template != null);
             PrintExCommand = new BasicCommand(x => Command?.Invoke("PrintEx"));
             ExportCommand = new BasicCommand(_export);
         }

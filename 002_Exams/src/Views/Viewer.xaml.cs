@@ -52,7 +52,11 @@ namespace Exams.Views
         /// <summary>
         /// False from the first change of the document until it is saved
         /// </summary>
-        public bool IsSaved { get; set; } = true;
+        /// <summary>
+        /// No unsaved change; a save (or save as) sets it, and the title follows the file's name
+        /// </summary>
+        public bool IsSaved { get => _isSaved; set { _isSaved = value; if (value) _setTitle(); } }
+        private bool _isSaved = true;
 
         public bool DisplayRibbon { get; set; }
 
@@ -91,7 +95,6 @@ namespace Exams.Views
         public void Save()
         {
             IOManager.Save();
-            _setTitle();
         }
 
         /// <summary>
