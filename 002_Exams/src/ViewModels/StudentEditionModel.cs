@@ -306,7 +306,7 @@ namespace Exams.ViewModels
             Student.FirstName = FirstName;
             Student.LastName = LastName;
             Student.Id = Id;
-            Student.Birthdate = b;
+            Student.Birthdate = Year.HasValue && Month.HasValue && Day.HasValue ? b : (DateTime?)null;
             Student.PlaceOfBirth = PlaceOfBirth;
             Student.Sex = IsMale ? Sex.Male : Sex.Female;
             Student.Phone = Phone;
@@ -319,10 +319,7 @@ namespace Exams.ViewModels
                 Student.PlaceOfBirthL1 = PlaceOfBirth2;
             }
 
-            // The student is appended to the instance, and the given history is then cleared, so
-            // undo steps recorded before the add are dropped.
-            Instance.Students.Add(Student);
-            history.Clear();
+            History.Execute(new StudentAdditionCommand(Student));
 
         }
 

@@ -66,8 +66,7 @@ namespace Exams.Views
 
             if (sheet != null)
             {
-                Views.Viewer.Current.Sheets.Add(sheet);
-                Views.Viewer.Current.Switch(sheet.Type);
+                if (!Views.Viewer.Current.Switch(sheet.Type)) Views.Viewer.Current.SwitchToNewSheet(sheet);
                 IOManager.MainWindow.IsBackstageOpened = false;
             }
         }

@@ -62,7 +62,7 @@ namespace Exams.Views
                 if (command is EditCommand<Exams.Data.ModuleA1> sel)
                     (Page as ControlModulesPage).Model.Module = sel.Item;
             }
-            else if (!(Page is ControlSessionsPage))
+            else if (!(Page is ControlSessionsPage) && !(Page is ControlModulesPage))
             {
                 SelectedIndex = 0;
             }
