@@ -26,7 +26,7 @@ namespace Exams.Tests.Files
             // Bytes after the content are not the package's: the reader looks for the zip's end from the end.
             file.Write(new byte[100], 0, 100);
 
-            var sub = (Stream)Activator.CreateInstance(Type.GetType("Exams.SubStream, Exams", true), file, 56, 56 + (int)zip.Length);
+            var sub = new SubStream(file, 56, 56 + (int)zip.Length);
             using (var package = Package.Open(sub, FileMode.Open, FileAccess.Read))
             using (var reader = new StreamReader(package.GetPart(PartUri).GetStream()))
                 Assert.Equal("<a/>", reader.ReadToEnd());
@@ -39,7 +39,7 @@ namespace Exams.Tests.Files
         public void Seeking_counts_from_the_start_of_the_content(SeekOrigin origin, long offset, long expected)
         {
             var file = new MemoryStream(new byte[30]);
-            var sub = (Stream)Activator.CreateInstance(Type.GetType("Exams.SubStream, Exams", true), file, 10, 20);
+            var sub = new SubStream(file, 10, 20);
             sub.Position = 5;
 
             Assert.Equal(expected, sub.Seek(offset, origin));

@@ -53,8 +53,7 @@ namespace Exams.Tests.Requests
             service.Start();
 
             // ServiceAddress is an application setting of the program; here it points at the stand-in
-            var settings = typeof(Request).Assembly.GetType("Exams.Properties.Settings").GetProperty("Default").GetValue(null);
-            settings.GetType().GetProperty("Item", typeof(object), new[] { typeof(string) }).SetValue(settings, service.Address, new object[] { "ServiceAddress" });
+            Exams.Properties.Settings.Default["ServiceAddress"] = service.Address;
         }
 
         public void Dispose()
