@@ -63,8 +63,9 @@ namespace Exams
                 return;
             }
 
-            var values = Datamap.Averages.Select(x => x.Value)
+            var values = Datamap.Averages.Select(x => x.Value).Where(x => !double.IsNaN(x))
                 .ToArray();
+            if (values.Length == 0) return;
 
             Average = Document.Current.Instance.Math.Round(values.Average());
             Highest = values.Max();

@@ -33,7 +33,7 @@ namespace Exams.ViewModels
             FilterCommand = new BasicCommand(_filter);
             // Clears the page filter by passing null but leaves FilterRule as it was, so the next
             // filter dialog opens with the last rule.
-            UndoFilterCommand = new BasicCommand(x => { Page.Filter(null); });
+            UndoFilterCommand = new BasicCommand(x => { Page?.Filter(null); });
             // Only a change of IsFullYear to true runs the callback that clears the other flags
             // and creates the full-year page; if it is already true, nothing is rebuilt.
             SelectFullYearCommand = new BasicCommand(x => { IsFullYear = true; });
@@ -50,7 +50,9 @@ namespace Exams.ViewModels
         private void _filter(object obj)
         {
             if (Page == null) return;
-            var frm = new Exams.Views.ResultsFilterDialog(Instance, FilterRule);
+            var frm = IsModule ? new Exams.Views.ResultsFilterDialog(Module, FilterRule)
+                : IsSession ? new Exams.Views.ResultsFilterDialog(Session, FilterRule)
+                : new Exams.Views.ResultsFilterDialog(Instance, FilterRule);
             frm.ShowDialog();
             if (frm.GetRule() != null && Page != null)
                 Page.Filter(FilterRule = frm.GetRule());
@@ -69,6 +71,7 @@ namespace Exams.ViewModels
                 // ModuleSession must be set first: the Module callback reads it to build the
                 // ModuleResults page, and setting ModuleSession alone triggers nothing.
                 ModuleSession = vue.Session;
+                Module = null;
                 Module = vue.SelectedItem;
                 return true;
             }
@@ -122,8 +125,8 @@ namespace Exams.ViewModels
             vue.ShowDialog();
             if (vue.SelectedItem != null)
             {
-                // Picking the same session again leaves the value unchanged, so no callback runs
-                // and no new page is built.
+                // Cleared first, so that picking the same session again builds its page again
+                Session = null;
                 Session = vue.SelectedItem;
                 return true;
             }

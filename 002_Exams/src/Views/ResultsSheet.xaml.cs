@@ -54,6 +54,8 @@ namespace Exams.Views
             InitializeComponent();
 			Footer = new ResultsSheetFooter(this);
             Model = new ResultsSheetViewModel() { Instance = Document.Current.Instance };
+            // the Assessment button's parameter is bound once the page is loaded
+            Loaded += (s, e) => Commands.ApplicationCommandManager.InvalidateRequerySuggested();
             _setPreferences();
         }
 

@@ -80,7 +80,7 @@ namespace Exams.Data {
 
             foreach (var student in students) {
                 var values = _maps.Where(x => x.Session.Includes(student));
-                var average = values.Average(x => x.Averages[student]);
+                var average = values.Any() ? values.Average(x => x.Averages[student]) : double.NaN;
 
                 Averages.Add(student, Instance.Math.Round(average));
             }

@@ -107,6 +107,17 @@ namespace Exams.Tests.Data
         }
 
         [Fact]
+        public void FullYear_AStudentInNoSessionHasNoAverage()
+        {
+            s1.Exclude(c);
+            s2.Exclude(c);
+
+            var year = new InstanceResult(cls, c);
+
+            Assert.True(double.IsNaN(year.Averages[c]));
+        }
+
+        [Fact]
         public void ExamWeight_AndModuleA2Weight_MultiplyBothScoreAndCeiling()
         {
             var x = new ModuleA2(cls, "X", 20, 3);
