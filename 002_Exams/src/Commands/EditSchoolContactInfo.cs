@@ -11,6 +11,7 @@ namespace Exams.Commands
         /// <param name="parameter">Paramètre de la commande</param>
         public override void Execute(object parameter)
         {
+            Misc.EditSchoolEmails();
         }
     }
 }

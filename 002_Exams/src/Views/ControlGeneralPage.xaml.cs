@@ -13,7 +13,6 @@ namespace Exams.Views
         public ControlGeneralPage(InstanceBase instance)
         {
             Instance = instance;
-            EditEmailsCommand = new BasicCommand(x => Misc.EditSchoolEmails());
             EditLogoCommand = new BasicCommand(x => Misc.EditSchoolLogo());
             LockCommand = new BasicCommand(x => { if (Instance.IsLocked) Misc.Unlock(Instance); else Misc.Lock(Instance); });
             SealCommand = new BasicCommand(x => { if (Instance.IsSealed) Misc.UnsealClass(Instance); else Misc.SealClass(Instance); });
@@ -21,8 +20,6 @@ namespace Exams.Views
         }
 
         public InstanceBase Instance { get; }
-
-        public ICommand EditEmailsCommand { get; }
 
         public ICommand EditLogoCommand { get; }
 
