@@ -106,7 +106,7 @@ namespace Exams
                     break;
             }
         }
-        private void SwitchOrNew<T>() where T:SheetBase,new()
+        internal void SwitchOrNew<T>() where T:SheetBase,new()
         {
             SheetBase sheet = ((this.View as Viewer).Sheets).FirstOrDefault(x=>typeof(T) == x.GetType());
             if(sheet == null)

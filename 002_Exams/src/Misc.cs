@@ -138,7 +138,6 @@ namespace Exams
                     if (picker.SelectedStudents != null)
                     {
                         picker.SelectedStudents.ToList().ForEach(x => session.Include(x));
-                        Viewer.Current.IsSaved = false;
                     }
                 }
             }
@@ -161,7 +160,6 @@ namespace Exams
                 Document.Current.Language = form.Result.Get<string>(0);
                 if (Document.Current.IsMultilingual)
                     Document.Current.AltLanguage = form.Result.Get<string>(1);
-                Viewer.Current.IsSaved = false;
             }
         }
 
@@ -250,7 +248,6 @@ namespace Exams
                     if (picker.SelectedStudents != null)
                     {
                         picker.SelectedStudents.ToList().ForEach(x => session.Exclude(x));
-                        Viewer.Current.IsSaved = false;
                     }
                 }
             }

@@ -6,14 +6,12 @@ namespace Exams.Converters
 {
     /// <summary>
     /// Converts a person or another identifiable item into its picture, or the default picture of
-    /// the person's sex when it has none; other values give null. The picture store is initialized
-    /// on first use, since the control sheet may ask before the students sheet has opened it.
+    /// the person's sex when it has none; other values give null.
     /// </summary>
     internal class ItemImageSourceConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            ImageHub.Initialize();
             return value is IIdentifiable item ? ImageHub.GetBitmapOrDefault(item) : null;
         }
 

@@ -51,24 +51,20 @@ namespace Exams.Views
         {
             var control = ((Button)sender).Tag?.ToString() ?? string.Empty;
 
-            SheetBase sheet = null;
+            var main = IOManager.MainWindow;
 
             switch (control)
             {
-                case "results": sheet = new ResultsSheet(); break;
-                case "cards": sheet = new ReportCardSheet(); break;
-                case "students": sheet = new StudentsSheet(); break;
-                case "ses": sheet = new ControlSheet(); break;
-                case "sct": sheet = new InputSheet(); break;
-                case "StudentCard": sheet = new StudentCardSheet(); break;
-                    case "documentation" : sheet = new DocumentationSheet(); break;
+                case "results": main.SwitchOrNew<ResultsSheet>(); break;
+                case "cards": main.SwitchOrNew<ReportCardSheet>(); break;
+                case "students": main.SwitchOrNew<StudentsSheet>(); break;
+                case "ses": main.SwitchOrNew<ControlSheet>(); break;
+                case "sct": main.SwitchOrNew<InputSheet>(); break;
+                case "StudentCard": main.SwitchOrNew<StudentCardSheet>(); break;
+                    case "documentation" : main.SwitchOrNew<DocumentationSheet>(); break;
+                default: return;
             }
-
-            if (sheet != null)
-            {
-                if (!Views.Viewer.Current.Switch(sheet.Type)) Views.Viewer.Current.SwitchToNewSheet(sheet);
-                IOManager.MainWindow.IsBackstageOpened = false;
-            }
+            main.IsBackstageOpened = false;
         }
         
         public FileTemplateSetup SetupView

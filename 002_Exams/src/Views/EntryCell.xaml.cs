@@ -16,6 +16,11 @@ namespace Exams.Views
     {
         public static string OverrideString { get; } = "-";
 
+        /// <summary>
+        /// A score as the cell shows it: empty for no score, OverrideString for an absence
+        /// </summary>
+        public static string Format(double? value) => value == null ? string.Empty : double.IsNaN(value.Value) ? OverrideString : value.Value.ToString();
+
         public static readonly DependencyProperty EntryProperty =
             DependencyProperty.Register("Entry", typeof(EntryBase), typeof(EntryCell), new PropertyMetadata(null, _entryChanged));
 
@@ -43,7 +48,7 @@ namespace Exams.Views
         private void _show()
         {
             var value = Entry?.Value;
-            _text.Text = value == null ? string.Empty : double.IsNaN(value.Value) ? OverrideString : value.Value.ToString();
+            _text.Text = Format(value);
         }
 
         /// <summary>

@@ -206,7 +206,7 @@ namespace Exams.Views
                     // Scores are formatted with the current culture, so 12.5 becomes "12,5" under a
                     // French locale; an empty score leaves its cell empty, an absence shows OverrideString.
                     var value = item.Entry.Value;
-                    table.Rows.Add(new[] { item.Student.FullName, value == null ? string.Empty : double.IsNaN(value.Value) ? EntryCell.OverrideString : value.Value.ToString() });
+                    table.Rows.Add(new[] { item.Student.FullName, EntryCell.Format(value) });
                 }
 
                 // The selected subject's name titles the document, which is saved and then opened

@@ -55,7 +55,6 @@ namespace Exams.Views
             var sheet = d as StudentCardSheet;
             if (sheet.CardTemplate != null)
             {
-                ImageHub.Initialize();
                 sheet.CardTemplate.Provider.Provider.ConfigurePhotoPath(Path.GetDirectoryName(ImageHub.GetImagePath(sheet.Instance, string.Empty)), "Uid", null);
             }
             sheet._refresh();

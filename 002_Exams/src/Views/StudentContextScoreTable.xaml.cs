@@ -76,7 +76,7 @@ namespace Exams.Views
                 foreach (var item in Model.Collection)
                 {
                     var value = item.Entry?.Value;
-                    table.Rows.Add(new[] { item.Module.Name, value == null ? string.Empty : double.IsNaN(value.Value) ? EntryCell.OverrideString : value.Value.ToString() });
+                    table.Rows.Add(new[] { item.Module.Name, EntryCell.Format(value) });
                 }
                 new WordTable(filename, Model.Student.FullName, table).Save();
                 Helper.OpenInWord(filename, true);

@@ -50,10 +50,8 @@ namespace Exams.Views
         public Data.InstanceBase Instance => _document.Instance;
 
         /// <summary>
-        /// False from the first change of the document until it is saved
-        /// </summary>
-        /// <summary>
-        /// No unsaved change; a save (or save as) sets it, and the title follows the file's name
+        /// False from the first change of the document until it is saved; a save (or save as) sets it,
+        /// and the title follows the file's name
         /// </summary>
         public bool IsSaved { get => _isSaved; set { _isSaved = value; if (value) _setTitle(); } }
         private bool _isSaved = true;

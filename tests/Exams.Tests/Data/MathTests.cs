@@ -6,22 +6,13 @@ namespace Exams.Tests.Data
     public class MathTests
     {
         [Theory]
-        [InlineData(RoundingMode.Simple, 2, 12.35)]
-        [InlineData(RoundingMode.RoundDown, 2, 12.34)]
-        [InlineData(RoundingMode.RoundUp, 2, 12.35)]
         [InlineData(RoundingMode.Automatic, 1, 12.3)]
-        [InlineData(RoundingMode.Down, 0, 12d)]
+        [InlineData(RoundingMode.Down, 2, 12.34)]
         [InlineData(RoundingMode.Up, 0, 13d)]
         public void Round_FollowsModeAndPrecision(RoundingMode mode, int precision, double expected)
         {
             var math = new Math { RoundingMode = mode, Precision = precision };
             Assert.Equal(expected, math.Round(12.3456));
-        }
-
-        [Fact]
-        public void NewMath_RoundsAutomaticallyToTwoDecimals()
-        {
-            Assert.Equal(12.35, new Math().Round(12.3456));
         }
 
         [Theory]

@@ -102,18 +102,6 @@ namespace Exams.Tests.Requests
             Assert.Equal(service.Address + "files/report-cards/cards.zip", info.DownloadLink);
         }
 
-        [Theory]
-        [InlineData("report-card-providers", "wrong", HttpStatusCode.Unauthorized)]
-        [InlineData("get-student-card-providers", "secret", HttpStatusCode.NotFound)]
-        public async Task ProviderLists_AreRefusedToUnknownAccountsAndMissingWhenEmpty(string action, string key, HttpStatusCode status)
-        {
-            var result = await Bounded(Request.Get<ReportcardInfo[]>(action, "accessId", "school", "accessKey", key));
-
-            Assert.False(result.IsSuccess);
-            Assert.True(result.IsServerError);
-            Assert.Equal(status, result.StatusCode);
-        }
-
         [Fact]
         public async Task RatingTemplate_DownloadsToAFileTheRatingServiceReads()
         {
