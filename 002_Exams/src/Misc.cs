@@ -209,16 +209,19 @@ namespace Exams
             form.ShowDialog();
             if (form.Result.IsValid)
             {
-                s.Town = form.Result.Get<string>(iadd);
-                s.State = form.Result.Get<string>(iver);
-                s.Address = form.Result.Get<string>(itow);
+                var prs = new Dictionary<string, object>
+                {
+                    { "Town", form.Result.Get<string>(iadd) },
+                    { "State", form.Result.Get<string>(iver) },
+                    { "Address", form.Result.Get<string>(itow) }
+                };
                 if (ms)
                 {
-                    s.TownL1 = form.Result.Get<string>(iadd2);
-                    s.StateL1 = form.Result.Get<string>(iver2);
-                    s.AddressL1 = form.Result.Get<string>(itow2);
+                    prs.Add("TownL1", form.Result.Get<string>(iadd2));
+                    prs.Add("StateL1", form.Result.Get<string>(iver2));
+                    prs.Add("AddressL1", form.Result.Get<string>(itow2));
                 }
-                Viewer.Current.IsSaved = false;
+                History.Execute(new EditCommand<School>(s, prs));
             }
         }
 
@@ -365,9 +368,9 @@ namespace Exams
                 form.ShowDialog();
                 if (form.Result.IsValid)
                 {
-                    family.Name = form.Result.Get<string>(0);
-                    if (Document.Current.IsMultilingual) family.NameL1 = form.Result.Get<string>(1);
-                    Viewer.Current.IsSaved = false;
+                    var prs = new Dictionary<string, object> { { "Name", form.Result.Get<string>(0) } };
+                    if (Document.Current.IsMultilingual) prs.Add("NameL1", form.Result.Get<string>(1));
+                    History.Execute(new EditCommand<ModuleFamily>(family, prs));
                 }
             }
         }
@@ -392,9 +395,9 @@ namespace Exams
                 form.ShowDialog();
                 if (form.Result.IsValid)
                 {
-                    family.Name = form.Result.Get<string>(0);
-                    if (Document.Current.IsMultilingual) family.NameL1 = form.Result.Get<string>(1);
-                    Viewer.Current.IsSaved = false;
+                    var prs = new Dictionary<string, object> { { "Name", form.Result.Get<string>(0) } };
+                    if (Document.Current.IsMultilingual) prs.Add("NameL1", form.Result.Get<string>(1));
+                    History.Execute(new EditCommand<ModuleFamily>(family, prs));
                 }
             }
         }
@@ -945,8 +948,11 @@ namespace Exams
             form.ShowDialog();
             if (form.Result.IsValid)
             {
-                math.Precision = (int)form.Result.Get<ObjectEncapsulator>(1).Value;
-                math.RoundingMode = (RoundingMode)form.Result.Get<ObjectEncapsulator>(0).Value;
+                History.Execute(new EditCommand<Data.Math>(math, new Dictionary<string, object>
+                {
+                    { "Precision", (int)form.Result.Get<ObjectEncapsulator>(1).Value },
+                    { "RoundingMode", (RoundingMode)form.Result.Get<ObjectEncapsulator>(0).Value }
+                }));
             }
         }
 
@@ -1168,11 +1174,17 @@ namespace Exams
             form.ShowDialog();
             if (form.Result.IsValid)
             {
-                instance.Ceiling = form.Result.Get<double>(0);
-                instance.Tolerance = form.Result.Get<double>(1);
-                instance.Math.Precision = form.Result.Get<int>(2);
-                instance.Math.RoundingMode = form.Result.Get<RoundingMode>(3);
-                Viewer.Current.IsSaved = false;
+                History.Execute(new CommandCollection(
+                    new EditCommand<InstanceBase>(instance, new Dictionary<string, object>
+                    {
+                        { "Ceiling", form.Result.Get<double>(0) },
+                        { "Tolerance", form.Result.Get<double>(1) }
+                    }),
+                    new EditCommand<Data.Math>(instance.Math, new Dictionary<string, object>
+                    {
+                        { "Precision", form.Result.Get<int>(2) },
+                        { "RoundingMode", form.Result.Get<RoundingMode>(3) }
+                    })));
             }
         }
         #endregion
