@@ -117,7 +117,7 @@ namespace Exams
         private void _initColumnSeries()
         {
             var data = new Dictionary<int, double>();
-            foreach (var pair in Datamap.Averages.OrderBy(x => x.Value).ToArray())
+            foreach (var pair in Datamap.Averages.Where(x => !double.IsNaN(x.Value)).OrderBy(x => x.Value).ToArray())
             {
                 var value = (int)pair.Value;
                 if (data.ContainsKey(value))
@@ -180,6 +180,7 @@ namespace Exams
         {
             public SexData(double[] averages, double ceiling, double tolerance)
             {
+                averages = averages.Where(x => !double.IsNaN(x)).ToArray();
                 Passed = averages.Count(x => x >= ceiling / 2 - tolerance);
                 Failed = averages.Length - Passed;
                 PassedPercentage = (double)Passed / averages.Length;

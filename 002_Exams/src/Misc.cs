@@ -235,7 +235,7 @@ namespace Exams
                 {
                     inStream.CopyTo(stream);
                 }
-                Document.Current.Instance.School.Logo = stream;
+                History.Execute(new EditCommand<School>(Document.Current.Instance.School, new Dictionary<string, object> { { "Logo", stream } }));
             }
         }
 
@@ -476,14 +476,14 @@ namespace Exams
 
         internal static void UnsealClass(InstanceBase instance)
         {
-            if (!instance.IsLocked) instance.IsSealed = false;
+            if (!instance.IsLocked) History.Execute(new EditCommand<InstanceBase>(instance, new Dictionary<string, object> { { "IsSealed", false } }));
         }
 
         internal static void SealClass(InstanceBase instance)
         {
             if (instance.Sessions.Any(x => !x.IsSealed))
                 Forms.Show(Resources.CantSealClassWithUnsealSessions);
-            else if (instance.IsModifiable) instance.IsSealed = true;
+            else if (instance.IsModifiable) History.Execute(new EditCommand<InstanceBase>(instance, new Dictionary<string, object> { { "IsSealed", true } }));
         }
 
         internal static void BeginModulesImport()

@@ -1,5 +1,6 @@
 using Exams.Data;
 using System;
+using System.Collections.Generic;
 using System.Windows.Input;
 
 namespace Exams.Commands
@@ -31,10 +32,10 @@ namespace Exams.Commands
                     // Seal the session since it ma be modifiable only when unsealed
                     // This prevents breaking the command conventions in cases where
                     // the user hasn't taken the time to notice the toggle
-                    session.IsSealed = true;
+                    History.Execute(new EditCommand<SessionBase>(session, new Dictionary<string, object> { { "IsSealed", true } }));
                 }
                 else if (!session.IsLocked && session.Instance.IsModifiable)
-                    session.IsSealed = !session.IsSealed;
+                    History.Execute(new EditCommand<SessionBase>(session, new Dictionary<string, object> { { "IsSealed", !session.IsSealed } }));
             }
         }
 
