@@ -527,6 +527,7 @@ namespace Exams
                     instance1.Modules.Add(m);
                 }
             }
+            Viewer.Current.IsSaved = false;
         }
 
         private static ModuleBase _cloneModule(ModuleA module, Document document, Document destDocument)
@@ -650,6 +651,7 @@ namespace Exams
                     new2.PlaceOfBirthL1 = student.PlaceOfBirthL1;
                 }
             }
+            Viewer.Current.IsSaved = false;
         }
 
         internal static void Unlock(SessionBase session)

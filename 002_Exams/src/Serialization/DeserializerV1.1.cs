@@ -549,8 +549,14 @@ namespace Exams.Serialization
             foreach (var cnode in node.Children)
             {
                 var student = GetByRef(_students, cnode.GetProperty<string>("Student", null));
-                var module = GetByRef(_modules, cnode.GetProperty<string>("Module", null));
                 var exam = GetByRef(_exams, cnode.GetProperty<string>("Exam", null)) as ExamA1;
+                if (cnode.Name == "Supplement")
+                {
+                    exam.Supplements[student].Value = cnode.GetProperty<double>("Value", 0);
+                    exam.Supplements[student].Reason = cnode.GetProperty<string>("Reason", null);
+                    continue;
+                }
+                var module = GetByRef(_modules, cnode.GetProperty<string>("Module", null));
 
                 double? value = null;
                 if (!string.IsNullOrEmpty(cnode.GetProperty<string>("Value", null)))

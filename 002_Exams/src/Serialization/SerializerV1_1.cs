@@ -461,6 +461,15 @@ namespace Exams.Serialization
 									node.SetProperty("Value", item.Value.Value);
 							}
 						}
+						var supplement = exam.Supplements[student];
+						if (supplement.Value != 0 || !string.IsNullOrEmpty(supplement.Reason))
+						{
+							var node = entries.AppendNormal("Supplement");
+							node.SetProperty("Exam", Ref(exam));
+							node.SetProperty("Student", Ref(student));
+							node.SetProperty("Value", supplement.Value);
+							node.SetProperty("Reason", supplement.Reason);
+						}
 					}
 				}
 			}

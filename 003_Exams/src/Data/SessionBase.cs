@@ -3,7 +3,8 @@
  * follow the class's additions and removals; Include and Exclude change them for this session
  * only. Modules and module families are set by the derived class (SessionA shares the class's).
  * Each students or exams change is raised with action 81 (added) or 82 (removed) and the item as
- * parameter. A locked or sealed session is not modifiable, and its exams follow that.
+ * parameter. A locked or sealed session, or one of a locked or sealed class, is not modifiable, and its
+ * exams follow that.
  */
 using System;
 using System.Collections.ObjectModel;
@@ -41,9 +42,12 @@ namespace Exams.Data
             Type = type;
             Instance = instance;
             Name = name;
+            Math = new Math { RoundingMode = instance.Math.RoundingMode, Precision = instance.Math.Precision };
             Students.CollectionChanged += Students_CollectionChanged;
             Exams.CollectionChanged += Exams_CollectionChanged;
             Instance.StudentsCollectionModified += Instance_StudentsCollectionModified;
+            Instance.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(InstanceBase.IsModifiable)) _setModifiable(); };
+            _setModifiable();
         }
 
         protected SessionBase(string type, InstanceBase instance, string name)
@@ -73,9 +77,9 @@ namespace Exams.Data
         public double Ceiling => double.IsNaN(Instance.SessionCeiling) ? Instance.Ceiling : Instance.SessionCeiling;
 
         /// <summary>
-        /// The rounding rules are the class's.
+        /// The session's own rounding rules, starting from the class's.
         /// </summary>
-        public Math Math => Instance.Math;
+        public Math Math { get; }
 
         public ObservableCollection<Student> Students { get; } = new ObservableCollection<Student>();
         public ObservableCollection<ModuleBase> Modules { get; protected set; }
@@ -252,7 +256,7 @@ namespace Exams.Data
 
         private void _setModifiable()
         {
-            IsModifiable = !IsLocked && !IsSealed;
+            IsModifiable = !IsLocked && !IsSealed && Instance.IsModifiable;
         }
 
         private void OnPropertyChanged(object value, [CallerMemberName] string name = null)

@@ -74,13 +74,16 @@ namespace Exams.Data
         /// <summary>
         /// Each score counts with its ceiling, times the exam's weight and, for a ModuleA2, the module's weight.
         /// Unweighted modules and absent (NaN) scores do not count; an empty entry counts as 0. A student
-        /// with nothing that counts has a NaN total and average.
+        /// with nothing that counts has a NaN total and average. The student's supplements, weighted like the
+        /// exams, add to the average, which stays within 0 and the session ceiling; the total follows it.
         /// </summary>
         private void _compute(Student student)
         {
-            double points = 0, ceilings = 0;
+            double points = 0, ceilings = 0, supplements = 0, weights = 0;
             foreach (var exam in Session.Exams.OfType<ExamA>())
             {
+                supplements += exam.Supplements[student].Value * exam.Weight;
+                weights += exam.Weight;
                 foreach (var module in Session.Modules.Where(x => !x.IsUnweighted))
                 {
                     var score = exam.GetScore(student, module);
@@ -92,8 +95,10 @@ namespace Exams.Data
                 }
             }
 
-            Totals.Add(student, ceilings == 0 ? double.NaN : points);
-            Averages.Add(student, Session.Math.Round(points / ceilings * Session.Ceiling));
+            var raw = points / ceilings * Session.Ceiling;
+            var average = System.Math.Min(System.Math.Max(raw + (weights == 0 ? 0 : supplements / weights), 0), Session.Ceiling);
+            Totals.Add(student, ceilings == 0 ? double.NaN : points + (average - raw) / Session.Ceiling * ceilings);
+            Averages.Add(student, Session.Math.Round(average));
         }
 
         private void _computeRanks()

@@ -68,6 +68,31 @@ namespace Exams.Tests.Data
         }
 
         [Fact]
+        public void Supplements_AddToTheSessionAverageWithinTheCeiling_AndRanksFollow()
+        {
+            var exam = (ExamA)s1.Exams[0];
+            exam.Supplements[b].Value = 1;
+            exam.Supplements[a].Value = 10;
+
+            var r = new SessionResult(s1, ResultOptions.Ranks | ResultOptions.Totals);
+
+            Assert.Equal(new double[] { 20, 13, 12 }, Of(r.Averages, x => x));
+            Assert.Equal(new double[] { 30, 19.5, 6 }, Of(r.Totals, x => x));
+            Assert.Equal(new[] { "1", "2", "3" }, new[] { a, b, c }.Select(x => r.Ranks[x].ToString()));
+        }
+
+        [Fact]
+        public void EachSession_RoundsWithItsOwnRules()
+        {
+            s1.Math.RoundingMode = RoundingMode.Up;
+            s2.Math.RoundingMode = RoundingMode.Down;
+
+            // A: 15.333 in T1, 14.667 in T2
+            Assert.Equal(15.34, new SessionResult(s1, a).Averages[a]);
+            Assert.Equal(14.66, new SessionResult(s2, a).Averages[a]);
+        }
+
+        [Fact]
         public void ModuleResult_IsTheFirstExamScore_AndYearResult_IsTheMeanOfSessionAverages()
         {
             var module = new ModuleResult(s1, modules[0], ResultOptions.Statuses);

@@ -98,12 +98,24 @@ namespace Exams.Tests.Data
         public void SealedSessionOrClass_IsNotModifiable()
         {
             s1.IsSealed = true;
-            cls.IsSealed = true;
-            Assert.False(s1.IsModifiable || exam.IsModifiable || cls.IsModifiable);
+            Assert.False(s1.IsModifiable || exam.IsModifiable);
             Assert.True(s2.IsModifiable);
 
             s1.IsSealed = false;
+            cls.IsSealed = true;
+            Assert.False(s1.IsModifiable || exam.IsModifiable || cls.IsModifiable);
+        }
+
+        [Fact]
+        public void WhileTheClassIsLocked_NoExamIsModifiable_AndUnlockingGivesEachSessionItsOwnState()
+        {
+            s2.IsSealed = true;
+            cls.Lock(null);
+            Assert.False(s1.IsModifiable || exam.IsModifiable);
+
+            cls.Unlock(null);
             Assert.True(s1.IsModifiable && exam.IsModifiable);
+            Assert.False(s2.IsModifiable);
         }
 
         [Fact]
