@@ -53,13 +53,14 @@ namespace Exams
             return Grid.Columns.OrderBy(x => x.DisplayIndex).Where(x => x.Visibility == System.Windows.Visibility.Visible)
                 .Select(x => (float)(x.ActualWidth * 100d / Grid.ActualWidth)).ToArray();
         }
-        public TextTable2 GetTable()
+        public TextTable2 GetTable(string title)
         {
             var content = GetContent();
 
             
             return new TextTable2()
             {
+                Title = title,
                 Headers = GetHeaders().ToArray(),
                 Data = GetContent(),
                 ColumnsRatio = GetColumnsRatio()

@@ -61,7 +61,8 @@ namespace Exams
             ConfigureServices(application);
             RegisterComponentsLicenses(application);
 
-            ExecuteUpdate();
+            // the installer started replaces the program's files: the program stops there
+            if (ExecuteUpdate()) return;
 
             InitializeResources(application);
             InitializeStaticComponents();
@@ -82,9 +83,9 @@ namespace Exams
             Directory.CreateDirectory(Paths.GetReportCardLocation());
         }
 
-        private void ExecuteUpdate()
+        private bool ExecuteUpdate()
         {
-            if (_otherInstance) { return; }
+            if (_otherInstance) { return false; }
 
             var update = UpdateManager.GetUpdate();
             if (update != null)
@@ -92,12 +93,12 @@ namespace Exams
                 if (Keyboard.Modifiers == ModifierKeys.Shift)
                 {
                     UpdateManager.DeleteUpdate(true);
-                    return;
+                    return false;
                 }
                 else if (!File.Exists(update.LocalPath))
                 {
                     UpdateManager.DeleteUpdate(true);
-                    return;
+                    return false;
                 }
                 else
                 {
@@ -117,12 +118,12 @@ namespace Exams
                             UpdateManager.DeleteUpdate(false);
                                                         
                             Application.Current.Shutdown();
-                            return;
+                            return true;
                         }
                         catch (Exception ex)
                         {
                             DD.Log("launching update process via cmd", ex);
-                            return;
+                            return false;
                         }
                         finally
                         {
@@ -135,6 +136,7 @@ namespace Exams
                     }
                 }
             }
+            return false;
         }
 
         public void ConfigureServices(Application application)

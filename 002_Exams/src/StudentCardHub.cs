@@ -118,6 +118,7 @@ namespace Exams
 
                 }
             }
+            Modified?.Invoke();
         }
 
         private static IEnumerable<Tuple<StudentCardManifest, object>> _getStudentCards()

@@ -30,7 +30,8 @@ namespace ReportCardProvider
 
         public bool IsLocked { get; private set; }
         public void Lock() => IsLocked = true;
-        public bool Unlock(string key = null) => !(IsLocked = false);
+        /// <summary>A stand-in makes no key: every key is refused, so a locked provider stays locked.</summary>
+        public bool Unlock(string key = null) => false;
 
         /// <summary>No settings: every key gives the type's default (so no "icon_format" and no icon).</summary>
         public T GetValue<T>(string key) where T : IConvertible => default;

@@ -59,7 +59,8 @@ namespace StudentCardProvider
 
         public bool IsLocked { get; private set; }
         public void Lock() => IsLocked = true;
-        public bool Unlock(string key = null) => !(IsLocked = false);
+        /// <summary>A stand-in makes no key: every key is refused, so a locked provider stays locked.</summary>
+        public bool Unlock(string key = null) => false;
 
         /// <summary>No settings: every key gives the type's default, or the default given.</summary>
         public T Get<T>(string key) where T : IConvertible => default;

@@ -14,9 +14,11 @@ namespace WebService
     /// <summary>
     /// Answers the program's calls (an action is a path, its arguments the query) on http://localhost:port/ from
     /// the data folder, read anew at each call:
-    /// update/&lt;version&gt;/&lt;installer&gt; (the highest version is offered), report-cards/*.zip and
+    /// update/&lt;version&gt;/&lt;installer&gt; (the highest version is offered; with none, the version asked about, which
+    /// is nothing new), report-cards/*.zip and
     /// student-cards/*.zip (each holds a provider's folder with its Manifest.xml), rating-templates/*.xml, and
-    /// accounts.txt (lines "id key" of the accounts that may list providers). Licence activation is always refused.
+    /// accounts.txt (lines "id key" of the accounts that may list providers). A list of nothing is an empty list.
+    /// Licence activation is always refused.
     /// </summary>
     public class Service
     {
@@ -88,7 +90,7 @@ namespace WebService
             }
             object answer = null;
             if (action == "update")
-                answer = _update(query["Channel"], query["Edition"]);
+                answer = _update(query["Channel"], query["Edition"]) ?? new Dictionary<string, object> { { "Version", query["version"] } };
             else if (action == "report-card-providers")
                 answer = _files("report-cards", "*.zip").Select(x => _provider(x, "ReportCard", Address + "files/report-cards/" + Uri.EscapeDataString(Path.GetFileName(x))))
                     .Where(x => x != null).ToArray();
@@ -99,7 +101,7 @@ namespace WebService
                 answer = _files("rating-templates", "*.xml").Select(_xml).Where(x => query["version"] == null || x.GetAttribute("Version") == query["version"])
                     .Select(x => new Dictionary<string, object> { { "Uid", x.GetAttribute("Id") }, { "Name", x.GetAttribute("Name") },
                         { "Ceiling", double.Parse(x.GetAttribute("Ceiling"), System.Globalization.CultureInfo.InvariantCulture) } }).ToArray();
-            if (answer == null || (answer as Array)?.Length == 0)
+            if (answer == null)
                 _send(response, 404, null, null);
             else
                 _send(response, 200, Encoding.UTF8.GetBytes(new JavaScriptSerializer().Serialize(answer)), "application/json; charset=utf-8");

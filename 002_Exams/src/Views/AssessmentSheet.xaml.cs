@@ -17,5 +17,10 @@ namespace Exams.Views
         }
 
         public AssessmentSheetViewModel Model { get; }
+
+        /// <summary>
+        /// The class while the sheet shows it whole, otherwise its session or its module (the other one is null)
+        /// </summary>
+        public override bool Shows(object param) => param == (Model.IsInstance ? Model.Instance : (object)Model.Session ?? Model.Module);
     }
 }

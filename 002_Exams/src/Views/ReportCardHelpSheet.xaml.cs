@@ -26,6 +26,8 @@ namespace Exams.Views
             Loaded += ReportCardHelpSheet_Loaded;
         }
 
+        public override bool Shows(object param) => param == _template;
+
         private void ReportCardHelpSheet_Loaded(object sender, RoutedEventArgs e)
         {
             // The `as string` cast yields null for any non-string result. Uri's constructor then

@@ -47,6 +47,12 @@ namespace Exams.Views
         }
 
         /// <summary>
+        /// Tells whether the sheet shows what the parameter names (a template, a session...); true for a sheet
+        /// that does not tell one subject from another
+        /// </summary>
+        public virtual bool Shows(object param) => true;
+
+        /// <summary>
         /// Called by the viewer when it closes the sheet
         /// </summary>
         public virtual void Dispose()

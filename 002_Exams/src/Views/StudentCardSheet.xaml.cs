@@ -30,6 +30,22 @@ namespace Exams.Views
             DataContext = this;
             InitializeComponent();
             CardTemplate = StudentCardHub.Templates.FirstOrDefault();
+            StudentCardHub.Modified += _pickTemplate;
+        }
+
+        /// <summary>
+        /// After each load of the providers, the first template when the sheet has none or its own is gone
+        /// </summary>
+        void _pickTemplate()
+        {
+            if (!StudentCardHub.Templates.Contains(CardTemplate))
+                CardTemplate = StudentCardHub.Templates.FirstOrDefault();
+        }
+
+        public override void Dispose()
+        {
+            StudentCardHub.Modified -= _pickTemplate;
+            base.Dispose();
         }
 
         public InstanceBase Instance { get; }

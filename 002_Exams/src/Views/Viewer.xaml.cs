@@ -73,12 +73,12 @@ namespace Exams.Views
         public bool Switch(SheetType type) => Switch(type, null);
 
         /// <summary>
-        /// Shows the first sheet of the type; false when there is none. The parameter tells what the caller
-        /// wants to see; it does not choose among sheets of one type.
+        /// Shows the first sheet of the type that shows what the parameter names (any sheet of the type when it
+        /// is null); false when there is none
         /// </summary>
         public bool Switch(SheetType type, object param)
         {
-            var sheet = Sheets.FirstOrDefault(x => x.Type == type);
+            var sheet = Sheets.FirstOrDefault(x => x.Type == type && (param == null || x.Shows(param)));
             if (sheet == null) return false;
             Switch(sheet);
             return true;
@@ -114,6 +114,8 @@ namespace Exams.Views
         private static void _sheetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var viewer = (Viewer)d;
+            // a sheet shown again shows the document as it is now
+            (viewer.Sheet as IRefresh)?.Refresh();
             viewer._host.Content = (object)viewer.Sheet ?? viewer._home;
             viewer.SetValue(FooterPropertyKey, viewer.Sheet?.Footer);
         }

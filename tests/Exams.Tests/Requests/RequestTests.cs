@@ -92,6 +92,28 @@ namespace Exams.Tests.Requests
         }
 
         [Fact]
+        public async Task UpdateCheck_WithNoInstaller_AnswersNoHigherVersion()
+        {
+            Directory.Delete(Path.Combine(folder, "update"), true);
+
+            var result = await Bounded(Request.Get<UpdateModel.UpdateResult>("update", "version", "1.0.0.0", "Edition", "Personal", "Channel", "Release"));
+
+            Assert.True(result.IsSuccess);
+            Assert.Equal("1.0.0.0", result.Result.Version);
+        }
+
+        [Fact]
+        public async Task RatingTemplates_WithNoneOffered_AreAnEmptyList()
+        {
+            Directory.Delete(Path.Combine(folder, "rating-templates"), true);
+
+            var result = await Bounded(Request.Get<RemoteRatingTemplateModel[]>("rating-templates", "version", "2.0"));
+
+            Assert.True(result.IsSuccess);
+            Assert.Empty(result.Result);
+        }
+
+        [Fact]
         public async Task ReportCardProviders_ListEachZipByItsManifest()
         {
             var result = await Bounded(Request.Get<ReportcardInfo[]>("report-card-providers", "version", "1.0.0.0", "accessId", "school", "accessKey", "secret"));
