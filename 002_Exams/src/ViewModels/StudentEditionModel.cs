@@ -523,7 +523,7 @@ namespace Exams.ViewModels
             }
             else
             {
-                IsFullName2Error = !Helpers.Validator.validateFullName(FullName) || (!ParentModel.IsIdenticalNamesAllowed && sameNameError());
+                IsFullNameError = !Helpers.Validator.validateFullName(FullName) || (!ParentModel.IsIdenticalNamesAllowed && sameNameError());
             }
         }
 

@@ -117,9 +117,11 @@ namespace Exams.Views {
             SheetSelectionChanged?.Invoke(this, cell);
         }
         public override void OnHistoryAction(IHistoryCommand command, CommandDirection action) {
-            if (command is EditCommand<EntryBase> edit)
+            if (command is EditCommand<EntryBase> edit) {
                 if (action == CommandDirection.Undo || action == CommandDirection.Redo)
                     Page.Select(edit.Item);
+                _setAssistant();
+            }
         }
 
         private static void _instanceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {

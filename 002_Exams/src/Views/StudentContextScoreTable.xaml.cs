@@ -32,6 +32,16 @@ namespace Exams.Views
 
         public override DataGrid GetDataGrid() => DataGrid;
 
+        /// <summary>
+        /// Another student only swaps the entries inside the same rows, which the grid does not take
+        /// for a selection change: the sheet is told here, so that its selected cell is about the
+        /// student shown.
+        /// </summary>
+        private void Student_SelectionChanged(object sender, object newValue)
+        {
+            RaiseSelectionChangedEvent();
+        }
+
         public override void OnExamChanged(ExamBase exam)
         {
             Model.Exam = exam;
