@@ -282,7 +282,7 @@ namespace Exams.ViewModels
 
         /// <summary>
         /// Does nothing unless the last Validate run found the form valid; otherwise it writes the
-        /// split name fields, not the full-name fields, into Student.
+        /// name fields into Student as EndEdit does.
         /// </summary>
         public void Add(History history)
         {
@@ -303,8 +303,8 @@ namespace Exams.ViewModels
                 b = a;
             }
 
-            Student.FirstName = FirstName;
-            Student.LastName = LastName;
+            Student.FirstName = ParentModel.IsFullNameOnly ? FullName : FirstName;
+            Student.LastName = ParentModel.IsFullNameOnly ? string.Empty : LastName;
             Student.Id = Id;
             Student.Birthdate = Year.HasValue && Month.HasValue && Day.HasValue ? b : (DateTime?)null;
             Student.PlaceOfBirth = PlaceOfBirth;
@@ -314,8 +314,8 @@ namespace Exams.ViewModels
             // fields that Validate checks.
             if (Document.Current.IsMultilingual)
             {
-                Student.FirstNameL1 = FirstName2;
-                Student.LastNameL1 = LastName2;
+                Student.FirstNameL1 = ParentModel.IsFullNameOnly ? FullName2 : FirstName2;
+                Student.LastNameL1 = ParentModel.IsFullNameOnly ? string.Empty : LastName2;
                 Student.PlaceOfBirthL1 = PlaceOfBirth2;
             }
 
@@ -416,10 +416,10 @@ namespace Exams.ViewModels
                 IsPlaceOfBirth2Error,IsIdError,IsPhoneError, IsFullNameError, IsFullName2Error}.Any(x => x);
 
             // Valid requires the name rules in nameOk, no listed error flag set, and a first name
-            // that is not blank.
+            // (the full name in full-name mode) that is not blank.
             IsValid =  nameOk() && 
                 !bb &&
-                !string.IsNullOrWhiteSpace(FirstName);
+                !string.IsNullOrWhiteSpace(ParentModel.IsFullNameOnly ? FullName : FirstName);
 
             // Marks that validation has run at least once; being excluded from the trigger check,
             // this write never reruns Validate.
@@ -428,14 +428,14 @@ namespace Exams.ViewModels
         }
 
         /// <summary>
-        /// When identical names are allowed only the combined full names are checked; otherwise
+        /// When identical names are allowed, or in full-name mode, only the combined full names are checked; otherwise
         /// first and last names must each pass, and the bilingual variants are folded in with
         /// &amp;= when the document is bilingual.
         /// </summary>
         bool nameOk()
         {
             var nameOk = false;
-            if (ParentModel.IsIdenticalNamesAllowed)
+            if (ParentModel.IsIdenticalNamesAllowed || ParentModel.IsFullNameOnly)
             {
                 nameOk = Helpers.Validator.ValidateName(FullName, false);
                 if (IsBilingual)
@@ -528,13 +528,13 @@ namespace Exams.ViewModels
         }
 
         /// <summary>
-        /// Builds the full name from FirstName and LastName and looks for an existing student with
+        /// Builds the full name from FirstName and LastName (the typed one in full-name mode) and looks for an existing student with
         /// that FullName, ignoring case; e.g. typing "Ann Lee" while a different student is stored
         /// as "ann lee" returns true.
         /// </summary>
         bool sameNameError()
         {
-            string fn = Person.GetFullName(FirstName, LastName);
+            string fn = ParentModel.IsFullNameOnly ? FullName : Person.GetFullName(FirstName, LastName);
             var matches = Instance.Students.FirstOrDefault(x => string.Compare(fn, x.FullName, true) == 0);
             // A match that is the student being edited is not a duplicate, which is why Student
             // must be set before the fields are loaded.
