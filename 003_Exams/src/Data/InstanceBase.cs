@@ -175,18 +175,15 @@ namespace Exams.Data
 
         protected bool Protect(string password)
         {
-            byte[] bytes = new byte[10];
-            using (var rng = new RNGCryptoServiceProvider())
-                rng.GetBytes(bytes);
-            Salt = Convert.ToBase64String(bytes);
-            Hash = _ch(password, Salt);
+            Salt = Protection.NewSalt();
+            Hash = Protection.ComputeHash(password, Salt, _rnds);
             IsProtected = true;
             IsLocked = true;
             return true;
         }
         private bool VerifyPass(string password)
         {
-            return _ch(password, Salt) == Hash;
+            return Protection.ComputeHash(password, Salt, _rnds) == Hash;
         }
         protected bool Unprotect(string password)
         {
@@ -223,17 +220,6 @@ namespace Exams.Data
             }
             return false;
         }
-        private string _ch(string password, string salt)
-        {
-            byte[] data = System.Text.Encoding.UTF8.GetBytes(password + Salt);
-            using (var sha256 = new System.Security.Cryptography.SHA256CryptoServiceProvider())
-            {
-                for (int l = 0; l < _rnds; l++)
-                    data = sha256.ComputeHash(data);
-                return Convert.ToBase64String(data);
-            }
-        }
-
         Protection? IProtectable.GetProtection()
         {
             if (!IsProtected)

@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using System.Security.Cryptography;
 
 namespace Exams.Data
 {
@@ -206,11 +205,8 @@ namespace Exams.Data
                 return false;
             if (!string.IsNullOrEmpty(password))
             {
-                byte[] bytes = new byte[10];
-                using (var rng = new RNGCryptoServiceProvider())
-                    rng.GetBytes(bytes);
-                Salt = Convert.ToBase64String(bytes);
-                Hash = _ch(password, Salt);
+                Salt = Protection.NewSalt();
+                Hash = Protection.ComputeHash(password, Salt, _rnds);
                 IsProtected = true;
             }
             IsLocked = true;
@@ -224,7 +220,7 @@ namespace Exams.Data
         {
             if (IsLocked && IsProtected)
             {
-                if (_ch(password, Salt) != Hash)
+                if (Protection.ComputeHash(password, Salt, _rnds) != Hash)
                     return false;
                 Hash = null;
                 Salt = null;
@@ -232,17 +228,6 @@ namespace Exams.Data
             }
             IsLocked = false;
             return true;
-        }
-
-        private string _ch(string password, string salt)
-        {
-            byte[] data = System.Text.Encoding.UTF8.GetBytes(password + salt);
-            using (var sha256 = new SHA256CryptoServiceProvider())
-            {
-                for (int l = 0; l < _rnds; l++)
-                    data = sha256.ComputeHash(data);
-                return Convert.ToBase64String(data);
-            }
         }
 
         Protection? IProtectable.GetProtection()
