@@ -62,7 +62,7 @@ namespace Exams
             {
                 Title = title,
                 Headers = GetHeaders().ToArray(),
-                Data = GetContent(),
+                Data = content,
                 ColumnsRatio = GetColumnsRatio()
             };
         }
