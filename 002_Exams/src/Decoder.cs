@@ -37,6 +37,8 @@ namespace Exams {
                     requestStream.Write(formitembytes, 0, formitembytes.Length);
                 }
             }
+            byte[] trailerbytes = Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
+            requestStream.Write(trailerbytes, 0, trailerbytes.Length);
             requestStream.Close();
             try {
                 var httpResponse = await Request.GetResponseAsync();
