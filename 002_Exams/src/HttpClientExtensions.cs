@@ -25,6 +25,7 @@ namespace Exams
                                     progress?.RaiseCompleted ();
                                 } catch (Exception e) {
                                     if (DD.Forced) DD.Log ("Copying unkown download lenght data to destination", e);
+                                    progress?.RequestFailed (false);
                                 }
                                 return;
                             }

@@ -46,6 +46,11 @@ public class FileDownloader : INotifyPropertyChanged
         {
             IsDownloadCancelled = true;
         }
+        else if(e.Error != null)
+        {
+            IsRequestFailed = true;
+            ErrorMessage = e.Error.Message;
+        }
         else
         {
             IsDownloadCompleted = true;

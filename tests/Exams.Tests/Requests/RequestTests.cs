@@ -145,6 +145,41 @@ namespace Exams.Tests.Requests
         }
 
         [Fact]
+        public async Task FileDownload_ThatTheServerRefuses_FailsAndIsNotCompleted()
+        {
+            var downloader = FileDownloader.FromAction("download-rating-template", "id", "none", "version", "2.0");
+            downloader.Download();
+            for (int i = 0; i < 100 && !downloader.IsRequestFailed && !downloader.IsDownloadCompleted; i++)
+                await Task.Delay(100);
+
+            Assert.True(downloader.IsRequestFailed);
+            Assert.False(downloader.IsDownloadCompleted);
+        }
+
+        [Fact]
+        public async Task Download_OfUnknownLength_ThatBreaks_Fails()
+        {
+            var tcp = new TcpListener(IPAddress.Loopback, 0);
+            tcp.Start();
+            Exams.Properties.Settings.Default["ServiceAddress"] = "http://127.0.0.1:" + ((IPEndPoint)tcp.LocalEndpoint).Port + "/";
+            var done = new TaskCompletionSource<bool>();
+            var request = new DownloadRequest();
+            request.Completed += x => done.TrySetResult(true);
+            request.Failed += x => done.TrySetResult(false);
+            Request.DownloadFromAction("download-rating-template", request, "id", template.Id);
+            using (var client = await Bounded(tcp.AcceptTcpClientAsync()))
+            {
+                var stream = client.GetStream();
+                await stream.ReadAsync(new byte[4096], 0, 4096);
+                var answer = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nTransfer-Encoding: chunked\r\n\r\n400\r\npartial");
+                await stream.WriteAsync(answer, 0, answer.Length);
+            }
+            tcp.Stop();
+
+            Assert.False(await Bounded(done.Task));
+        }
+
+        [Fact]
         public async Task Activation_IsRefused()
         {
             var result = await Bounded(Request.Get<string>("activate", "trial", "false", "key", "ABCD", "device", "device-id", "version", "1.0.0.0"));
