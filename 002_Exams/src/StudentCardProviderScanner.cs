@@ -78,7 +78,14 @@ namespace Exams
             StudentCardManifest manifest;
             using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                manifest = serializer.Deserialize(stream) as StudentCardManifest;
+                try
+                {
+                    manifest = serializer.Deserialize(stream) as StudentCardManifest;
+                }
+                catch (InvalidOperationException)
+                {
+                    return null;
+                }
                 if ((manifest != null))
                 {
                     manifest.AbsolutePath = file;
