@@ -62,12 +62,14 @@ public class LocalReportCardProviderV3 : INotifyPropertyChanged, IUnifiedLocalRe
         if (SourceProvider is IReportCardProviderV2 v2)
         {
             v2.Lock();
+            IsLocked = v2.IsLocked;
             return;
         }
 
         else if (SourceProvider is IReportCardProviderV3 v3)
         {
             v3.Lock();
+            IsLocked = v3.IsLocked;
             return;
         }
     }

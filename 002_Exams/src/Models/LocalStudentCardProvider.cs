@@ -1,7 +1,8 @@
 /*
  * Wraps a student-card plug-in and its manifest for display, copying the name, icon, lock state
- * and templates once at construction. Each template wrapper keeps a back-reference to its provider
- * and forwards preview and document requests to the plug-in template.
+ * and templates once at construction, and the lock state again after each Unlock. Each template
+ * wrapper keeps a back-reference to its provider and forwards preview and document requests to the
+ * plug-in template.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -30,7 +31,12 @@ public class LocalStudentCardProvider
     public IEnumerable<LocalStudentCardTemplate> Templates => _templates;
 
     public IStudentCardProviderV1 Provider { get; }
-    public bool Unlock(string key = null) => Provider.Unlock(key);
+    public bool Unlock(string key = null)
+    {
+        bool unlocked = Provider.Unlock(key);
+        IsLocked = Provider.IsLocked;
+        return unlocked;
+    }
 
     private void _init()
     {
