@@ -40,7 +40,7 @@ namespace Exams.Views
             // Example: 0 keeps the bar indeterminate, 0.4 stops it, and exactly 1 closes the
             // window. 1 comes twice (the last chunk, then the end), and a closed window must not
             // be closed again.
-            if (progress > 0f) IsWaiting = false;
+            if (progress > 0f) Dispatcher.Invoke(() => IsWaiting = false);
             if (progress == 1f) Dispatcher.Invoke(() => { if (IsVisible) Close(); });
         }
 

@@ -116,31 +116,31 @@ namespace Exams.Views
         {
             string destinationFile = System.IO.Path.GetTempFileName() + ".pdf";
             List<string> paths = new List<string>();
-            // One template request per student, awaited in turn, each giving its own file; if the
-            // model is neither session nor general, no paths are collected and nothing prints.
-            foreach (var stu in students)
-            {
-                if (Model.IsSession)
-                {
-                    ReportCardQueryResponse response = await Model.Template.GetSessionReportCard(Model.Session, new Student[] { stu });
-                    paths.Add(response.FilePath);
-                }
-                else if (Model.IsGeneral)
-                {
-                    var response = await Model.Template.GetGeneralReportCard(Model.Instance, new Student[] { stu });
-                    paths.Add(response.FilePath);
-                }
-            }
-            if (!paths.Any())
-                return;
-            // Combines the per-student files, in the order the dialog returned the students, into
-            // one document so a single print job covers them all.
-            var result = PdfDocumentBase.Merge(paths.ToArray());
-            result.Save(destinationFile);
-            // Only loading and printing are guarded; failures there are logged and shown as a
-            // message.
+            // The template requests, the merge, the save, loading and printing are guarded;
+            // failures there are logged and shown as a message.
             try
             {
+                // One template request per student, awaited in turn, each giving its own file; if the
+                // model is neither session nor general, no paths are collected and nothing prints.
+                foreach (var stu in students)
+                {
+                    if (Model.IsSession)
+                    {
+                        ReportCardQueryResponse response = await Model.Template.GetSessionReportCard(Model.Session, new Student[] { stu });
+                        paths.Add(response.FilePath);
+                    }
+                    else if (Model.IsGeneral)
+                    {
+                        var response = await Model.Template.GetGeneralReportCard(Model.Instance, new Student[] { stu });
+                        paths.Add(response.FilePath);
+                    }
+                }
+                if (!paths.Any())
+                    return;
+                // Combines the per-student files, in the order the dialog returned the students, into
+                // one document so a single print job covers them all.
+                var result = PdfDocumentBase.Merge(paths.ToArray());
+                result.Save(destinationFile);
                 await printM.LoadAsync(destinationFile);
                 printM.Print(true);
             }
