@@ -49,6 +49,7 @@ namespace Exams.Models
                     }
                 }
                 ZipUtility.Extract(this._path, ReportCardHub.ProviderDirectory);
+                IsSuccess = true;
             }
             catch (Exception ex)
             {

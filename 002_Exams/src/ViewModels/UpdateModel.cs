@@ -71,10 +71,12 @@ namespace Exams.ViewModels
 
         private void _updateProgress(DownloadProgressChangedEventArgs e) {
             this.IsDownloading = e.ProgressPercentage < 100;
+            this.DownloadProgress = e.ProgressPercentage / 100.0;
             this.ProgressText = Math.Round(e.BytesReceived / 1000000.0, 2).ToString() + '/' + Math.Round(e.TotalBytesToReceive / 1000000.0, 2).ToString();
         }
 
         private void Wc_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e) {
+            (sender as WebClient).Dispose();
             Dispatcher.Invoke(() => {
                 if (e.Cancelled || e.Error != null) {
                     IsDownloadFailed = true;
