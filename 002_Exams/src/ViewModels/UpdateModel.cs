@@ -31,7 +31,7 @@ namespace Exams.ViewModels
                     string path = FileHelper.GetDocXSaveLocation(Path.GetFileName(FilePath));
                     if (path != null) {
                         try {
-                            File.Copy(FilePath, path);
+                            File.Copy(FilePath, path, true);
                         } catch (Exception e) {
                             DD.Log("Copying_update", e);
                         }

@@ -117,12 +117,20 @@ namespace Exams.Views
         {
             var file = FileHelper.GetExistingFileName("Zip files, Manifest.xml|*.zip;Manifest.xml");
             if (file == null) return;
-            if (Path.GetExtension(file).ToLower() == ".zip")
-                ZipUtility.Extract(file, StudentCardHub.ProviderDirectory);
-            else
+            try
             {
-                var source = Path.GetDirectoryName(file);
-                _copy(source, Path.Combine(StudentCardHub.ProviderDirectory, Path.GetFileName(source)));
+                if (Path.GetExtension(file).ToLower() == ".zip")
+                    ZipUtility.Extract(file, StudentCardHub.ProviderDirectory);
+                else
+                {
+                    var source = Path.GetDirectoryName(file);
+                    _copy(source, Path.Combine(StudentCardHub.ProviderDirectory, Path.GetFileName(source)));
+                }
+            }
+            catch (System.Exception ex)
+            {
+                DD.Log("StudentCardProvidersAssistant.Add", ex);
+                Forms.Show(ex.Message);
             }
             StudentCardHub.Load(true);
         }
