@@ -84,7 +84,14 @@ namespace Exams
             ReportCardManifest manifest;
             using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                manifest = serializer.Deserialize(stream) as ReportCardManifest;
+                try
+                {
+                    manifest = serializer.Deserialize(stream) as ReportCardManifest;
+                }
+                catch (InvalidOperationException)
+                {
+                    return null;
+                }
                 if ((manifest != null))
                 {
                     manifest.AbsolutePath = file;

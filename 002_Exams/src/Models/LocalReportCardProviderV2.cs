@@ -97,14 +97,20 @@ namespace Exams.Models
 		}
 
 		/// <summary>
-		/// Passes the call on but does not update IsLocked.
+		/// Passes the call on and copies the source's lock state.
 		/// </summary>
 		public void Lock()
 		{
 			if (SourceProvider is Exams.ReportCard.IReportCardProviderV2 p2)
+			{
 				p2.Lock();
+				IsLocked = p2.IsLocked;
+			}
 			else if (SourceProvider is Exams.ReportCard.IReportCardProviderV3 p3)
+			{
 				p3.Lock();
+				IsLocked = p3.IsLocked;
+			}
 		}
 
 		public bool IsValid { get; set; }

@@ -19,9 +19,10 @@ namespace Exams.Tests.Cards
         }
 
         [Fact]
-        public void InstalledProviders_AreListedByTheirManifests_FoldersWithoutOneAreNot()
+        public void InstalledProviders_AreListedByTheirManifests_FoldersWithoutOrWithABrokenOneAreNot()
         {
-            string dir = Folder("Cards", "Empty");
+            string dir = Folder("Cards", "Empty", "Broken");
+            File.WriteAllText(Path.Combine(dir, "Broken", "Manifest.xml"), "<Manifest For=\"Exams\"");
             File.WriteAllText(Path.Combine(dir, "Cards", "Manifest.xml"),
                 "<Manifest For=\"Exams\" Version=\"3.0\"><ReportCard Name=\"Cards\" Id=\"cards-1\" Types=\"-\" Path=\"Cards.dll\" /></Manifest>");
 
