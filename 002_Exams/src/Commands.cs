@@ -132,7 +132,7 @@ namespace Exams {
         }
 
         public void Undo() {
-            foreach (IHistoryCommand cc in _commands) {
+            foreach (IHistoryCommand cc in _commands.Reverse()) {
                 cc.Undo();
             }
         }
@@ -187,11 +187,13 @@ namespace Exams {
         }
 
         public override void Execute() {
+            var order = Collection.ToList();
             if (IsUp) {
                 Moveup();
             } else {
                 MoveDown();
             }
+            Moved = !order.SequenceEqual(Collection);
         }
 
         private void Moveup() {
@@ -219,6 +221,9 @@ namespace Exams {
         }
 
         public override void Undo() {
+            if (!Moved) {
+                return;
+            }
             if (IsUp) {
                 MoveDown();
             } else {
@@ -229,6 +234,7 @@ namespace Exams {
         public ObservableCollection<T> Collection;
         private T[] Targets;
         private bool IsUp;
+        private bool Moved;
     }
 
     public class EditCollectionCommand<T> : Collection<T>, IHistoryCommand where T : class {
