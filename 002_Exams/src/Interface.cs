@@ -55,10 +55,10 @@ namespace Exams {
                         case Fontsize.Large: l_skey = "Large"; break;
                     }
 
-                    XmlNode n_small = l_lang.SelectSingleNode($"//{l_skey}/Small");
-                    XmlNode n_large = l_lang.SelectSingleNode($"//{l_skey}/Large");
-                    XmlNode n_normal = l_lang.SelectSingleNode($"//{l_skey}/Medium");
-                    XmlNode n_extraL = l_lang.SelectSingleNode($"//{l_skey}/ExtraLarge");
+                    XmlNode n_small = l_lang.SelectSingleNode($".//{l_skey}/Small");
+                    XmlNode n_large = l_lang.SelectSingleNode($".//{l_skey}/Large");
+                    XmlNode n_normal = l_lang.SelectSingleNode($".//{l_skey}/Medium");
+                    XmlNode n_extraL = l_lang.SelectSingleNode($".//{l_skey}/ExtraLarge");
 
                     Dictionary<String, Double> l_vals = new Dictionary<string, double>() {
                     { "Small", Double.Parse(n_small.InnerText, CultureInfo.InvariantCulture) },

@@ -13,8 +13,8 @@ namespace Exams
         
         public static double StandardDeviation(double[] values, double average)
         {
-            var avg = values.Average(x => System.Math.Abs(x - average));
-            var adr = Master.Math.Round(avg);
+            var avg = values.Average(x => (x - average) * (x - average));
+            var adr = Master.Math.Round(System.Math.Sqrt(avg));
             return adr;
         }
 

@@ -119,7 +119,7 @@ namespace Exams
 
         private void _addRow(Table table, IEnumerable<string> data, int index)
         {
-            for (int i = 0; i < Max; i++)
+            for (int i = 0; i < data.Count(); i++)
                 table.Rows[index].Cells[i].Paragraphs[0].Append(data.ElementAt(i));
         }
         string Title { get; set; }

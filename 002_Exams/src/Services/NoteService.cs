@@ -27,10 +27,10 @@ namespace Exams.Services
 
         public void Remove (Data.Note note)
         {
-            // The lookup uses the note's own Uid as the dictionary key.
-            if (_doc.Notes.ContainsKey(note.Uid))
+            // The dictionary is keyed by the Uid of the note's item, its TargetId.
+            if (_doc.Notes.ContainsKey(note.TargetId))
             {
-                _doc.Notes.Remove(note.Uid);
+                _doc.Notes.Remove(note.TargetId);
                 Modified?.Invoke(this, NoteServiceModificationAction.NoteRemoved, note);
             }
         }
