@@ -922,7 +922,7 @@ namespace Exams
                 instance.ModuleFamilies.Add(mf);
                 Viewer.Current.IsSaved = false;
             };
-            form.Show();
+            form.ShowDialog();
             return mf;
         }
 

@@ -28,7 +28,7 @@ namespace Exams {
         }
 
         public void Push(T value) {
-            if(_list.Count > Capacity) {
+            if(_list.Count >= Capacity) {
                 _list.RemoveAt(_list.Count - 1);
             }
             _list.Insert(0, value);

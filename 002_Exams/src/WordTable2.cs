@@ -77,6 +77,7 @@ namespace Exams
             }
             catch (Exception ex)
             {
+                Forms.Show(ex.Message);
                 return null;
             }
         }

@@ -26,6 +26,8 @@ namespace Exams.Converters
 
                 if (!Memory.Keys.Contains(family))
                 {
+                    foreach (var gone in Memory.Keys.Where(x => template.ModuleFamilies.IndexOf(x) < 0).ToList())
+                        Memory.Remove(gone);
                     int index = 0;
                     for (int i = 0; i < Backgrounds.Length; i++)
                     {

@@ -31,7 +31,8 @@ namespace Exams.Views
 
         private void _chrome_touchDown(object sender, TouchEventArgs e)
         {
-            DragMove();
+            if (Mouse.LeftButton == MouseButtonState.Pressed)
+                DragMove();
         }
 
         private void _No_click(object sender, RoutedEventArgs e)

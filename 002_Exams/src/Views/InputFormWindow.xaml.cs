@@ -171,7 +171,8 @@ namespace Exams.Views
 
         private void _chrome_touchDown(object sender, TouchEventArgs e)
         {
-            DragMove();
+            if (Mouse.LeftButton == MouseButtonState.Pressed)
+                DragMove();
         }
 
         /// <summary>
