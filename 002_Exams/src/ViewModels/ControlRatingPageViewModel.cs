@@ -93,7 +93,8 @@ namespace Exams.ViewModels
         {
             Forms.Confirm(Properties.Resources.Label_DeleteItemQuestion, () =>
             {
-                if(SelectedTemplate!=null && SelectedTemplate.Source == null) { _cancel(null);return; }
+                if(SelectedTemplate==null) return;
+                if(SelectedTemplate.Source == null) { _cancel(null);return; }
                 var index = Templates.IndexOf(SelectedTemplate);
                 Service.Delete(SelectedTemplate.Source);
                 Templates.Remove(SelectedTemplate);
@@ -444,7 +445,7 @@ namespace Exams.ViewModels
         {
 
             bool exit = false;
-            if(Templates.Select(x=>x.Source).Any(y=>y.Id==template.Id))
+            if(Templates.Select(x=>x.Source).Any(y=>y!=null && y.Id==template.Id))
             {
                 Forms.Confirm(Properties.Resources.Msg_SimilarTemplateFoundContinue, () =>
                 {
