@@ -181,7 +181,7 @@ namespace Exams.ViewModels
         /// </summary>
         private static void _examChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            (d as StudentContextScoreTableViewModel).Session = (d as StudentContextScoreTableViewModel).Exam.Session;
+            (d as StudentContextScoreTableViewModel).Session = (d as StudentContextScoreTableViewModel).Exam?.Session;
             (d as StudentContextScoreTableViewModel)._fill_collection();
         }
 

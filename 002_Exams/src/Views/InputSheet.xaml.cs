@@ -387,7 +387,8 @@ namespace Exams.Views {
         }
 
         public void Select(ExamBase exam, Student student, ModuleBase module) {
-            Select(Exam, GetEntry(student, module));
+            if (exam != Exam) Exam = exam;
+            Select(exam, GetEntry(student, module));
         }
 
         private EntryBase GetEntry(Student student, ModuleBase module) {
