@@ -1,6 +1,6 @@
 /*
  * Content control that lives either in a single static host slot (PaneContent) or in its own
- * floating PaneItemPresenter window. Show reads the "hosted" preference, which defaults to true,
+ * floating PaneItemPresenter window. Show reads the "Hosted" preference, which defaults to true,
  * and calls either Pin or Present. Pin puts this pane in the shared slot and marks it hosted,
  * while Present opens a presenter window and keeps a reference to it. Close then undoes whichever
  * of the two applies. IsHosted can be written only from inside the class, and it is saved under
@@ -230,7 +230,7 @@ namespace Exams.Views
         /// When no preference is stored, the default of true docks the pane.
         /// </summary>
         static void _display(PaneItem item) {
-            if(PreferenceFactory.Query(item).Get<bool>("hosted", true))
+            if(PreferenceFactory.Query(item).Get<bool>("Hosted", true))
                 item.Pin();
             else item.Present();
         }

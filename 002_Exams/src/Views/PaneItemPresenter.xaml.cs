@@ -95,10 +95,12 @@ namespace Exams.Views
         }
 
         /// <summary>
-        /// A pinned pane stays alive in the host, so only unpinned panes are disposed.
+        /// A pinned pane stays alive in the host, so only unpinned panes are disposed. A closed or
+        /// pinned pane leaves the open panes, so presenting its title again closes nothing.
         /// </summary>
         private void PaneItemPresenter_Closed(object sender, EventArgs e) {
             if(!pinning) {
+                if(!Item.AllowMany) _open.Remove(Item.Title);
                 Item.Dispose();
                 Item = null;
             }
@@ -148,6 +150,7 @@ namespace Exams.Views
             pinning = true;
             Item.Pin();
             Save();
+            if(!Item.AllowMany) _open.Remove(Item.Title);
             Item = null;
             Close();
         }
