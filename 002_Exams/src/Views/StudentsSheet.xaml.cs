@@ -159,6 +159,8 @@ namespace Exams.Views
 			// The model is disposed before the preferences are saved, and the saved values still
 			// read Model.DisplayModel.DisplayType.
 			Model.Dispose();
+			Instance.StudentModified -= Instance_StudentModified;
+			Instance.StudentsCollectionModified -= Instance_StudentsCollectionModified;
 
 			PreferenceFactory.Save(this);
 			if (Model.DisplayModel.Page != null)
