@@ -3,8 +3,8 @@
  * students and its sessions. readInstance must run first, because it creates Instance and takes
  * sessionCount from level.xml. readStudents then fills _students, which ReadEntries uses to match
  * each score row to a student by id. The first session's modules are kept in _modules. Later
- * sessions are mapped onto those modules by name, so every session shares one module list, and
- * each session gets a single exam holding all of its scores.
+ * sessions are mapped onto those modules by name (a new name adds a module), so every session
+ * shares one module list, and each session gets a single exam holding all of its scores.
  */
 using Exams.Data;
 using Exams.Packaging;
@@ -39,8 +39,8 @@ namespace Exams.Serialization
 		/// </summary>
 		Dictionary<string, ModuleFamily> _families = new Dictionary<string, ModuleFamily>();
 		/// <summary>
-		/// Holds only the first session's modules; GetOriginalModule searches it by name for the
-		/// later sessions.
+		/// Holds the first session's modules and those a later session adds; GetOriginalModule
+		/// searches it by name for the later sessions.
 		/// </summary>
 		Dictionary<string, ModuleA1> _modules = new Dictionary<string, ModuleA1>();
 
@@ -125,8 +125,8 @@ namespace Exams.Serialization
 
 			// Only the first session adds families and modules to the instance; a later session
 			// swaps each of its modules for the first session's module of the same name and keeps
-			// its own file order, so modules[i] still matches column i of every score row; a name
-			// with no match leaves null in that slot.
+			// its own file order, so modules[i] still matches column i of every score row; a module
+			// whose name has no match joins the instance first, so its scores are kept.
 			if (isFirst)
 			{
 				families.ForEach(x => Instance.ModuleFamilies.Add(x));
@@ -134,6 +134,7 @@ namespace Exams.Serialization
 			}
 			else
 			{
+				modules.Where(x => GetOriginalModule(x.Name) == null).ToList().ForEach(x => { Instance.Modules.Add(x); _modules.Add(x.Uid, x); });
 				modules = modules.Select(x => GetOriginalModule(x.Name)).ToList();
 			}
 

@@ -644,17 +644,18 @@ namespace Exams.Serialization
             return BitConverter.ToInt64(BitConverter.GetBytes(value).AsEnumerable().Reverse().ToArray(), 0);
         }
 
+        // Flags 1 to 7 of a byte are its bits 7 to 1, as files were always written; flag 0 is its bit 0.
         public bool GetFlag(int position)
         {
             int byte_ = position / 8;
-            int bit = 8 - (position % 8);
+            int bit = (8 - (position % 8)) % 8;
 
-            return ((Flags[byte_] >> bit) == 0x01);
+            return ((Flags[byte_] >> bit) & 0x01) == 0x01;
         }
         public void SetFlag(int position)
         {
             int byte_ = position / 8;
-            int bit = 8 - (position % 8);
+            int bit = (8 - (position % 8)) % 8;
 
             Flags[byte_] = (byte)(Flags[byte_] | (0x01 << bit));
         }

@@ -40,7 +40,7 @@ namespace Exams.Serialization
             Name = element.Name;
             Namespace = element.NamespaceURI;
             readAttributes(element);
-            foreach (XmlElement child in element.ChildNodes)
+            foreach (XmlElement child in element.ChildNodes.OfType<XmlElement>())
             {
                 if(child != null)
                     _children.Add(new Node(child));

@@ -388,7 +388,7 @@ namespace Exams.Serialization
 			{
 				var node = modules.AppendNormal("Module", module.Uid);
 				node.SetProperty("Type", module.Type);
-				node.SetProperty("Instance", Ref(module));
+				node.SetProperty("Instance", Ref(Instance));
 				node.SetProperty("Name", module.Name);
 				node.SetProperty("Ceiling", module.Ceiling);
 				node.SetProperty("IsUnweighted", module.IsUnweighted);
@@ -410,7 +410,7 @@ namespace Exams.Serialization
 			foreach (ModuleFamily family in Instance.ModuleFamilies)
 			{
 				var node = families.AppendNormal("ModuleFamily", family.Uid);
-				families.SetProperty("Instance", Ref(Instance));
+				node.SetProperty("Instance", Ref(Instance));
 				node.SetProperty("Name", family.Name);
 				if (Bilingual) 
 					node.SetProperty("Name", family.NameL1, Namespace.Url);
