@@ -40,7 +40,7 @@ namespace Exams
 
 		private IntPtr SplashHandle;
 
-		private Window k;
+		private volatile Window k;
 
 		public Startup()
 		{
@@ -107,6 +107,7 @@ namespace Exams
                     Version ThisVersion = Assembly.GetExecutingAssembly().GetName().Version;
                     if (File.Exists(update.LocalPath) && update.GetVersion().CompareTo(ThisVersion) > 0)
                     {
+                        bool started = false;
                         try
                         {
                             Process p = new Process();
@@ -114,6 +115,7 @@ namespace Exams
                             p.StartInfo = new ProcessStartInfo("cmd.exe", "/c \"" + update.LocalPath + "\" && exit");
                             p.StartInfo.CreateNoWindow = true;
                             p.Start();
+                            started = true;
 
                             UpdateManager.DeleteUpdate(false);
                                                         
@@ -127,7 +129,8 @@ namespace Exams
                         }
                         finally
                         {
-                            UpdateManager.DeleteUpdate(true);
+                            // the started installer still has to run the update file
+                            if (!started) UpdateManager.DeleteUpdate(true);
                         }
                     }
                     else
@@ -291,9 +294,11 @@ namespace Exams
         private void Main_Rendered()
         {
             IntPtr ptr = default(IntPtr);
-            k.Dispatcher.Invoke((Action)delegate
+            // the splash thread may not have made its window yet: the splash then closes itself once shown
+            var splash = k;
+            splash?.Dispatcher.Invoke((Action)delegate
             {
-                ptr = InteropHelper.GetWindowHandle(k);
+                ptr = InteropHelper.GetWindowHandle(splash);
             });
             _closeW(ptr);
         }
@@ -597,7 +602,7 @@ namespace Exams
 
             InfoFactory root = InfoFactory.Get(null);
             root.SetValue("LastShutdown", DateTime.Now.ToString("O"));
-            root.SetValue("Crashed", false);
+            root.SetValue("Crashed", crash);
             root.Save();
         }
     }
