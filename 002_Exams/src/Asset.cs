@@ -15,7 +15,7 @@ namespace Exams
             string n = Path.GetFileNameWithoutExtension(name);
             string ext = Path.GetExtension(name);
             
-            return new FileStream(name, FileMode.Open);
+            return new FileStream(Path.Combine(ASSET_PATH, name), FileMode.Open, FileAccess.Read, FileShare.Read);
         }
 
         public static Stream GetStream(string name, bool dark, string lang)
