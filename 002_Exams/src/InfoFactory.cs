@@ -176,7 +176,7 @@ namespace Exams
                 SetValue(name, String.Format("{0:O}", (DateTime)value));
                 return this;
             }
-            if (value.GetType().IsEnum)
+            if (value != null && value.GetType().IsEnum)
             {
                 return SetValue(name, (Int32)value);
             }
@@ -230,6 +230,7 @@ namespace Exams
                             _data.Add(name, (String)key.GetValue(name, String.Empty));
                     }
                 }
+                key.Close();
 
             }
         }

@@ -49,10 +49,12 @@ namespace Exams
             var scrollbar = Name == "dark" ? "dark_scrollbar.xml" : "light_scrollbar.xml";
             try
             {
-                var xboxstream = Helper.GetResourceStream("Assets/" + scrollbar);
-                if (xboxstream != null && xboxstream.Length > 0)
+                using (var xboxstream = Helper.GetResourceStream("Assets/" + scrollbar))
                 {
-                    _setValues(xboxstream);
+                    if (xboxstream != null && xboxstream.Length > 0)
+                    {
+                        _setValues(xboxstream);
+                    }
                 }
             }
             catch (Exception ex)

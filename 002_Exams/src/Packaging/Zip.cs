@@ -1,8 +1,8 @@
 /*
  * Reads and writes zipped packages through System.IO.Packaging, opening them directly on the file
  * or stream in read mode. In write mode parts go to a temporary file, and Save flushes and closes
- * the package and then copies that file over Location, so nothing reaches Location until Save
- * runs. Parts are stored with maximum compression, as xml through Add or as jpg images through
+ * the package and then copies that file over Location and deletes it, so nothing reaches Location
+ * until Save runs. Parts are stored with maximum compression, as xml through Add or as jpg images through
  * AddFile. Exists checks for a part without reading it, and Fetch returns a part's stream.
  */
 using System;
@@ -180,6 +180,8 @@ namespace Exams.Packaging
             }
             var tmp_file = new FileStream(temp_name, FileMode.Open, FileAccess.Read);
             tmp_file.CopyTo(file);
+            tmp_file.Close();
+            File.Delete(temp_name);
             file.Flush();
             file.Close();
         }
