@@ -20,7 +20,9 @@ namespace Exams
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equal namespaces may share only their prefix (in any case) or only their URL, so no
+            // field can feed the hash: all namespaces share one.
+            return 0;
         }
 
         public static string GetQualifedName(string name, Namespace ns)

@@ -119,7 +119,7 @@ namespace Exams.Rating
         {
             RatingTemplate tl = GetDefault(ceiling);
             if (tl != null)
-                return tl.Get(score, localIndex);
+                return GetRating(tl, score, localIndex);
             return null;
         }
 

@@ -205,7 +205,7 @@ namespace Exams.Data
         /// </summary>
         private void OnPropertyChanged(int action, object value, [CallerMemberName] string name = null)
         {
-            RaiseModified(0, 0);
+            RaiseModified(action, value);
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
     }

@@ -64,16 +64,17 @@ namespace Exams.Data
         {
             // Scales, takes the ceiling and scales back. For example, 7.231 at 2 decimals becomes
             // ceiling(723.1) = 724, giving 7.24. Negative values move toward zero, so -7.239 gives
-            // -7.23.
+            // -7.23. The scaled value is first rounded to 9 decimals, so an exact grade such as 1.1
+            // (scaled to 110.00000000000001) stays 1.1.
             double fact = System.Math.Pow(10, decimals);
-            return System.Math.Ceiling(value * fact) / fact;
+            return System.Math.Ceiling(System.Math.Round(value * fact, 9)) / fact;
         }
         public double RoundDown(double value, int decimals)
         {
             // Same scaling with floor: 7.239 at 2 decimals becomes floor(723.9) = 723, giving
-            // 7.23.
+            // 7.23. The same rounding to 9 decimals keeps 0.29 (scaled to 28.999999999999996) at 0.29.
             double fact = System.Math.Pow(10, decimals);
-            return System.Math.Floor(value * fact) / fact;
+            return System.Math.Floor(System.Math.Round(value * fact, 9)) / fact;
         }
 
         public double Round(double value)

@@ -13,6 +13,7 @@ namespace Exams.Data
         public ModuleEntry(string id, Student student, ModuleBase module)
         : base(student)
         {
+            Uid = id;
             Module = module;
         }
 

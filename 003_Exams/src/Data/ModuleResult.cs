@@ -83,7 +83,7 @@ namespace Exams.Data
 
             foreach (var session in instance.Sessions)
             {
-                result &= module.Ceiling == module.Ceiling;
+                result &= session.Modules.Where(x => x.Name == module.Name).All(x => x.Ceiling == module.Ceiling);
             }
 
             return result;

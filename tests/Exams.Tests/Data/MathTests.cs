@@ -16,6 +16,16 @@ namespace Exams.Tests.Data
         }
 
         [Theory]
+        [InlineData(RoundingMode.Down, 0.29)]
+        [InlineData(RoundingMode.Down, 1.15)]
+        [InlineData(RoundingMode.Up, 1.1)]
+        public void AnExactGrade_KeepsItsValue_WhenRoundedDownOrUp(RoundingMode mode, double grade)
+        {
+            var math = new Math { RoundingMode = mode, Precision = 2 };
+            Assert.Equal(grade, math.Round(grade));
+        }
+
+        [Theory]
         [InlineData("12,5")]
         [InlineData("12.5")]
         public void GradeText_ParsesWithCommaOrDot(string text)

@@ -107,6 +107,16 @@ namespace Exams.Tests.Data
         }
 
         [Fact]
+        public void AModule_GeneralizesOnlyWhileEachSessionsModuleOfItsNameHasItsCeiling()
+        {
+            Assert.True(ModuleResult.CanGeneralize(cls, modules[0]));
+
+            cls.Modules.Add(new ModuleA1(cls, "M1", 10));
+
+            Assert.False(ModuleResult.CanGeneralize(cls, modules[0]));
+        }
+
+        [Fact]
         public void Ranks_OfSomeStudents_AreAmongAllStudentsOfTheSession()
         {
             var r = new SessionResult(s1, c, ResultOptions.Ranks);

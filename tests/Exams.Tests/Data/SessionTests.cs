@@ -143,6 +143,18 @@ namespace Exams.Tests.Data
             Assert.Equal(1.5, exam.Supplements[a].Value);
         }
 
+        [Fact]
+        public void AChangeOfAnExam_IsReportedWithItsActionAndNewValue()
+        {
+            ModificationEventArgs seen = null;
+            exam.Modified += (o, e) => seen = e;
+
+            exam.Weight = 3;
+
+            Assert.Equal(2, seen.Action);
+            Assert.Equal(3d, seen.Parameter);
+        }
+
         [Theory]
         [InlineData(null, 0d)]
         [InlineData(double.NaN, double.NaN)]

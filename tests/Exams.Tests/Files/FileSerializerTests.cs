@@ -85,6 +85,13 @@ namespace Exams.Tests.Files
         }
 
         [Fact]
+        public void Namespaces_EqualByPrefixOrByUrl_AreOneKey()
+        {
+            var set = new System.Collections.Generic.HashSet<Namespace> { new Namespace("l1", "https://a"), new Namespace("L1", "https://b"), new Namespace("ar", "https://a") };
+            Assert.Single(set);
+        }
+
+        [Fact]
         public void AnOldFile_KeepsTheScoresOfAModuleThatOnlyALaterSessionHas()
         {
             RunningApplication();

@@ -77,6 +77,7 @@ namespace Exams.Tests.Rating
             service.Add(Template("Standard", 20));
 
             Assert.Equal("مقبول", service.Get(11, 20, 1));
+            Assert.Equal("-", service.Get(double.NaN, 20, 1));
             Assert.Equal("مقبول", service.Get(11, 20, "AR"));
             Assert.Equal("Passable", service.Get(11, 20, "fr"));
             Assert.Null(service.Get(11, 20, "en"));
