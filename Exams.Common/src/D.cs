@@ -23,19 +23,19 @@ namespace Exams
 			}
 		}
 
-		public static  void CreateDirectory(string dir, string bse)
+		public static  void CreateDirectory(string dir, string baseDir)
 		{
 			dir = dir.TrimEnd('\\', '/');
-			bse = bse.TrimEnd('\\', '/');
+			baseDir = baseDir.TrimEnd('\\', '/');
 
-			string[] p1 = dir.Split('\\', '/');
-			int startIndex = bse.Split('/', '\\').Length;
+			string[] parts = dir.Split('\\', '/');
+			int startIndex = baseDir.Split('/', '\\').Length;
 
-			string dirPath = bse;
+			string dirPath = baseDir;
 
-			for (int i = startIndex; i < p1.Length; i++)
+			for (int i = startIndex; i < parts.Length; i++)
 			{
-				dirPath = Path.Combine(dirPath, p1[i]);
+				dirPath = Path.Combine(dirPath, parts[i]);
 				if (!Directory.Exists(dirPath))
 				{
 					try { Directory.CreateDirectory(dirPath); }
@@ -62,7 +62,7 @@ namespace Exams
 			using (StreamWriter writer = new StreamWriter(Location, true))
 			{
 				writer.WriteLine();
-				writer.WriteLine(_pop("*", 100));
+				writer.WriteLine(Repeat("*", 100));
 				writer.WriteLine("Session: " + info.SessionId);
 				writer.WriteLine("Time: " + DateTime.Now.ToString(CultureInfo.InvariantCulture));
 				writer.WriteLine("Tag: " + tag);
@@ -70,7 +70,7 @@ namespace Exams
 			}
 		}
 
-		private static string _pop(string c, int len)
+		private static string Repeat(string c, int len)
 		{
 			string result = c;
 			for (int i = 0; i < len; i++)
@@ -87,7 +87,7 @@ namespace Exams
 
 			var sb = new System.Text.StringBuilder();
 
-			sb.AppendLine(_pop("*", 100));
+			sb.AppendLine(Repeat("*", 100));
 			sb.AppendLine("session: " + info.SessionId);
 			sb.AppendLine("time :" + DateTime.Now.ToString(CultureInfo.InvariantCulture));
 			sb.AppendLine("locale: " + locale);
@@ -98,18 +98,18 @@ namespace Exams
 			sb.AppendLine("is_x64: " + Environment.Is64BitOperatingSystem.ToString().ToLower());
 			sb.AppendLine("tag: " + tag);
 			sb.AppendLine("<< main_exception >>");
-			sb.AppendLine(GetExceptLine(ex));
+			sb.AppendLine(DescribeException(ex));
 
 			if (ex.InnerException != null)
 			{
 				sb.AppendLine("<< inner_exception >>");
-				sb.AppendLine(GetExceptLine(ex.InnerException));
+				sb.AppendLine(DescribeException(ex.InnerException));
 			}
 
 			if (ex.GetBaseException() != null)
 			{
 				sb.AppendLine("<< base_exception >>");
-				sb.AppendLine(GetExceptLine(ex.GetBaseException()));
+				sb.AppendLine(DescribeException(ex.GetBaseException()));
 			}
 
 			try
@@ -124,7 +124,7 @@ namespace Exams
 			}
 		}
 
-		private static string GetExceptLine(Exception ex)
+		private static string DescribeException(Exception ex)
 		{
 			var sb = new System.Text.StringBuilder();
 
