@@ -70,10 +70,10 @@ namespace Exams.Rating
 
         public RatingTemplate GetDefault(double ceiling)
         {
-            var temp = getDefaultFromSource(2, ceiling);
+            var temp = getDefaultFromSource(RatingTemplateSource.Document, ceiling);
             if (temp != null)
                 return temp;
-            var temp1 = getDefaultFromSource(1, ceiling);
+            var temp1 = getDefaultFromSource(RatingTemplateSource.Device, ceiling);
             if (temp1 != null)
                 return temp1;
             return null;
@@ -174,13 +174,13 @@ namespace Exams.Rating
 
         public bool Delete(RatingTemplate template)
         {
-            if(template.Source == 1)
+            if(template.Source == RatingTemplateSource.Device)
             {
                 File.Delete(filesMap[template]);
                 filesMap.Remove(template);
                 Templates.Remove(template);
             }
-            else if(template.Source == 2)
+            else if(template.Source == RatingTemplateSource.Document)
             {
                 Templates.Remove(template);
             }
@@ -190,7 +190,7 @@ namespace Exams.Rating
         public bool Add(RatingTemplate template)
         {
             Templates.Add(template);
-            if(template.Source == 1)
+            if(template.Source == RatingTemplateSource.Device)
             {
                 Save(template);
             }
@@ -200,7 +200,7 @@ namespace Exams.Rating
         internal bool Rename(RatingTemplate template, string name)
         {
             template.Name = name;
-            if (template.Source == 1)
+            if (template.Source == RatingTemplateSource.Device)
             {
                 Save(template);
             }

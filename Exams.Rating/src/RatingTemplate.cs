@@ -16,7 +16,7 @@ namespace Exams.Rating
         /// </summary>
         public Dictionary<double, string[]> Stops { get; } = new Dictionary<double, string[]>();
 
-        public int Source { get; set; } = 1;
+        public int Source { get; set; } = RatingTemplateSource.Device;
 
         public RatingTemplate(string id, string name, double ceiling, IEnumerable<string> locales)
         {
