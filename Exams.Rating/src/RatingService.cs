@@ -24,11 +24,11 @@ namespace Exams.Rating
 
             foreach (string path in paths)
             {
-                RatingTemplate tl = RatingTemplateSerializer.Deserialize(path);
-                if (tl != null)
+                RatingTemplate template = RatingTemplateSerializer.Deserialize(path);
+                if (template != null)
                 {
-                    filesMap.Add(tl, path);
-                    Templates.Add(tl);
+                    filesMap.Add(template, path);
+                    Templates.Add(template);
                 }
             }
 
@@ -61,22 +61,17 @@ namespace Exams.Rating
 
         public string Get(double score, double ceiling)
         {
-            RatingTemplate tl = GetDefault(ceiling);
+            RatingTemplate template = GetDefault(ceiling);
 
-            if (tl != null)
-                return GetRating(tl, score, 0);
+            if (template != null)
+                return GetRating(template, score, 0);
             return null;
         }
 
         public RatingTemplate GetDefault(double ceiling)
         {
-            var temp = getDefaultFromSource(RatingTemplateSource.Document, ceiling);
-            if (temp != null)
-                return temp;
-            var temp1 = getDefaultFromSource(RatingTemplateSource.Device, ceiling);
-            if (temp1 != null)
-                return temp1;
-            return null;
+            return getDefaultFromSource(RatingTemplateSource.Document, ceiling)
+                ?? getDefaultFromSource(RatingTemplateSource.Device, ceiling);
 
         }
         private RatingTemplate getDefaultFromSource(int source, double ceiling)
@@ -100,30 +95,30 @@ namespace Exams.Rating
             return null;
         }
 
-        public string Get(double score, double ceiling, string local)
+        public string Get(double score, double ceiling, string locale)
         {
-            local = local.ToLower();
-            RatingTemplate tl = GetDefault(ceiling);
-            if (tl == null)
+            locale = locale.ToLower();
+            RatingTemplate template = GetDefault(ceiling);
+            if (template == null)
                 return null;
 
-            int locIndex = tl.Locales.ToList().IndexOf(local);
+            int localeIndex = template.Locales.ToList().IndexOf(locale);
 
-            if (locIndex < 0)
+            if (localeIndex < 0)
                 return null;
 
-            return GetRating(tl, score, locIndex);
+            return GetRating(template, score, localeIndex);
         }
 
-        public string Get(double score, double ceiling, int localIndex)
+        public string Get(double score, double ceiling, int localeIndex)
         {
-            RatingTemplate tl = GetDefault(ceiling);
-            if (tl != null)
-                return GetRating(tl, score, localIndex);
+            RatingTemplate template = GetDefault(ceiling);
+            if (template != null)
+                return GetRating(template, score, localeIndex);
             return null;
         }
 
-        private string GetRating(RatingTemplate template, double score, int localIndex)
+        private string GetRating(RatingTemplate template, double score, int localeIndex)
         {
             if (template == null)
                 return null;
@@ -133,11 +128,11 @@ namespace Exams.Rating
                 if (!template.Stops.ContainsKey(double.NaN))
                     return RatingTemplate.EXEMPTED;
                 else
-                    return template.Stops[double.NaN][localIndex];
+                    return template.Stops[double.NaN][localeIndex];
             }
 
             Tuple<double, string>[] stops = (from ps in template.Stops.Where(x => !double.IsNaN(x.Key))
-                                             select new Tuple<double, string>(ps.Key, ps.Value[localIndex])).OrderBy(y => y.Item1).ToArray();
+                                             select new Tuple<double, string>(ps.Key, ps.Value[localeIndex])).OrderBy(y => y.Item1).ToArray();
 
             if (stops.Length == 0)
                 return null;
@@ -148,10 +143,10 @@ namespace Exams.Rating
             if (score >= stops.Last().Item1)
                 return stops.Last().Item2;
 
-            for (int o = 0; o < stops.Length; o++)
+            for (int i = 0; i < stops.Length; i++)
             {
-                if (score < stops[o].Item1)
-                    return stops[o - 1].Item2;
+                if (score < stops[i].Item1)
+                    return stops[i - 1].Item2;
             }
             return null;
         }

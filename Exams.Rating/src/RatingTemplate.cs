@@ -53,7 +53,7 @@ namespace Exams.Rating
             return Get(value, index);
         }
 
-        public string Get(double value, int localIndex)
+        public string Get(double value, int localeIndex)
         {
             if (Stops.Count == 0)
                 return null;
@@ -64,14 +64,14 @@ namespace Exams.Rating
                 return null;
 
             if (value >= stops.Last().Key)
-                return stops.Last().Value[localIndex];
+                return stops.Last().Value[localeIndex];
 
             for (int i = 0; i < stops.Count - 1; i++)
             {
                 if (stops[i].Key <= value)
                 {
                     if (stops[i + 1].Key > value)
-                        return stops[i].Value[localIndex];
+                        return stops[i].Value[localeIndex];
                 }
             }
             return null;
@@ -79,13 +79,13 @@ namespace Exams.Rating
 
         private int getLanguageIndex(string language)
         {
-            string lan = language.Split('-')[0];
-            string local = Locales.FirstOrDefault(x => string.Compare(x.Split('-')[0], lan, true) == 0);
+            string languageCode = language.Split('-')[0];
+            string locale = Locales.FirstOrDefault(x => string.Compare(x.Split('-')[0], languageCode, true) == 0);
 
-            if (local == null)
+            if (locale == null)
                 return -1;
 
-            return Locales.ToList().IndexOf(local);
+            return Locales.ToList().IndexOf(locale);
         }
 
         public string Description { get; set; }
