@@ -24,7 +24,7 @@ namespace Exams.Rating
         {
             try
             {
-            new RatingTemplateSerializer(template) { Path = path }.init();
+            new RatingTemplateSerializer(template) { Path = path }.Write();
             }
             catch (Exception ex)
             {
@@ -32,7 +32,7 @@ namespace Exams.Rating
             }
         }
 
-        private void init()
+        private void Write()
         {
             XmlDocument xDoc = new XmlDocument();
 
@@ -142,7 +142,7 @@ namespace Exams.Rating
         private RatingTemplateSerializer(Stream stream)
         {
             Stream = stream;
-            initDes();
+            Read();
         }
 
         public static RatingTemplate Deserialize(Stream stream)
@@ -171,7 +171,7 @@ namespace Exams.Rating
             return null;
         }
 
-        private void initDes()
+        private void Read()
         {
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
@@ -189,7 +189,7 @@ namespace Exams.Rating
 
             double ceil = GetAttribute(root, "Ceiling", 1d);
 
-            XmlNode stops = (XmlNode)root.ChildNodes[0];
+            XmlNode stops = root.ChildNodes[0];
 
             Template = new RatingTemplate(id, name, ceil, locales);
             foreach (XmlElement st in stops)
