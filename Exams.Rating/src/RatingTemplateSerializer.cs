@@ -147,8 +147,7 @@ namespace Exams.Rating
 
         public static RatingTemplate Deserialize(Stream stream)
         {
-            RatingTemplateSerializer des = new RatingTemplateSerializer(stream);
-            return des.Template;
+            return new RatingTemplateSerializer(stream).Template;
         }
 
         public static RatingTemplate Deserialize(string path)
@@ -160,8 +159,7 @@ namespace Exams.Rating
             {
                 using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
                 {
-                    RatingTemplateSerializer des = new RatingTemplateSerializer(fs);
-                    return des.Template;
+                    return new RatingTemplateSerializer(fs).Template;
                 }
             }
             catch (Exception ex)
