@@ -66,12 +66,12 @@ namespace Exams.Data
 
         private void Session_StudentsCollectionModified(object sender, ModificationEventArgs e)
         {
-            // Only actions 81 and 82 reach the hooks, and any other action is ignored. The
+            // Only the actions Added and Removed reach the hooks, and any other action is ignored. The
             // parameter is cast with as, so a parameter of another type reaches the hook as null.
             switch (e.Action)
             {
-                case 81: AddStudent(e.Parameter as Student); break;
-                case 82: RemoveStudent(e.Parameter as Student); break;
+                case ModificationAction.Added: AddStudent(e.Parameter as Student); break;
+                case ModificationAction.Removed: RemoveStudent(e.Parameter as Student); break;
             }
         }
 
@@ -79,8 +79,8 @@ namespace Exams.Data
         {
             switch (e.Action)
             {
-                case 81: AddModule(e.Parameter as ModuleBase); break;
-                case 82: RemoveModule(e.Parameter as ModuleBase); break;
+                case ModificationAction.Added: AddModule(e.Parameter as ModuleBase); break;
+                case ModificationAction.Removed: RemoveModule(e.Parameter as ModuleBase); break;
             }
         }
 

@@ -1,6 +1,6 @@
 /*
  * A class whose sessions share its modules and module families. Adding or removing a module is
- * raised as ModulesCollectionModified with action 81 or 82 and the module as parameter; moving one
+ * raised as ModulesCollectionModified with action ModificationAction.Added or Removed and the module as parameter; moving one
  * raises nothing but the collection's own change. Removing a family takes it off the modules that
  * had it.
  */

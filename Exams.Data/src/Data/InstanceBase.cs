@@ -269,14 +269,14 @@ namespace Exams.Data
         {
             session.Modified -= Session_Modified;
             session.ExamEntryModified -= Session_EntryModified;
-            SessionsCollectionModified?.Invoke(this, new ModificationEventArgs(82, Sessions, this, session));
+            SessionsCollectionModified?.Invoke(this, new ModificationEventArgs(ModificationAction.Removed, Sessions, this, session));
         }
 
         private void _addSession(SessionBase session)
         {
             session.Modified += Session_Modified;
             session.ExamEntryModified += Session_EntryModified;
-            SessionsCollectionModified?.Invoke(this, new ModificationEventArgs(81, Sessions, this, session));
+            SessionsCollectionModified?.Invoke(this, new ModificationEventArgs(ModificationAction.Added, Sessions, this, session));
         }
 
         private void Session_EntryModified(object sender, ModificationEventArgs e)
@@ -314,13 +314,13 @@ namespace Exams.Data
         private void _addStudent(Student student)
         {
             student.Modified += Student_Modified;
-            StudentsCollectionModified?.Invoke(this, new ModificationEventArgs(81, Students, this, student));
+            StudentsCollectionModified?.Invoke(this, new ModificationEventArgs(ModificationAction.Added, Students, this, student));
         }
 
         private void _removeStudent(Student student)
         {
             student.Modified -= Student_Modified;
-            StudentsCollectionModified?.Invoke(this, new ModificationEventArgs(82, Students, this, student));
+            StudentsCollectionModified?.Invoke(this, new ModificationEventArgs(ModificationAction.Removed, Students, this, student));
         }
 
         #endregion

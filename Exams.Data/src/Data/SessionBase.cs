@@ -2,7 +2,7 @@
  * A period of a class (a term) with its own exams. Its students start as the class's students and
  * follow the class's additions and removals; Include and Exclude change them for this session
  * only. Modules and module families are set by the derived class (SessionA shares the class's).
- * Each students or exams change is raised with action 81 (added) or 82 (removed) and the item as
+ * Each students or exams change is raised with action ModificationAction.Added or Removed and the item as
  * parameter. A locked or sealed session, or one of a locked or sealed class, is not modifiable, and its
  * exams follow that.
  */
