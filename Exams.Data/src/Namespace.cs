@@ -25,7 +25,7 @@ namespace Exams
             return 0;
         }
 
-        public static string GetQualifedName(string name, Namespace ns)
+        public static string GetQualifiedName(string name, Namespace ns)
         {
             // A null namespace returns the name unchanged; otherwise prefix "x" and name "item"
             // give "x:item".

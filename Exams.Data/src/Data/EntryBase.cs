@@ -12,7 +12,7 @@ namespace Exams.Data
     {
         private double? _value=null;
 
-        public const string GROUPE_NAME = "Entry";
+        public const string GROUP_NAME = "Entry";
         public EntryBase( Student student)
         {
             this.Student = student;
@@ -33,7 +33,7 @@ namespace Exams.Data
         /// </summary>
 		public string GroupName
         {
-            get { return GROUPE_NAME; }
+            get { return GROUP_NAME; }
         }
 
         /// <summary>
