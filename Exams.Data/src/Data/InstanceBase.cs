@@ -24,7 +24,7 @@ namespace Exams.Data
         private bool _isSealed;
         private double _ceiling;
         private string Hash;
-        private readonly int _rnds = 13;
+        private readonly int _rounds = 13;
         private int _startYear;
         private int _startYearL1;
         private int _endYear;
@@ -176,18 +176,18 @@ namespace Exams.Data
         protected bool Protect(string password)
         {
             Salt = Protection.NewSalt();
-            Hash = Protection.ComputeHash(password, Salt, _rnds);
+            Hash = Protection.ComputeHash(password, Salt, _rounds);
             IsProtected = true;
             IsLocked = true;
             return true;
         }
-        private bool VerifyPass(string password)
+        private bool VerifyPassword(string password)
         {
-            return Protection.ComputeHash(password, Salt, _rnds) == Hash;
+            return Protection.ComputeHash(password, Salt, _rounds) == Hash;
         }
         protected bool Unprotect(string password)
         {
-            if (VerifyPass(password))
+            if (VerifyPassword(password))
             {
                 Hash = null;
                 Salt = null;
@@ -224,7 +224,7 @@ namespace Exams.Data
         {
             if (!IsProtected)
                 return null;
-            return new Protection(Hash, Salt, "SHA-256", _rnds);
+            return new Protection(Hash, Salt, "SHA-256", _rounds);
         }
 
         #endregion

@@ -6,7 +6,7 @@ namespace Exams.Data {
     public class InstanceResult : IResult {
         #region Properties
 
-        private SessionResult[] _maps;
+        private SessionResult[] _sessionResults;
 
         public InstanceBase Instance { get; }
 
@@ -53,7 +53,7 @@ namespace Exams.Data {
 
         private void _init() {
             // initialize all result maps
-            _maps = Instance.Sessions.Select(x => new SessionResult(x, x.Students, ResultOptions.Totals)).ToArray();
+            _sessionResults = Instance.Sessions.Select(x => new SessionResult(x, x.Students, ResultOptions.Totals)).ToArray();
 
             // compute averages
             _computeAverages();
@@ -79,7 +79,7 @@ namespace Exams.Data {
             Averages = new Dictionary<Student, double>();
 
             foreach (var student in students) {
-                var values = _maps.Where(x => x.Session.Includes(student));
+                var values = _sessionResults.Where(x => x.Session.Includes(student));
                 var average = values.Any() ? values.Average(x => x.Averages[student]) : double.NaN;
 
                 Averages.Add(student, Instance.Math.Round(average));
@@ -109,7 +109,7 @@ namespace Exams.Data {
 
             foreach (var student in Students) {
                 // take all result from sessions where student enlisted
-                var values = _maps.Where(x => x.Session.Includes(student));
+                var values = _sessionResults.Where(x => x.Session.Includes(student));
                 // compute student total
                 var total = values.Sum(x => x.Totals[student]);
 

@@ -19,14 +19,14 @@ namespace Exams.Data
             InstanceA instance = Instance as InstanceA;
             Modules = instance.Modules;
             ModuleFamilies = instance.ModuleFamilies;
-            instance.ModulesCollectionModified += C_ModulesCollectionModified;
+            instance.ModulesCollectionModified += Instance_ModulesCollectionModified;
             foreach (var student in Instance.Students)
             {
                 Students.Add(student);
             }
         }
 
-        private void C_ModulesCollectionModified(object sender, ModificationEventArgs e)
+        private void Instance_ModulesCollectionModified(object sender, ModificationEventArgs e)
         {
             RaiseModulesCollectionModified(e.Action, e.Parameter);
         }

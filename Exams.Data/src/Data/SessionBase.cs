@@ -19,7 +19,7 @@ namespace Exams.Data
         #region Fields
 
         public const string GROUP_NAME = "Session";
-        private readonly int _rnds = 13;
+        private readonly int _rounds = 13;
         private string _name;
         private string _nameL1;
         private DateTime? _startDate;
@@ -206,7 +206,7 @@ namespace Exams.Data
             if (!string.IsNullOrEmpty(password))
             {
                 Salt = Protection.NewSalt();
-                Hash = Protection.ComputeHash(password, Salt, _rnds);
+                Hash = Protection.ComputeHash(password, Salt, _rounds);
                 IsProtected = true;
             }
             IsLocked = true;
@@ -220,7 +220,7 @@ namespace Exams.Data
         {
             if (IsLocked && IsProtected)
             {
-                if (Protection.ComputeHash(password, Salt, _rnds) != Hash)
+                if (Protection.ComputeHash(password, Salt, _rounds) != Hash)
                     return false;
                 Hash = null;
                 Salt = null;
@@ -234,7 +234,7 @@ namespace Exams.Data
         {
             if (!IsProtected)
                 return null;
-            return new Protection(Hash, Salt, "SHA-256", _rnds);
+            return new Protection(Hash, Salt, "SHA-256", _rounds);
         }
 
         #endregion Security Features
