@@ -1,7 +1,7 @@
 namespace Exams
 {
     /// <summary>
-    /// What a <see cref="Protection"/> may grant. No permission is defined yet: Protection.Permissons stays null.
+    /// What a <see cref="Protection"/> may grant. No permission is defined yet: Protection.Permissions stays null.
     /// </summary>
     public enum Permission
     {

@@ -1,7 +1,7 @@
 /*
  * Holds the stored hash, salt, algorithm name and round count for a password check, plus an
  * optional Permission array. Equality compares only the four credential values and ignores
- * Permissons. NewSalt and ComputeHash make the salt and the hash that the class and its sessions store.
+ * Permissions. NewSalt and ComputeHash make the salt and the hash that the class and its sessions store.
  */
 using System;
 using System.Security.Cryptography;
@@ -18,14 +18,14 @@ namespace Exams
             Rounds = rounds;
             // A struct constructor must assign every auto-property before it returns, so the
             // permissions start as null here.
-            Permissons = null;
+            Permissions = null;
         }
 
         public string Hash { get; }
         public string Salt { get; }
         public string Algorithm { get; }
         public int Rounds { get; }
-        public Permission[] Permissons { get; set; }
+        public Permission[] Permissions { get; set; }
         public override bool Equals(object obj)
         {
             if (!(obj is Protection))
