@@ -33,13 +33,13 @@ namespace Exams.Data
         {
             var n = list.Count();
             var isAlone = true;
-            var l = isOrderedDescending ? list.ToList() : list.OrderByDescending(x => x)
+            var ordered = isOrderedDescending ? list.ToList() : list.OrderByDescending(x => x)
                 .ToList();
-            var index = l.IndexOf(value);
+            var index = ordered.IndexOf(value);
             if(index == -1)
                 throw new Exception("Rank couldn't be found");
             if (index != n - 1)
-                isAlone = l[index + 1] != value;
+                isAlone = ordered[index + 1] != value;
             return new Rank(index + 1, isAlone);
         }
 
