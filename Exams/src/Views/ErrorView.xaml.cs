@@ -9,7 +9,7 @@ using System.Windows.Controls;
 namespace Exams.Views
 {
   /// <summary>
-  /// Interaction logic for errorview.xaml
+  /// Interaction logic for ErrorView.xaml
   /// </summary>
   public partial class ErrorView : UserControl, IMainWindowView
   {
@@ -46,7 +46,7 @@ namespace Exams.Views
     public string Title { get; set; }
 
     /// <summary>
-    /// errorview.xaml wires this handler to the Button's Click event by name, so renaming it breaks
+    /// ErrorView.xaml wires this handler to the Button's Click event by name, so renaming it breaks
     /// the markup.
     /// </summary>
     private void _dismiss(object sender, RoutedEventArgs e)
