@@ -243,7 +243,7 @@ namespace Exams.Views
             // The factor is the target zoom relative to the current zoom, so the animation
             // previews the change from what is on screen. With Scale 1.5 and the viewer at 100
             // percent it grows to 1.5; at 150 percent it stays at 1.
-            var sf = (double)this.Scale / (pdf.ZoomPercentage / 100d);
+            var sf = this.Scale / (pdf.ZoomPercentage / 100d);
             var animX = new DoubleAnimation() { To = sf, Duration = TimeSpan.FromSeconds(.3) };
             var animY = new DoubleAnimation() { To = sf, Duration = TimeSpan.FromSeconds(.3) };
             sb.Children.Add(animX);
@@ -275,7 +275,7 @@ namespace Exams.Views
             pdf.RenderTransform = new ScaleTransform();
             // Scale is a factor, but ZoomTo takes a whole percentage and the cast truncates: 1.255
             // becomes 125.
-            this.pdf.ZoomTo((int)((double)this.Scale * 100));
+            this.pdf.ZoomTo((int)(this.Scale * 100));
         }
 
         void pdf_DocumentLoaded(object sender, EventArgs args)
