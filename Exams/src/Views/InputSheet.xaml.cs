@@ -381,7 +381,6 @@ namespace Exams.Views {
 
         public void Select(ExamBase exam, EntryBase entry) {
             if (entry == null) return;
-            var track = GetModule(entry);
             if (exam != Exam) Exam = exam;
             Page.Select(entry);
         }

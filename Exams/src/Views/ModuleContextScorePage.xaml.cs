@@ -111,7 +111,6 @@ namespace Exams.Views
             // Returns null without a column or subject. Otherwise every cell maps to the Entry
             // cell of that row's student in the selected subject.
             if (cell.Column == null || Model.Module == null) return null;
-            DataTable.GetCellType(cell.Column);
             var student = (cell.Item as ModuleContextScoreTableItem).Student;
             
             return new CellInfo(Exam, student, CellType.Entry, Model.Module);
