@@ -35,7 +35,7 @@ namespace Exams.Views
             EditExamCommand = new BasicCommand(_editExam);
             DeleteExamCommand = new BasicCommand(_deleteExam);
             EditSessionCommand = new BasicCommand(_editSession);
-            DeleteSessionCommand = new BasicCommand(_deleteCommand);
+            DeleteSessionCommand = new BasicCommand(_deleteSession);
             IncludeStudentsCommand = new BasicCommand(_includeStudent);
             ExcludeStudentsCommnad = new BasicCommand(_excludeStudents);
             EditMathCommand = new BasicCommand((x) => { Misc.EditMath(Session.Math); });
@@ -82,7 +82,7 @@ namespace Exams.Views
             h.Add("List.Width", _listColumn.ActualWidth);
         }
 
-        private void _deleteCommand(object obj)
+        private void _deleteSession(object obj)
         {
             var index = Instance.Sessions.IndexOf(Session);
             Misc.Delete(Session);

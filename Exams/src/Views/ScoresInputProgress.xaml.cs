@@ -18,7 +18,7 @@ namespace Exams.Views
             Owner = Application.Current.MainWindow;
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
             InitializeComponent();
-            _do();
+            _computeProgress();
         }
 
         public class ScoresInputProgressViewModel : DependencyObject
@@ -68,10 +68,10 @@ namespace Exams.Views
 
         private static void _scopeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            (d as ScoresInputProgress)._do();
+            (d as ScoresInputProgress)._computeProgress();
         }
 
-        private void _do()
+        private void _computeProgress()
         {
             List<EntryBase> entries = null;
             ExamA ex = null;
