@@ -226,12 +226,12 @@ namespace Exams.Views
                     if (rule.TargetIndex < Collection.Children.Count)
                     {
 
-                        IInputFormElement ifel = Collection.Children[rule.TargetIndex] as IInputFormElement;
-                        if (ifel.IsValidValue())
+                        IInputFormElement target = Collection.Children[rule.TargetIndex] as IInputFormElement;
+                        if (target.IsValidValue())
                         {
                             // Equals uses the runtime type, so a boxed int 1 does not match a
                             // boxed long 1.
-                            if (ifel.GetValue().Equals(rule.TriggerValue))
+                            if (target.GetValue().Equals(rule.TriggerValue))
                             {
                                 switch (rule.Action)
                                 {

@@ -315,9 +315,9 @@ namespace Exams.Views
         /// set in _populate.
         /// </summary>
         private void View_LoadingRow(object sender, DataGridRowEventArgs e) {
-            var man = e.Row.Item as ModuleResultItem;
-            if(man != null)
-                man.Index = e.Row.GetIndex() + 1;
+            var item = e.Row.Item as ModuleResultItem;
+            if(item != null)
+                item.Index = e.Row.GetIndex() + 1;
         }
 
         /// <summary>

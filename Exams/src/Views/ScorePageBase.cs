@@ -49,8 +49,8 @@ namespace Exams.Views
         protected void RaiseSelectionChangedEvent()
         {
             var dataGrid = GetDataGrid();
-            var a = dataGrid.SelectedCells;
-            SelectionChanged?.Invoke(dataGrid, GetCellInfo(a.Any() ? a[0] : default));
+            var cells = dataGrid.SelectedCells;
+            SelectionChanged?.Invoke(dataGrid, GetCellInfo(cells.Any() ? cells[0] : default));
         }
 
         private static void _examChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -100,8 +100,8 @@ namespace Exams.Views
 			// add general average
 			var ir = new InstanceResult(instance, Student, ResultOptions.AllowDisplayAll);
 			// The General row is always appended last, so with 2 sessions the list has 3 rows.
-			var ha = new DataModel() { Title = Properties.Resources.General, Average = ir.Averages[Student], Mention = ir.Mentions[Student], Rank = ir.Ranks[Student] };
-			list.Add(ha);
+			var general = new DataModel() { Title = Properties.Resources.General, Average = ir.Averages[Student], Mention = ir.Mentions[Student], Rank = ir.Ranks[Student] };
+			list.Add(general);
 
 			Data = list;
 		}

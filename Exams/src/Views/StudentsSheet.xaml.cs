@@ -115,22 +115,22 @@ namespace Exams.Views
 			// sorts by that property.
 			input.AddSelection("Sort", values, display, values.First(), InputFormDisplay.List);
 
-			var values2 = new ListSortDirection[] { ListSortDirection.Ascending, ListSortDirection.Descending };
+			var directions = new ListSortDirection[] { ListSortDirection.Ascending, ListSortDirection.Descending };
 			var displays = new string[] { "A-Z", "Z-A" };
-			input.AddSelection("Direction", values2, displays, values2.First(), InputFormDisplay.HorizontalSelect);
+			input.AddSelection("Direction", directions, displays, directions.First(), InputFormDisplay.HorizontalSelect);
 
 			input.ShowDialog();
 			if(input.Result.IsValid)
 			{
 				// Indices 0 and 1 follow the order in which the two selections were added.
-				var selm1 = input.Result.Get<string>(0);
-				var selm2 = input.Result.Get<ListSortDirection>(1);
+				var sortProperty = input.Result.Get<string>(0);
+				var sortDirection = input.Result.Get<ListSortDirection>(1);
 
 				var view = Model.DisplayModel.Page.GetStudentsCollectionView();
 				// Clearing first makes the chosen key the only sort, so choosing FirstName with
 				// Z-A replaces any earlier LastName sort.
 				view.SortDescriptions.Clear();
-				view.SortDescriptions.Add(new SortDescription(selm1, selm2));
+				view.SortDescriptions.Add(new SortDescription(sortProperty, sortDirection));
 				view.Refresh();
 			}
 		}
