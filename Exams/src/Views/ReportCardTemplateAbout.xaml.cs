@@ -65,7 +65,6 @@ namespace Exams.Views
                 Id = "Unknown";
                 LastModified = DateTime.Now;
                 Editor = "Unknown";
-                Icon = template.Icon;
                 HasUserManual = false;
             }
             public string Name
