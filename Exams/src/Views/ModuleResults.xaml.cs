@@ -207,11 +207,11 @@ namespace Exams.Views
         /// of 10 passes and 9.99 fails. A NaN average makes both comparisons false, so such a
         /// student appears in neither list.
         /// </summary>
-        private void _applySuccess(bool v)
+        private void _applySuccess(bool passed)
         {
             var mdm = new ModuleResult(Session, Module);
             
-            var students = Session.Students.Where(x => v 
+            var students = Session.Students.Where(x => passed 
                 ? mdm.Averages[x] >= Module.Ceiling / 2d
                 : mdm.Averages[x] < Module.Ceiling / 2d);
 
