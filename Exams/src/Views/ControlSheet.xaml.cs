@@ -68,13 +68,13 @@ namespace Exams.Views
             }
         }
 
-        private void _analyse(ControlPath rule)
+        private void _analyse(ControlPath path)
         {
-            if (rule.Target == ControlPath.ControlTarget.Class)
+            if (path.Target == ControlPath.ControlTarget.Class)
                 this.SelectedIndex = 0;
-            else if (rule.Target == ControlPath.ControlTarget.Session)
+            else if (path.Target == ControlPath.ControlTarget.Session)
             {
-                this.Session = rule.Session;
+                this.Session = path.Session;
                 _ = this.Page;
             }
         }
