@@ -80,35 +80,35 @@ namespace Exams.Views
 
         public bool Check(string s)
         {
-            bool a = false;
+            bool valid = false;
             switch (Type)
             {
                 case FormInputType.Text:
-                    a = _checkText(s);
+                    valid = _checkText(s);
                     break;
                 case FormInputType.Int:
-                    a = _checkInt(s);
+                    valid = _checkInt(s);
                     break;
                 case FormInputType.Double:
-                    a = _checkDouble(s);
+                    valid = _checkDouble(s);
                     break;
                 case FormInputType.Email:
-                    a = _checkEmail(s);
+                    valid = _checkEmail(s);
                     break;
                 case FormInputType.PhoneId:
-                    a = _checkPhone(s);
+                    valid = _checkPhone(s);
                     break;
                 case FormInputType.Password:
-                    a = _checkPassword(s);
+                    valid = _checkPassword(s);
                     break;
                 case FormInputType.PasswordVerification:
-                    a = _checkPassword(s);
+                    valid = _checkPassword(s);
                     break;
                 case FormInputType.Date:
-                    a = checkDate(s);
+                    valid = checkDate(s);
                     break;
             }
-            return a;
+            return valid;
         }
 
         private bool _checkPassword(string s)
