@@ -2,7 +2,7 @@ using System.Globalization;
 
 namespace Exams {
     internal static class ExtensionMethods {
-        public static string F(this double value) {
+        public static string ToDecimalCommaString(this double value) {
             string result = value.ToString(CultureInfo.InvariantCulture);
             if (result.Contains(".")) {
                 return result.Replace(".", ",");

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace Exams
 {
-    public static class F
+    public static class TimestampFormat
     {
         private static readonly DateTime Unix = new DateTime(1970, 1, 1);
 
