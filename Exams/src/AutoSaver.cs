@@ -60,7 +60,7 @@ namespace Exams
             }
             catch (Exception ex)
             {
-                DD.Log("AutoSaver.Save", ex);
+                AppLog.Log("AutoSaver.Save", ex);
             }
         }
 

@@ -24,7 +24,7 @@ namespace Exams
                                     await download.CopyToAsync (destination);
                                     progress?.RaiseCompleted ();
                                 } catch (Exception e) {
-                                    if (DD.Forced) DD.Log ("Copying unkown download lenght data to destination", e);
+                                    if (AppLog.Forced) AppLog.Log ("Copying unkown download lenght data to destination", e);
                                     progress?.RequestFailed (false);
                                 }
                                 return;
@@ -35,11 +35,11 @@ namespace Exams
                             try {
                                 await download.CopyToAsync (destination, 81920, relativeProgress, cancellationToken);
 
-                                if (DD.Forced) DD.Log ("Begin copy to desination: " + (destination as FileStream)?.Name, "");
+                                if (AppLog.Forced) AppLog.Log ("Begin copy to desination: " + (destination as FileStream)?.Name, "");
 
                                 progress?.Report (1, contentLength);
                             } catch (Exception e) {
-                                if (DD.Forced) DD.Log ("Copying download to destination stream", e);
+                                if (AppLog.Forced) AppLog.Log ("Copying download to destination stream", e);
                                 progress?.RequestFailed (false);
                             }
                         }
@@ -48,7 +48,7 @@ namespace Exams
                     }
                 }
             } catch (Exception e) {
-                if (DD.Forced) DD.Log ("DownloadAsync", e);
+                if (AppLog.Forced) AppLog.Log ("DownloadAsync", e);
                 progress?.RequestFailed (false);
             }
         }

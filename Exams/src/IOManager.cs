@@ -82,7 +82,7 @@ namespace Exams
         {
             if (Viewer.Current == null)
             {
-                DD.Log("Closing File", "IOManager.CloseActiveFile() called with empty viewer");
+                AppLog.Log("Closing File", "IOManager.CloseActiveFile() called with empty viewer");
                 return false;
             }
 

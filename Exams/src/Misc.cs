@@ -1103,7 +1103,7 @@ namespace Exams
             }
             catch (Exception ex)
             {
-                DD.Log("Misc.DownloadReportCardProvider", ex);
+                AppLog.Log("Misc.DownloadReportCardProvider", ex);
             }
             ReportCardHub.Load(true);
         }
@@ -1204,7 +1204,7 @@ namespace Exams
                 }
                 catch (Exception ex)
                 {
-                    DD.Log("Misc.DownloadStudentCardProvider", ex);
+                    AppLog.Log("Misc.DownloadStudentCardProvider", ex);
                 }
                 StudentCardHub.Load(true);
             };

@@ -24,7 +24,7 @@ namespace Exams
             }
             catch (Exception e)
             {
-                DD.Log("GETTING_REPORT_CARD", e);
+                AppLog.Log("GETTING_REPORT_CARD", e);
             }
             return null;
         }
@@ -37,7 +37,7 @@ namespace Exams
             }
             catch (Exception e)
             {
-                DD.Log("GETTING_REPORT_CARD", e);
+                AppLog.Log("GETTING_REPORT_CARD", e);
             }
             return null;
         }
@@ -50,7 +50,7 @@ namespace Exams
             }
             catch (Exception e)
             {
-                DD.Log("GETTING_REPORT_CARD", e);
+                AppLog.Log("GETTING_REPORT_CARD", e);
             }
             return null;
         }

@@ -60,7 +60,7 @@ namespace Exams
             }
             catch (Exception e)
             {
-                DD.Log("deleting_report_card" + "\nDir:" + directory, e);
+                AppLog.Log("deleting_report_card" + "\nDir:" + directory, e);
                 try
                 {
                     string deleteFile = Path.Combine(directory, "deleted");
@@ -69,7 +69,7 @@ namespace Exams
                 }
                 catch (Exception e2)
                 {
-                    DD.Log("recreating_deleted_file", e2);
+                    AppLog.Log("recreating_deleted_file", e2);
                 }
                 return false;
             }

@@ -124,7 +124,7 @@ namespace Exams
                         }
                         catch (Exception ex)
                         {
-                            DD.Log("launching update process via cmd", ex);
+                            AppLog.Log("launching update process via cmd", ex);
                             return false;
                         }
                         finally
@@ -541,7 +541,7 @@ namespace Exams
                 }
                 catch (Exception x)
                 {
-                    DD.Log("creating_session.dt_file", x);
+                    AppLog.Log("creating_session.dt_file", x);
                 }
             }
             using (var fs = new StreamWriter(path, true, Encoding.UTF8))

@@ -24,7 +24,7 @@ namespace Exams
             }
             catch (Exception e)
             {
-                DD.Log("GETTING_STUDENT_CARD", e);
+                AppLog.Log("GETTING_STUDENT_CARD", e);
             }
             return null;
         }

@@ -54,7 +54,7 @@ namespace Exams
             }
             catch (Exception e)
             {
-                DD.Log("deleting_student_card" + "\nDir:" + directory, e);
+                AppLog.Log("deleting_student_card" + "\nDir:" + directory, e);
                 try
                 {
                     string deleteFile = Path.Combine(directory, "deleted");
@@ -63,7 +63,7 @@ namespace Exams
                 }
                 catch (Exception e2)
                 {
-                    DD.Log("recreating_deleted_file", e2);
+                    AppLog.Log("recreating_deleted_file", e2);
                 }
                 return false;
             }

@@ -40,7 +40,7 @@ namespace Exams.Converters
                 }
                 catch (Exception ex)
                 {
-                    DD.Log("LanguageDisplayConverter", ex);
+                    AppLog.Log("LanguageDisplayConverter", ex);
                 }
             }
             if (parameter != null && (string)parameter == "neutral" && (string)value == "-") return Resources.Label_Unspecified;

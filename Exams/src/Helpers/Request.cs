@@ -48,7 +48,7 @@ namespace Exams.Helpers
             }
             catch (Exception e)
             {
-                DD.Log("Request.Get " + action, e);
+                AppLog.Log("Request.Get " + action, e);
                 return new RequestResult<T>(0, false);
             }
         }

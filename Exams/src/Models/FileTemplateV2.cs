@@ -58,7 +58,7 @@ namespace Exams.Models
                 }
                 catch (Exception ex)
                 {
-                    DD.Log("cannot_read_base64_encoded_thumbnail", ex);
+                    AppLog.Log("cannot_read_base64_encoded_thumbnail", ex);
                 }
             }
         }

@@ -45,7 +45,7 @@ namespace Exams.Models
                     }
                     catch (Exception ex)
                     {
-                        DD.Log("ReportCardInstaller.Install", ex);
+                        AppLog.Log("ReportCardInstaller.Install", ex);
                     }
                 }
                 ZipUtility.Extract(this._path, ReportCardHub.ProviderDirectory);
@@ -54,7 +54,7 @@ namespace Exams.Models
             catch (Exception ex)
             {
                 ExtractionFailed = true;
-                DD.Log("Misc.DownloadReportCardProvider", ex);
+                AppLog.Log("Misc.DownloadReportCardProvider", ex);
             }
         }
 

@@ -26,7 +26,7 @@ namespace Exams.Models
             }
             catch (Exception ex)
             {
-                DD.Log("Registering update", ex);
+                AppLog.Log("Registering update", ex);
             }
             
         }
@@ -69,7 +69,7 @@ namespace Exams.Models
             }
             catch (Exception ex)
             {
-                DD.Log("deleting update file", ex);
+                AppLog.Log("deleting update file", ex);
             }
             
         }

@@ -54,7 +54,7 @@ namespace Exams.Serialization
         {
             if (!IsDebugging) return;
 
-            DD.Log($"Deserializing <<${FilePath}>>",
+            AppLog.Log($"Deserializing <<${FilePath}>>",
                 $"Method: {method}\n" +
                 $"Operation: {operation}");
         }
@@ -266,7 +266,7 @@ namespace Exams.Serialization
 
             Document = new Document(node.GetProperty<string>("Id", null), FileState, altCulture);
             if (string.IsNullOrEmpty(Document.Id))
-                DD.Log("Deserializer.readDoc", $"Document <<{Path.GetFileName(FilePath)}>> doesn't have an Id");
+                AppLog.Log("Deserializer.readDoc", $"Document <<{Path.GetFileName(FilePath)}>> doesn't have an Id");
 
             string lang = node.GetProperty<string>("Local", null);
             string locale = node.GetProperty<string>("Locale", null);
@@ -343,7 +343,7 @@ namespace Exams.Serialization
                     catch (Exception)
                     {
 
-                        DD.Log("Error parsing datetime", $"Vale:{birthdateStr}");
+                        AppLog.Log("Error parsing datetime", $"Vale:{birthdateStr}");
                         birthdate = null;
                     }
                 }

@@ -19,7 +19,7 @@ namespace Exams.Serialization
             }
             catch (Exception e)
             {
-                DD.Log("FileSerializer.Deserialize", e);
+                AppLog.Log("FileSerializer.Deserialize", e);
                 return new DeserializationResult(path, false, DeserializationResult.FailReasons.Unknown);
             }
         }

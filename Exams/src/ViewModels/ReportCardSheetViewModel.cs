@@ -148,7 +148,7 @@ namespace Exams.ViewModels
             }
             catch (Exception ex)
             {
-                DD.Log("getting report card", ex);
+                AppLog.Log("getting report card", ex);
                 Forms.Show(ex.Message);
                 return null;
             }
@@ -174,7 +174,7 @@ namespace Exams.ViewModels
             }
             catch (Exception ex)
             {
-                DD.Log("printing report card", ex);
+                AppLog.Log("printing report card", ex);
                 Forms.Show(ex.Message);
             }
             return printerName;

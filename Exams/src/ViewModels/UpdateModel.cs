@@ -33,7 +33,7 @@ namespace Exams.ViewModels
                         try {
                             File.Copy(FilePath, path, true);
                         } catch (Exception e) {
-                            DD.Log("Copying_update", e);
+                            AppLog.Log("Copying_update", e);
                         }
                     }
                 }

@@ -61,7 +61,7 @@ namespace Exams.Views
                     }
                     catch (Exception ex)
                     {
-                        DD.Log("FileTemplateSetup.LoadTemplates", ex);
+                        AppLog.Log("FileTemplateSetup.LoadTemplates", ex);
                     }
                 }
             }

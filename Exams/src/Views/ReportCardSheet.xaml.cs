@@ -146,7 +146,7 @@ namespace Exams.Views
             }
             catch (Exception ex)
             {
-                DD.Log($"printing multiple student", ex);
+                AppLog.Log($"printing multiple student", ex);
                 Forms.Show(ex.Message);
             }
 

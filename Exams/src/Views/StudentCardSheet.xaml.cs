@@ -106,7 +106,7 @@ namespace Exams.Views
             }
             catch (Exception ex)
             {
-                DD.Log("getting student card", ex);
+                AppLog.Log("getting student card", ex);
                 Forms.Show(ex.Message);
                 return null;
             }
@@ -130,7 +130,7 @@ namespace Exams.Views
             }
             catch (Exception ex)
             {
-                DD.Log("printing student cards", ex);
+                AppLog.Log("printing student cards", ex);
                 Forms.Show(ex.Message);
             }
         }

@@ -129,7 +129,7 @@ namespace Exams.Views
             }
             catch (System.Exception ex)
             {
-                DD.Log("StudentCardProvidersAssistant.Add", ex);
+                AppLog.Log("StudentCardProvidersAssistant.Add", ex);
                 Forms.Show(ex.Message);
             }
             StudentCardHub.Load(true);

@@ -2,7 +2,7 @@ using System;
 
 namespace Exams
 {
-    static class DD
+    static class AppLog
     {
         internal static void Log(string tag, string value)
         {
