@@ -53,12 +53,12 @@ namespace Exams
             return Grid.Columns.OrderBy(x => x.DisplayIndex).Where(x => x.Visibility == System.Windows.Visibility.Visible)
                 .Select(x => (float)(x.ActualWidth * 100d / Grid.ActualWidth)).ToArray();
         }
-        public TextTable2 GetTable(string title)
+        public GridTextTable GetTable(string title)
         {
             var content = GetContent();
 
             
-            return new TextTable2()
+            return new GridTextTable()
             {
                 Title = title,
                 Headers = GetHeaders().ToArray(),

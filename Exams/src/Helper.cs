@@ -120,7 +120,7 @@ namespace Exams
         /// <summary>
         /// Writes the table to a Word document named after the given name and opens it; returns its location, or null
         /// </summary>
-        internal static string Export(WordTable2 table, string name)
+        internal static string Export(GridWordTable table, string name)
         {
             var path = table.Save(Path.Combine(Path.GetTempPath(), string.Concat(name.Split(Path.GetInvalidFileNameChars())) + ".docx"));
             if (path != null) OpenNewDocxFile(path);

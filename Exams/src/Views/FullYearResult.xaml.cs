@@ -68,7 +68,7 @@ namespace Exams.Views
             getter.Add(x => x.Average.ToString());
             getter.Add(x => x.Mention);
             getter.Add(x => x.Rank.ToString());
-            return Helper.Export(new WordTable2(getter.GetTable(GetElementName())), GetElementName());
+            return Helper.Export(new GridWordTable(getter.GetTable(GetElementName())), GetElementName());
         }
 
         private void View_LoadingRow(object sender, DataGridRowEventArgs e)

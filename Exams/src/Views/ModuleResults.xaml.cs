@@ -306,7 +306,7 @@ namespace Exams.Views
             getter.Add(x => x.Mention);
             getter.Add(x => x.Rank.ToString());
 
-            return Helper.Export(new WordTable2(getter.GetTable(Module.Name)), Module.Name);
+            return Helper.Export(new GridWordTable(getter.GetTable(Module.Name)), Module.Name);
         }
         public override string Assess() => null;
 

@@ -6,11 +6,11 @@ using Xceed.Words.NET;
 
 namespace Exams
 {
-    public class WordTable2 : WordTemplateBase
+    public class GridWordTable : WordTemplateBase
     {
-        protected TextTable2 Table;
+        protected GridTextTable Table;
 
-        public WordTable2(TextTable2 table) : base(Assembly.GetExecutingAssembly().GetManifestResourceStream("Exams.Assets.WordDocumentTemplate.docx"))
+        public GridWordTable(GridTextTable table) : base(Assembly.GetExecutingAssembly().GetManifestResourceStream("Exams.Assets.WordDocumentTemplate.docx"))
         {
             Table = table;
             IsRTL = Exams.Document.Current.Language != null && Exams.Document.Current.Language.ToLower().StartsWith("ar");

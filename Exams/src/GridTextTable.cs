@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Exams
 {
-    public class TextTable2 {
+    public class GridTextTable {
         public List<string[]> Data { get; set; } = new List<string[]>();
         public string Title { get; set; }
         public string[] Headers { get; set; }
