@@ -40,7 +40,7 @@ namespace Exams
 
 		private IntPtr SplashHandle;
 
-		private volatile Window k;
+		private volatile Window _splash;
 
 		public Startup()
 		{
@@ -249,13 +249,13 @@ namespace Exams
         {
             Dispatcher dis = Dispatcher.CurrentDispatcher;
             SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext(dis));
-            k = new Exams.Views.Splash(OpeningFile);
-            k.Closed += delegate
+            _splash = new Exams.Views.Splash(OpeningFile);
+            _splash.Closed += delegate
             {
                 dis.BeginInvokeShutdown(DispatcherPriority.Background);
             };
-            k.Show();
-            SplashHandle = InteropHelper.GetWindowHandle(k);
+            _splash.Show();
+            SplashHandle = InteropHelper.GetWindowHandle(_splash);
             Dispatcher.Run();
         }
 
@@ -295,15 +295,15 @@ namespace Exams
         {
             IntPtr ptr = default(IntPtr);
             // the splash thread may not have made its window yet: the splash then closes itself once shown
-            var splash = k;
+            var splash = _splash;
             splash?.Dispatcher.Invoke((Action)delegate
             {
                 ptr = InteropHelper.GetWindowHandle(splash);
             });
-            _closeW(ptr);
+            _closeSplash(ptr);
         }
 
-        private void _closeW(IntPtr ptr)
+        private void _closeSplash(IntPtr ptr)
         {
             if (ptr != IntPtr.Zero)
             {
