@@ -25,7 +25,7 @@ namespace Exams
         public static void EditSchoolPhones()
         {
             var s = Document.Current.Instance.School;
-            var form = new InputForm((string)null);
+            var form = new InputForm(null);
             for (int i = 0; i < 4; i++)
             {
                 string phone = string.Empty;
@@ -50,7 +50,7 @@ namespace Exams
         public static void EditSchoolEmails()
         {
             var s = Document.Current.Instance.School;
-            var form = new InputForm((string)null);
+            var form = new InputForm(null);
             for (int i = 0; i < 2; i++)
             {
                 string phone = string.Empty;
@@ -193,7 +193,7 @@ namespace Exams
         {
             var s = Document.Current.Instance.School;
             var ms = Document.Current.IsMultilingual;
-            var form = new InputForm((string)null);
+            var form = new InputForm(null);
             var iadd = form.AddText(Resources.Town, s.Town, 0, 255);
             InputFormItem iadd2 = null;
             if (ms) iadd2 = form.AddText(Resources.Town, s.TownL1, 0, 255, null, cult);
@@ -681,10 +681,10 @@ namespace Exams
         {
             if (session == null || !session.IsModifiable) return;
             if (session.Instance.Sessions.Count < 2) { Forms.Show(Resources.Message_CanDeleteAllSession); return; }
-            Forms.Confirm(Resources.Confirmation_delete + " <<" + session.Name +">>", new Action(() =>
+            Forms.Confirm(Resources.Confirmation_delete + " <<" + session.Name +">>", () =>
             {
                 History.Execute(new DeletionCommand<SessionBase>(session.Instance.Sessions, session));
-            }));
+            });
         }
 
         internal static void Edit(SessionBase session)
