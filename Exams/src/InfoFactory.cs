@@ -188,12 +188,11 @@ namespace Exams
         public void Save()
         {
 
-            String l_key = _prefs;
-            var rg = Registry.CurrentUser.OpenSubKey(l_key, true);
+            var rg = Registry.CurrentUser.OpenSubKey(_prefs, true);
 
             if (rg == null)
             {
-                var key = Registry.CurrentUser.CreateSubKey(l_key);
+                var key = Registry.CurrentUser.CreateSubKey(_prefs);
                 _push(key);
             }
             else
@@ -206,7 +205,6 @@ namespace Exams
             foreach (var item in _data)
             {
                 String l_name = item.Key;
-                String l_value = item.Value;
                 key.SetValue(l_name, _data[item.Key], RegistryValueKind.String);
             }
 
@@ -216,8 +214,7 @@ namespace Exams
         private void Load()
         {
 
-            String subKey = _prefs;
-            var key = Registry.CurrentUser.OpenSubKey(subKey);
+            var key = Registry.CurrentUser.OpenSubKey(_prefs);
             if (key != null)
             {
 

@@ -353,7 +353,6 @@ namespace Exams
             if (session.IsModifiable && family != null)
             {
                 var current = Viewer.Current.Instance;
-                var mychild = session.ModuleFamilies.Where(x => x.Name == family.Name);
                 var form = new InputForm(Resources.Edit);
                 bool checkname(object x)
                 {
@@ -380,7 +379,6 @@ namespace Exams
             if (instance.IsModifiable && family != null)
             {
                 var current = Viewer.Current.Instance;
-                var mychild = instance.ModuleFamilies.Where(x => x.Name == family.Name);
                 var form = new InputForm(Resources.Edit);
                 bool checkname(object x)
                 {
@@ -631,24 +629,23 @@ namespace Exams
                                           .ToArray();
             foreach (var student in students)
             {
-                var new1 = new Student(student.FirstName, student.LastName, student.Sex, student.Birthdate)
+                var copy = new Student(student.FirstName, student.LastName, student.Sex, student.Birthdate)
                 {
                     PlaceOfBirth = student.PlaceOfBirth,
                     Email = student.Email,
                     Phone = student.Phone
                 };
-                var new2 = new1;
                 if (ids)
                 {
-                    new2.Id = student.Id;
-                    new2.NationalId = student.NationalId;
+                    copy.Id = student.Id;
+                    copy.NationalId = student.NationalId;
                 }
-                Document.Current.Instance.Students.Add(new2);
+                Document.Current.Instance.Students.Add(copy);
                 if (multi)
                 {
-                    new2.FirstNameL1 = student.FirstNameL1;
-                    new2.LastNameL1 = student.LastNameL1;
-                    new2.PlaceOfBirthL1 = student.PlaceOfBirthL1;
+                    copy.FirstNameL1 = student.FirstNameL1;
+                    copy.LastNameL1 = student.LastNameL1;
+                    copy.PlaceOfBirthL1 = student.PlaceOfBirthL1;
                 }
             }
             Viewer.Current.IsSaved = false;
@@ -709,7 +706,6 @@ namespace Exams
             form.ShowDialog();
             if (form.Result.IsValid)
             {
-                var v = form.Result;
                 var prs = new Dictionary<string, object>();
                 prs.Add("Name", form.Result.Get<string>(0));
                 prs.Add("StartDate", form.Result.Get<DateTime?>(dstart));
@@ -856,7 +852,6 @@ namespace Exams
             form.AddDouble(Resources.Ceil, module.Ceiling, 0, Int32.MaxValue);
             form.AddSelection(Resources.Family, module.Instance.ModuleFamilies, module.Family, "Name", InputFormDisplay.ComboBox, true);
             form.AddCheckBox(Resources.Label_UnweightedModule, module.IsUnweighted);
-            var F1 = module.Ceiling;
             form.ShowDialog();
             if(form.Result.IsValid)
             {
@@ -875,7 +870,6 @@ namespace Exams
         {
             if (!session.IsModifiable) return;
             var form = new InputForm(Resources.Family, false, false, true);
-            var current = session.Instance;
             form.AddText(Resources.Name, string.Empty, NAME_MIN, Int32.MaxValue,
                 x => {
                     var f = session.ModuleFamilies.Where(y=> y.Name.ToLower() == (x ?? string.Empty).ToString().ToLower());

@@ -566,8 +566,7 @@ namespace Exams
         public void Write(string text)
         {
             string docs = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            string activityDir = Env.ExpandAll(@"$ProgramData$\Activity\sessions.dt");
-            string path = activityDir;
+            string path = Env.ExpandAll(@"$ProgramData$\Activity\sessions.dt");
             if (!File.Exists(path))
             {
                 Helper.CreateFile(path, docs);

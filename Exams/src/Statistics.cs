@@ -14,8 +14,7 @@ namespace Exams
         public static double StandardDeviation(double[] values, double average)
         {
             var avg = values.Average(x => (x - average) * (x - average));
-            var adr = Master.Math.Round(System.Math.Sqrt(avg));
-            return adr;
+            return Master.Math.Round(System.Math.Sqrt(avg));
         }
 
         public static double GetMedian(double[] values, bool orderedAscending = false)

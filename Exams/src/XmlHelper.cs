@@ -6,8 +6,7 @@ namespace Exams
     {
         public static XmlNode Create(XmlDocument xd, string name)
         {
-            var obj = xd.CreateElement(name);
-            return obj;
+            return xd.CreateElement(name);
         }
         public static void Declare(XmlDocument doc)
         {
