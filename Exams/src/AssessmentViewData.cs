@@ -35,7 +35,7 @@ namespace Exams
             switch (Datamap)
             {
                 case ModuleResult moduleResult:
-                    Ceiling = ((ModuleBase)moduleResult.Module).Ceiling;
+                    Ceiling = moduleResult.Module.Ceiling;
                     break;
                 case SessionResult sessionResult:
                     Ceiling = sessionResult.Session.Ceiling;

@@ -12,10 +12,10 @@ namespace Exams.Converters
         static List<SolidColorBrush> Brushes = new List<SolidColorBrush>()
         {
             new SolidColorBrush(Colors.Black),
-            new SolidColorBrush(Color.FromRgb((byte)0x00,(byte)0x77,(byte)0xD3)),
-            new SolidColorBrush(Color.FromRgb((byte)0x61,(byte)0x6A,(byte)0x6B)),
-            new SolidColorBrush(Color.FromRgb((byte)0x1F,(byte)0x61,(byte)0x8D)),
-            new SolidColorBrush(Color.FromRgb((byte)0x93,(byte)0x51,(byte)0x16)),
+            new SolidColorBrush(Color.FromRgb(0x00,0x77,0xD3)),
+            new SolidColorBrush(Color.FromRgb(0x61,0x6A,0x6B)),
+            new SolidColorBrush(Color.FromRgb(0x1F,0x61,0x8D)),
+            new SolidColorBrush(Color.FromRgb(0x93,0x51,0x16)),
             new SolidColorBrush(Colors.Green),
             new SolidColorBrush(Colors.Purple),
             new SolidColorBrush(Colors.Chocolate),
