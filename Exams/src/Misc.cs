@@ -176,8 +176,8 @@ namespace Exams
             var form = new InputForm(Resources.Settings);
             var cult_codes = new string[] { "fr-fr", "ar-sa", "en-us" };
             var cult_nms = new string[] { Resources.FRENCH_NAME, Resources.ARABIC_NAME, Resources.ENGLISH_NAME };
-            var C = InfoFactory.Root.Get<string>("Locale", "fr-fr");
-            form.AddSelection<string>(Resources.Language, cult_codes, cult_nms, C, InputFormDisplay.List);
+            var locale = InfoFactory.Root.Get<string>("Locale", "fr-fr");
+            form.AddSelection<string>(Resources.Language, cult_codes, cult_nms, locale, InputFormDisplay.List);
             var iautosave = form.AddCheckBox("Auto-save", AutoSaver.IsEnabled);
             var iinterval = form.AddDouble("Auto-save interval (minutes)", AutoSaver.Interval, 1, 60);
             form.ShowDialog();
@@ -322,9 +322,7 @@ namespace Exams
             irange = form.AddRange(Resources.SchoolYear, new Range(inst.StartYear, inst.EndYear));
             if (Document.Current.IsMultilingual)
             {
-                var S1 = inst.StartYearL1;
-                var E1 = inst.EndYearL1;
-                irange2 = form.AddRange(Resources.SchoolYear, new Range(S1, E1), null, cult);
+                irange2 = form.AddRange(Resources.SchoolYear, new Range(inst.StartYearL1, inst.EndYearL1), null, cult);
             }
             form.ShowDialog();
             if(form.Result.IsValid)
@@ -579,8 +577,7 @@ namespace Exams
             {
                 session = new SessionA1(current as InstanceA, name);
             }
-            ExamBase ex = null;
-            ex = new ExamA1(session, name,1);
+            ExamBase ex = new ExamA1(session, name,1);
             session.Exams.Add(ex); 
             if(Document.Current.IsMultilingual)
             {
@@ -992,21 +989,21 @@ namespace Exams
 
         internal static void EditSchoolInfo()
         {
-            var S = Document.Current.Instance.School;
+            var school = Document.Current.Instance.School;
             var iml = Document.Current.IsMultilingual;
             if (Document.Current.Instance.IsModifiable)
             {
                 var form = new InputForm(Resources.SchoolInfos);
                 InputFormItem iname = null, iname2 = null, ishortname = null, ishortname2 = null;
-                iname = form.AddText(Resources.Name, S.Name, 1, 255);
+                iname = form.AddText(Resources.Name, school.Name, 1, 255);
                 if (iml)
                 {
-                    iname2 = form.AddText(Resources.Name, S.NameL1, 1, 255, null, cult);
+                    iname2 = form.AddText(Resources.Name, school.NameL1, 1, 255, null, cult);
                 }
-                ishortname = form.AddText(Resources.Label_Abbreviation, S.ShortName, 0, 255);
+                ishortname = form.AddText(Resources.Label_Abbreviation, school.ShortName, 0, 255);
                 if (iml)
                 {
-                    ishortname2 = form.AddText(Resources.Label_Abbreviation, S.ShortNameL1, 0, 255);
+                    ishortname2 = form.AddText(Resources.Label_Abbreviation, school.ShortNameL1, 0, 255);
                 }
                 form.ShowDialog();
                 if (form.Result.IsValid)
@@ -1020,7 +1017,7 @@ namespace Exams
                         prs.Add("NameL1", form.Result.Get<string>(iname2));
                         prs.Add("ShortNameL1", form.Result.Get<string>(ishortname2));
                     }
-                    History.Execute(new EditCommand<School>(S, prs));
+                    History.Execute(new EditCommand<School>(school, prs));
                 }
             }
         }

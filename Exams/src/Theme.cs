@@ -49,11 +49,11 @@ namespace Exams
             var scrollbar = Name == "dark" ? "dark_scrollbar.xml" : "light_scrollbar.xml";
             try
             {
-                using (var xboxstream = Helper.GetResourceStream("Assets/" + scrollbar))
+                using (var stream = Helper.GetResourceStream("Assets/" + scrollbar))
                 {
-                    if (xboxstream != null && xboxstream.Length > 0)
+                    if (stream != null && stream.Length > 0)
                     {
-                        _setValues(xboxstream);
+                        _setValues(stream);
                     }
                 }
             }

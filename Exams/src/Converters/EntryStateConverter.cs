@@ -24,8 +24,8 @@ namespace Exams.Converters
                 ModuleEntry mentry = entry as ModuleEntry;
                 if (mentry != null)
                 {
-                    double ToO = mentry.Module.Ceiling;
-                    if (entry.Value > ToO)
+                    double ceiling = mentry.Module.Ceiling;
+                    if (entry.Value > ceiling)
                         return EntryState.Overgrade;
                 }
             }
