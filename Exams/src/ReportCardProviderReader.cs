@@ -17,10 +17,10 @@ namespace Exams
 
         public static IReportCardProvider ReadV1(ReportCardManifest manifest)
         {
-            ReportCardProviderReader d = new ReportCardProviderReader(manifest);
+            ReportCardProviderReader reader = new ReportCardProviderReader(manifest);
             try
             {
-                return d.Load1();
+                return reader.Load1();
             }
             catch (Exception e)
             {
@@ -30,10 +30,10 @@ namespace Exams
         }
         public static IReportCardProviderV2 ReadV2(ReportCardManifest manifest)
         {
-            ReportCardProviderReader d = new ReportCardProviderReader(manifest);
+            ReportCardProviderReader reader = new ReportCardProviderReader(manifest);
             try
             {
-                return d.Load2();
+                return reader.Load2();
             }
             catch (Exception e)
             {
@@ -43,10 +43,10 @@ namespace Exams
         }
         public static IReportCardProviderV3 ReadV3(ReportCardManifest manifest)
         {
-            ReportCardProviderReader d = new ReportCardProviderReader(manifest);
+            ReportCardProviderReader reader = new ReportCardProviderReader(manifest);
             try
             {
-                return d.Load3();
+                return reader.Load3();
             }
             catch (Exception e)
             {
@@ -57,8 +57,8 @@ namespace Exams
 
         private IReportCardProvider Load1()
         {
-            string t = "08126E97-2E43-4564-950F-8ABFC4F1D69A";
-            if (this.Manifest.ReportCard.Types.ToLower().Contains(t.ToLower()))
+            string typeGuid = "08126E97-2E43-4564-950F-8ABFC4F1D69A";
+            if (this.Manifest.ReportCard.Types.ToLower().Contains(typeGuid.ToLower()))
             {
                 var assembly = Assembly.LoadFile(Path.Combine(Manifest.Directory, Manifest.ReportCard.Path));
                 if (assembly != null && assembly.DefinedTypes != null)
@@ -84,8 +84,8 @@ namespace Exams
         }
         private IReportCardProviderV2 Load2()
         {
-            string t = "302B3116-7609-49C4-A8E1-E0F28E123C79";
-            if (this.Manifest.ReportCard.Types.ToLower().Contains(t.ToLower()))
+            string typeGuid = "302B3116-7609-49C4-A8E1-E0F28E123C79";
+            if (this.Manifest.ReportCard.Types.ToLower().Contains(typeGuid.ToLower()))
             {
                 var assembly = Assembly.LoadFile(Path.Combine(Manifest.Directory, Manifest.ReportCard.Path));
                 if (assembly != null && assembly.DefinedTypes != null)
@@ -111,8 +111,8 @@ namespace Exams
         }
         private IReportCardProviderV3 Load3()
         {
-            string t = "4D267561-F1BD-4A9C-A0EB-2A03DF1E1A6F";
-            if (this.Manifest.ReportCard.Types.ToLower().Contains(t.ToLower()))
+            string typeGuid = "4D267561-F1BD-4A9C-A0EB-2A03DF1E1A6F";
+            if (this.Manifest.ReportCard.Types.ToLower().Contains(typeGuid.ToLower()))
             {
                 var assembly = Assembly.LoadFile(Path.Combine(Manifest.Directory, Manifest.ReportCard.Path));
                 if (assembly != null && assembly.DefinedTypes != null)

@@ -17,10 +17,10 @@ namespace Exams
 
         public static StudentCard.IStudentCardProviderV1 ReadV1(StudentCardManifest manifest)
         {
-            var rd = new StudentCardProviderReader(manifest);
+            var reader = new StudentCardProviderReader(manifest);
             try
             {
-                return rd.Load1();
+                return reader.Load1();
             }
             catch (Exception e)
             {
