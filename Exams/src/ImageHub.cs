@@ -17,7 +17,7 @@ namespace Exams
         {
             if (!_initialized)
             {
-                SourceFolder = Env.ExpandAll(InfoFactory.Paths.Get<string>("Thumbnails", "$ProgramData$\\Thumbnails"));
+                SourceFolder = Env.ExpandAll(InfoFactory.Paths.Get<string>("Thumbnails", DefaultPaths.THUMBNAILS_LOCATION));
                 _setDefaults();
                 _initialized = true;
             }
