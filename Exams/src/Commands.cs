@@ -37,11 +37,6 @@ namespace Exams {
                 }
 
             _setOldValues();
-
-            if (items.Any())
-                if (items[0] is IIdentifiable first) {
-                    TargetGroupName = first.GroupName;
-                }
         }
 
         public bool IsMultiple { get; }
