@@ -42,7 +42,7 @@ namespace Exams
 		#region AddMethods
 		public Views.InputFormItem Add(string label, string def, FormInputType type, Predicate<object> pred = null, System.Globalization.CultureInfo cultureInfo = null)
 		{
-			_sanitize(ref label, cultureInfo);
+			_appendLanguageName(ref label, cultureInfo);
 			var e = new Views.InputFormItem(type, def) { Title = label, Predicate = pred };
 			AddItem(new Views.InputFormsElements.InputBoxElement(e));
 			return e;
@@ -50,13 +50,13 @@ namespace Exams
 
 		public Views.InputFormItem AddInt(string label, int def, int min, int max, Predicate<object> pred = null, System.Globalization.CultureInfo cultureInfo = null)
 		{
-			_sanitize(ref label, cultureInfo);
+			_appendLanguageName(ref label, cultureInfo);
 			var e = new Views.InputFormItem(min, max, def) { Title = label, Predicate = pred };
 			AddItem(new Views.InputFormsElements.InputBoxElement(e));
 			return e;
 		}
 
-		void _sanitize(ref string label, System.Globalization.CultureInfo cultureInfo)
+		void _appendLanguageName(ref string label, System.Globalization.CultureInfo cultureInfo)
 		{
 			if (cultureInfo != null)
 			{
@@ -77,7 +77,7 @@ namespace Exams
 
 		public Views.InputFormItem AddDouble(string label, double def, double min, double max, Predicate<object> pred = null, System.Globalization.CultureInfo cultureInfo = null)
 		{
-			_sanitize(ref label, cultureInfo);
+			_appendLanguageName(ref label, cultureInfo);
 			var e = new Views.InputFormItem(min, max, def) { Title = label, Predicate = pred };
 			AddItem(new Views.InputFormsElements.InputBoxElement(e));
 			return e;
@@ -85,7 +85,7 @@ namespace Exams
 
 		public Views.InputFormItem AddText(string label, string def, int minLength, int maxLength, Predicate<object> pred = null, System.Globalization.CultureInfo cultureInfo = null)
 		{
-			_sanitize(ref label, cultureInfo);
+			_appendLanguageName(ref label, cultureInfo);
 			var e = new Views.InputFormItem(minLength, maxLength, def) { Title = label, Predicate = pred };
 			AddItem(new Views.InputFormsElements.InputBoxElement(e));
 			return e;
@@ -100,7 +100,7 @@ namespace Exams
 
 		public Views.InputFormItem AddAddress(string label, FormInputType type, string def, bool required = false, Predicate<object> pred = null, System.Globalization.CultureInfo cultureInfo = null)
 		{
-			_sanitize(ref label, cultureInfo);
+			_appendLanguageName(ref label, cultureInfo);
 			var ctl = new Views.InputFormItem(0, 256, def, type) { Title = label, Predicate = pred, Required = required };
 			AddItem(new Views.InputFormsElements.InputBoxElement(ctl));
 			return ctl;
@@ -183,7 +183,7 @@ namespace Exams
 
 		public Views.InputFormItem AddRange(string label, Range def, Predicate<object> pred = null, System.Globalization.CultureInfo cultureInfo = null)
 		{
-			_sanitize(ref label, cultureInfo);
+			_appendLanguageName(ref label, cultureInfo);
 			var e = Views.InputFormItem.Range(def, pred);
 			e.Title = label;
 			AddItem(new Views.InputFormsElements.InputRangeBoxElement(e));

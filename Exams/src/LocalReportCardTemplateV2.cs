@@ -28,7 +28,7 @@ namespace Exams
         /// CallerMemberName fills in the caller's name when no argument is given; subscribers are
         /// notified even when the new value equals the old one, since the setters never compare.
         /// </summary>
-        void OnProperyChanged([System.Runtime.CompilerServices.CallerMemberName] System.String propertyName = null)
+        void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] System.String propertyName = null)
         {
             this.PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
         }
@@ -39,7 +39,7 @@ namespace Exams
             set
             {
                 this._name = value;
-                OnProperyChanged("Name");
+                OnPropertyChanged("Name");
             }
         }
 
@@ -49,7 +49,7 @@ namespace Exams
             set
             {
                 this._icon = value;
-                this.OnProperyChanged("Icon");
+                this.OnPropertyChanged("Icon");
             }
         }
 

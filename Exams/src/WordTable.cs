@@ -87,7 +87,7 @@ namespace Exams
             Table table = Doc.AddTable(tt.Rows.Count() + 1, Max);
             table.Design = TableDesign.LightGridAccent3;
 
-            _adHeader(table, tt);
+            _addHeader(table, tt);
             for (int i = 0; i < tt.Rows.Count(); i++)
                 _addRow(table, tt.Rows[i], i + 1);
 
@@ -99,7 +99,7 @@ namespace Exams
             Doc.InsertTable(table);
         }
 
-        private void _adHeader(Table table, TextTable tt)
+        private void _addHeader(Table table, TextTable tt)
         {
             for (int i = 0; i < Max; i++)
                 if (i < tt.Headers.Count)
