@@ -64,7 +64,7 @@ namespace Exams
             Loaded += MainWindow_Loaded;
             Closing += MainWindow_Closing;
             Closed += MainWindow_Closed;
-            KeyDown += MainWindow_KeyUp;
+            KeyDown += MainWindow_KeyDown;
 
             if (isValidDistance(Properties.Settings.Default.Width))
                 this.Width = Properties.Settings.Default.Width;
@@ -146,10 +146,10 @@ namespace Exams
             }
             //Manage all ribbon tab visibility changing.
             (Ribbon.Items.Cast<XRibbonTab>()).ToList().ForEach(x => {
-                x.IsVisibleChanged += X_IsVisibleChanged;
+                x.IsVisibleChanged += RibbonTab_IsVisibleChanged;
             });
         }
-        private void X_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private void RibbonTab_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             var visibles_tabs = Ribbon.Items.Cast<XRibbonTab>().Where(x => x.Visibility == Visibility.Visible).ToArray();
             if(visibles_tabs.Any())
@@ -196,7 +196,7 @@ namespace Exams
         private string location { get; }
 
 
-        private void MainWindow_KeyUp(object sender, KeyEventArgs e)
+        private void MainWindow_KeyDown(object sender, KeyEventArgs e)
         {
             if(e.Key == Key.Escape && Keyboard.Modifiers == ModifierKeys.None)
             {
