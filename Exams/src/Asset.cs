@@ -12,8 +12,6 @@ namespace Exams
         }
         public static Stream Get(string name, bool rightToLeft = false)
         {
-            string n = Path.GetFileNameWithoutExtension(name);
-            string ext = Path.GetExtension(name);
             
             return new FileStream(Path.Combine(ASSET_PATH, name), FileMode.Open, FileAccess.Read, FileShare.Read);
         }
