@@ -934,9 +934,9 @@ namespace Exams
                 new ObjectEncapsulator($"{5}", 5)
             };
             var form = new InputForm(string.Empty);
-            form.AddSelection(Resources.Rounding, lroundmodes, lroundmodes.FirstOrDefault(x => (RoundingMode)x.Value == math.RoundingMode), "Name",
+            form.AddSelection(Resources.Rounding, lroundmodes, lroundmodes.FirstOrDefault(x => (RoundingMode)x.Value == math.RoundingMode), ObjectEncapsulator.KEY,
                 InputFormDisplay.ComboBox);
-            form.AddSelection(Resources.Precision, lprecision, lprecision.FirstOrDefault(x => (int)x.Value == math.Precision), "Name",
+            form.AddSelection(Resources.Precision, lprecision, lprecision.FirstOrDefault(x => (int)x.Value == math.Precision), ObjectEncapsulator.KEY,
                 InputFormDisplay.ComboBox);
             form.ShowDialog();
             if (form.Result.IsValid)
