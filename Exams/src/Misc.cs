@@ -25,7 +25,7 @@ namespace Exams
         public static void EditSchoolPhones()
         {
             var s = Document.Current.Instance.School;
-            var form = new InputForm((string)null);
+            var form = new InputForm(null);
             for (int i = 0; i < 4; i++)
             {
                 string phone = string.Empty;
@@ -50,7 +50,7 @@ namespace Exams
         public static void EditSchoolEmails()
         {
             var s = Document.Current.Instance.School;
-            var form = new InputForm((string)null);
+            var form = new InputForm(null);
             for (int i = 0; i < 2; i++)
             {
                 string phone = string.Empty;
@@ -176,8 +176,8 @@ namespace Exams
             var form = new InputForm(Resources.Settings);
             var cult_codes = new string[] { "fr-fr", "ar-sa", "en-us" };
             var cult_nms = new string[] { Resources.FRENCH_NAME, Resources.ARABIC_NAME, Resources.ENGLISH_NAME };
-            var C = InfoFactory.Root.Get<string>("Locale", "fr-fr");
-            form.AddSelection<string>(Resources.Language, cult_codes, cult_nms, C, InputFormDisplay.List);
+            var locale = InfoFactory.Root.Get<string>("Locale", "fr-fr");
+            form.AddSelection<string>(Resources.Language, cult_codes, cult_nms, locale, InputFormDisplay.List);
             var iautosave = form.AddCheckBox("Auto-save", AutoSaver.IsEnabled);
             var iinterval = form.AddDouble("Auto-save interval (minutes)", AutoSaver.Interval, 1, 60);
             form.ShowDialog();
@@ -193,7 +193,7 @@ namespace Exams
         {
             var s = Document.Current.Instance.School;
             var ms = Document.Current.IsMultilingual;
-            var form = new InputForm((string)null);
+            var form = new InputForm(null);
             var iadd = form.AddText(Resources.Town, s.Town, 0, 255);
             InputFormItem iadd2 = null;
             if (ms) iadd2 = form.AddText(Resources.Town, s.TownL1, 0, 255, null, cult);
@@ -322,9 +322,7 @@ namespace Exams
             irange = form.AddRange(Resources.SchoolYear, new Range(inst.StartYear, inst.EndYear));
             if (Document.Current.IsMultilingual)
             {
-                var S1 = inst.StartYearL1;
-                var E1 = inst.EndYearL1;
-                irange2 = form.AddRange(Resources.SchoolYear, new Range(S1, E1), null, cult);
+                irange2 = form.AddRange(Resources.SchoolYear, new Range(inst.StartYearL1, inst.EndYearL1), null, cult);
             }
             form.ShowDialog();
             if(form.Result.IsValid)
@@ -353,7 +351,6 @@ namespace Exams
             if (session.IsModifiable && family != null)
             {
                 var current = Viewer.Current.Instance;
-                var mychild = session.ModuleFamilies.Where(x => x.Name == family.Name);
                 var form = new InputForm(Resources.Edit);
                 bool checkname(object x)
                 {
@@ -380,7 +377,6 @@ namespace Exams
             if (instance.IsModifiable && family != null)
             {
                 var current = Viewer.Current.Instance;
-                var mychild = instance.ModuleFamilies.Where(x => x.Name == family.Name);
                 var form = new InputForm(Resources.Edit);
                 bool checkname(object x)
                 {
@@ -581,8 +577,7 @@ namespace Exams
             {
                 session = new SessionA1(current as InstanceA, name);
             }
-            ExamBase ex = null;
-            ex = new ExamA1(session, name,1);
+            ExamBase ex = new ExamA1(session, name,1);
             session.Exams.Add(ex); 
             if(Document.Current.IsMultilingual)
             {
@@ -631,24 +626,23 @@ namespace Exams
                                           .ToArray();
             foreach (var student in students)
             {
-                var new1 = new Student(student.FirstName, student.LastName, student.Sex, student.Birthdate)
+                var copy = new Student(student.FirstName, student.LastName, student.Sex, student.Birthdate)
                 {
                     PlaceOfBirth = student.PlaceOfBirth,
                     Email = student.Email,
                     Phone = student.Phone
                 };
-                var new2 = new1;
                 if (ids)
                 {
-                    new2.Id = student.Id;
-                    new2.NationalId = student.NationalId;
+                    copy.Id = student.Id;
+                    copy.NationalId = student.NationalId;
                 }
-                Document.Current.Instance.Students.Add(new2);
+                Document.Current.Instance.Students.Add(copy);
                 if (multi)
                 {
-                    new2.FirstNameL1 = student.FirstNameL1;
-                    new2.LastNameL1 = student.LastNameL1;
-                    new2.PlaceOfBirthL1 = student.PlaceOfBirthL1;
+                    copy.FirstNameL1 = student.FirstNameL1;
+                    copy.LastNameL1 = student.LastNameL1;
+                    copy.PlaceOfBirthL1 = student.PlaceOfBirthL1;
                 }
             }
             Viewer.Current.IsSaved = false;
@@ -681,10 +675,10 @@ namespace Exams
         {
             if (session == null || !session.IsModifiable) return;
             if (session.Instance.Sessions.Count < 2) { Forms.Show(Resources.Message_CanDeleteAllSession); return; }
-            Forms.Confirm(Resources.Confirmation_delete + " <<" + session.Name +">>", new Action(() =>
+            Forms.Confirm(Resources.Confirmation_delete + " <<" + session.Name +">>", () =>
             {
                 History.Execute(new DeletionCommand<SessionBase>(session.Instance.Sessions, session));
-            }));
+            });
         }
 
         internal static void Edit(SessionBase session)
@@ -709,7 +703,6 @@ namespace Exams
             form.ShowDialog();
             if (form.Result.IsValid)
             {
-                var v = form.Result;
                 var prs = new Dictionary<string, object>();
                 prs.Add("Name", form.Result.Get<string>(0));
                 prs.Add("StartDate", form.Result.Get<DateTime?>(dstart));
@@ -856,7 +849,6 @@ namespace Exams
             form.AddDouble(Resources.Ceil, module.Ceiling, 0, Int32.MaxValue);
             form.AddSelection(Resources.Family, module.Instance.ModuleFamilies, module.Family, "Name", InputFormDisplay.ComboBox, true);
             form.AddCheckBox(Resources.Label_UnweightedModule, module.IsUnweighted);
-            var F1 = module.Ceiling;
             form.ShowDialog();
             if(form.Result.IsValid)
             {
@@ -875,7 +867,6 @@ namespace Exams
         {
             if (!session.IsModifiable) return;
             var form = new InputForm(Resources.Family, false, false, true);
-            var current = session.Instance;
             form.AddText(Resources.Name, string.Empty, NAME_MIN, Int32.MaxValue,
                 x => {
                     var f = session.ModuleFamilies.Where(y=> y.Name.ToLower() == (x ?? string.Empty).ToString().ToLower());
@@ -943,9 +934,9 @@ namespace Exams
                 new ObjectEncapsulator($"{5}", 5)
             };
             var form = new InputForm(string.Empty);
-            form.AddSelection(Resources.Rounding, lroundmodes, lroundmodes.FirstOrDefault(x => (RoundingMode)x.Value == math.RoundingMode), "Name",
+            form.AddSelection(Resources.Rounding, lroundmodes, lroundmodes.FirstOrDefault(x => (RoundingMode)x.Value == math.RoundingMode), ObjectEncapsulator.KEY,
                 InputFormDisplay.ComboBox);
-            form.AddSelection(Resources.Precision, lprecision, lprecision.FirstOrDefault(x => (int)x.Value == math.Precision), "Name",
+            form.AddSelection(Resources.Precision, lprecision, lprecision.FirstOrDefault(x => (int)x.Value == math.Precision), ObjectEncapsulator.KEY,
                 InputFormDisplay.ComboBox);
             form.ShowDialog();
             if (form.Result.IsValid)
@@ -998,21 +989,21 @@ namespace Exams
 
         internal static void EditSchoolInfo()
         {
-            var S = Document.Current.Instance.School;
+            var school = Document.Current.Instance.School;
             var iml = Document.Current.IsMultilingual;
             if (Document.Current.Instance.IsModifiable)
             {
                 var form = new InputForm(Resources.SchoolInfos);
                 InputFormItem iname = null, iname2 = null, ishortname = null, ishortname2 = null;
-                iname = form.AddText(Resources.Name, S.Name, 1, 255);
+                iname = form.AddText(Resources.Name, school.Name, 1, 255);
                 if (iml)
                 {
-                    iname2 = form.AddText(Resources.Name, S.NameL1, 1, 255, null, cult);
+                    iname2 = form.AddText(Resources.Name, school.NameL1, 1, 255, null, cult);
                 }
-                ishortname = form.AddText(Resources.Label_Abbreviation, S.ShortName, 0, 255);
+                ishortname = form.AddText(Resources.Label_Abbreviation, school.ShortName, 0, 255);
                 if (iml)
                 {
-                    ishortname2 = form.AddText(Resources.Label_Abbreviation, S.ShortNameL1, 0, 255);
+                    ishortname2 = form.AddText(Resources.Label_Abbreviation, school.ShortNameL1, 0, 255);
                 }
                 form.ShowDialog();
                 if (form.Result.IsValid)
@@ -1026,7 +1017,7 @@ namespace Exams
                         prs.Add("NameL1", form.Result.Get<string>(iname2));
                         prs.Add("ShortNameL1", form.Result.Get<string>(ishortname2));
                     }
-                    History.Execute(new EditCommand<School>(S, prs));
+                    History.Execute(new EditCommand<School>(school, prs));
                 }
             }
         }
@@ -1103,7 +1094,7 @@ namespace Exams
             }
             catch (Exception ex)
             {
-                DD.Log("Misc.DownloadReportCardProvider", ex);
+                AppLog.Log("Misc.DownloadReportCardProvider", ex);
             }
             ReportCardHub.Load(true);
         }
@@ -1204,7 +1195,7 @@ namespace Exams
                 }
                 catch (Exception ex)
                 {
-                    DD.Log("Misc.DownloadStudentCardProvider", ex);
+                    AppLog.Log("Misc.DownloadStudentCardProvider", ex);
                 }
                 StudentCardHub.Load(true);
             };

@@ -40,7 +40,7 @@ namespace Exams
 
 		private IntPtr SplashHandle;
 
-		private volatile Window k;
+		private volatile Window _splash;
 
 		public Startup()
 		{
@@ -124,7 +124,7 @@ namespace Exams
                         }
                         catch (Exception ex)
                         {
-                            DD.Log("launching update process via cmd", ex);
+                            AppLog.Log("launching update process via cmd", ex);
                             return false;
                         }
                         finally
@@ -249,13 +249,13 @@ namespace Exams
         {
             Dispatcher dis = Dispatcher.CurrentDispatcher;
             SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext(dis));
-            k = new Exams.Views.Splash(OpeningFile);
-            k.Closed += delegate
+            _splash = new Exams.Views.Splash(OpeningFile);
+            _splash.Closed += delegate
             {
                 dis.BeginInvokeShutdown(DispatcherPriority.Background);
             };
-            k.Show();
-            SplashHandle = InteropHelper.GetWindowHandle(k);
+            _splash.Show();
+            SplashHandle = InteropHelper.GetWindowHandle(_splash);
             Dispatcher.Run();
         }
 
@@ -295,15 +295,15 @@ namespace Exams
         {
             IntPtr ptr = default(IntPtr);
             // the splash thread may not have made its window yet: the splash then closes itself once shown
-            var splash = k;
+            var splash = _splash;
             splash?.Dispatcher.Invoke((Action)delegate
             {
                 ptr = InteropHelper.GetWindowHandle(splash);
             });
-            _closeW(ptr);
+            _closeSplash(ptr);
         }
 
-        private void _closeW(IntPtr ptr)
+        private void _closeSplash(IntPtr ptr)
         {
             if (ptr != IntPtr.Zero)
             {
@@ -541,7 +541,7 @@ namespace Exams
                 }
                 catch (Exception x)
                 {
-                    DD.Log("creating_session.dt_file", x);
+                    AppLog.Log("creating_session.dt_file", x);
                 }
             }
             using (var fs = new StreamWriter(path, true, Encoding.UTF8))
@@ -566,8 +566,7 @@ namespace Exams
         public void Write(string text)
         {
             string docs = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            string activityDir = Env.ExpandAll(@"$ProgramData$\Activity\sessions.dt");
-            string path = activityDir;
+            string path = Env.ExpandAll(@"$ProgramData$\Activity\sessions.dt");
             if (!File.Exists(path))
             {
                 Helper.CreateFile(path, docs);
