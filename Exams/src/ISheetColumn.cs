@@ -23,7 +23,7 @@ namespace Exams
         /// Gets a value indicating whether the program should exclude or not this column
         /// as a sortable column
         /// </summary>
-        bool Hiddable { get; set; }
+        bool Hideable { get; set; }
 
         /// <summary>
         /// Gets a value indicating whether the program should start trying to check if a given sheet row should be

@@ -12,7 +12,7 @@ namespace Exams
     public class WordTable
     {
         DocX Doc = null;
-        List<TextTable> SplitedTables = null;
+        List<TextTable> SplitTables = null;
 
         public WordTable(string location, string title, TextTable table)
         {
@@ -25,7 +25,7 @@ namespace Exams
         {
             Location = location;
             Title = title;
-            SplitedTables = table.ToList();
+            SplitTables = table.ToList();
             IsLandscape = isLandscape;
             IsRTL = Helper.IsRTLLanguage(Application.Running.Language);
         }
@@ -49,10 +49,10 @@ namespace Exams
             if (IsRTL)
                 Doc.SetDirection(Direction.RightToLeft);
             _addTitle();
-            if (SplitedTables != null)
+            if (SplitTables != null)
             {
                 var index = 0;
-                foreach (var t in SplitedTables)
+                foreach (var t in SplitTables)
                 {
                     if (index != 0)
                         Doc.InsertSectionPageBreak();

@@ -37,7 +37,7 @@ namespace Exams.Views
             EditSessionCommand = new BasicCommand(_editSession);
             DeleteSessionCommand = new BasicCommand(_deleteSession);
             IncludeStudentsCommand = new BasicCommand(_includeStudent);
-            ExcludeStudentsCommnad = new BasicCommand(_excludeStudents);
+            ExcludeStudentsCommand = new BasicCommand(_excludeStudents);
             EditMathCommand = new BasicCommand((x) => { Misc.EditMath(Session.Math); });
             LockCommand = new BasicCommand((x) => { if (Session is Data.SessionA1 s) History.Execute(new LockSessionCommand(s)); });
         }
@@ -126,7 +126,7 @@ namespace Exams.Views
 
         public ICommand IncludeStudentsCommand { get; set; }
 
-        public ICommand ExcludeStudentsCommnad { get; set; }
+        public ICommand ExcludeStudentsCommand { get; set; }
 
         public Data.InstanceBase Instance
         {

@@ -9,7 +9,7 @@ namespace Exams.Views
     {
         public bool IsSelected { get; set; }
 
-        public bool Hiddable { get; set; }
+        public bool Hideable { get; set; }
 
         public bool IsSorted { get; set; }
 

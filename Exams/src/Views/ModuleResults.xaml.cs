@@ -24,7 +24,7 @@ namespace Exams.Views
         /// <summary>
         /// While true, Compute returns at once without touching Items.
         /// </summary>
-        private bool Begining;
+        private bool Beginning;
 
         public ModuleResults()
         {
@@ -193,7 +193,7 @@ namespace Exams.Views
         /// </summary>
         protected override void Compute()
         {
-            if(Begining)
+            if(Beginning)
                 return;
             
             if(IsFiltered)
