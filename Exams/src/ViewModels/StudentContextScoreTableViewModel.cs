@@ -18,13 +18,6 @@ namespace Exams.ViewModels
     public class StudentContextScoreTableViewModel : DependencyObject
     {
         /// <summary>
-        /// Action codes compared with ModificationEventArgs.Action to tell an added item from a
-        /// removed one; both session handlers ignore any other code.
-        /// </summary>
-        private const int AddedAction = 81;
-        private const int RemovedAction = 82;
-
-        /// <summary>
         /// Collection starts as an empty list so the change handlers can read it and add to it
         /// before any session is set.
         /// </summary>
@@ -92,8 +85,6 @@ namespace Exams.ViewModels
 
         private static void _sessionChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // c and self are the same instance, taken from d.
-            var c = (d as StudentContextScoreTableViewModel);
             var session = e.NewValue as SessionBase;
             var old = e.OldValue as SessionBase;
             var self = (d as StudentContextScoreTableViewModel);
@@ -101,13 +92,13 @@ namespace Exams.ViewModels
             // this table.
             if (old != null)
             {
-                old.StudentsCollectionModified -= c.O_StudentsCollectionModified;
-                old.ModulesCollectionModified -= c.O_ModulesCollectionModified;
+                old.StudentsCollectionModified -= self.Session_StudentsCollectionModified;
+                old.ModulesCollectionModified -= self.Session_ModulesCollectionModified;
             }
             if (session != null)
             {
-                session.StudentsCollectionModified += c.O_StudentsCollectionModified;
-                session.ModulesCollectionModified += c.O_ModulesCollectionModified;
+                session.StudentsCollectionModified += self.Session_StudentsCollectionModified;
+                session.ModulesCollectionModified += self.Session_ModulesCollectionModified;
                 self._check();
                 // A student from another session, or no student, is replaced by the session's
                 // first student, which fires _student_changed and fills the rows; with no students
@@ -120,7 +111,7 @@ namespace Exams.ViewModels
             }
         }
 
-        private void O_ModulesCollectionModified(object sender, ModificationEventArgs e)
+        private void Session_ModulesCollectionModified(object sender, ModificationEventArgs e)
         {
             _check();
             switch (e.Action)
@@ -128,12 +119,12 @@ namespace Exams.ViewModels
                 // The new row is added with no entry, then _fill_collection rebuilds every row
                 // when both session and student are set; with no student it keeps the row and just
                 // blanks every entry.
-                case AddedAction:
+                case ModificationAction.Added:
                     var item = new StudentContextScoreTableItem(e.Parameter as ModuleBase, null);
                     Collection.Add(item);
                     _fill_collection();
                     break;
-                case RemovedAction:
+                case ModificationAction.Removed:
                     // Rows are matched by module reference; if none matches, Remove gets null and
                     // the table is left as it is.
                     Collection.Remove(Collection.FirstOrDefault(x => x.Module == (e.Parameter as ModuleBase)));
@@ -141,10 +132,10 @@ namespace Exams.ViewModels
             }
         }
 
-        private void O_StudentsCollectionModified(object sender, ModificationEventArgs e)
+        private void Session_StudentsCollectionModified(object sender, ModificationEventArgs e)
         {
             _check();
-            if (e.Action == AddedAction)
+            if (e.Action == ModificationAction.Added)
             {
                 // An added student is selected only when none is; otherwise the current selection
                 // stays.
@@ -154,7 +145,7 @@ namespace Exams.ViewModels
                     return;
                 }
             }
-            else if (e.Action == RemovedAction)
+            else if (e.Action == ModificationAction.Removed)
             {
                 // Removing the selected student moves the selection to the first remaining one; if
                 // the session has no students left, Student keeps its old value.
