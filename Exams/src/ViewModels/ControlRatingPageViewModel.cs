@@ -307,7 +307,7 @@ namespace Exams.ViewModels
                 {
                     string start = ls[i].Key.ToString(), end;
                     if (i < ls.Count - 1) end = ls[i + 1].Key.ToString(); else end = "+";
-                    var stop = new RatingItemModel { Start = start.ToString(), End = end.ToString(), Text = ls[i].Value[0], IsLocalized = this.IsLocalized };
+                    var stop = new RatingItemModel { Start = start, End = end, Text = ls[i].Value[0], IsLocalized = this.IsLocalized };
                     if (IsLocalized) stop.TextL1 = ls[i].Value[1];
                     Stops.Add(stop);
                 }
@@ -487,12 +487,12 @@ namespace Exams.ViewModels
         void download(string id)
         {
             var req = new Helpers.DownloadRequest();
-            req.Completed += I_DownloadCompleted;
+            req.Completed += DownloadRequest_Completed;
             req.Failed += x => { req.ShowError(); };
             Request.DownloadFromAction("download-rating-template", req, "id", id,"version","2.0");
         }
 
-        private void I_DownloadCompleted(DownloadRequest obj)
+        private void DownloadRequest_Completed(DownloadRequest obj)
         {
             if(System.IO.File.Exists(obj.FileName))
             {
@@ -568,7 +568,7 @@ namespace Exams.ViewModels
         /// parses as a number. The last row is not checked, so "+" is accepted there. For example,
         /// ends 10, 15 and + pass, while a single row fails.
         /// </summary>
-        bool canSumbit()
+        bool canSubmit()
         {
             if (SelectedTemplate == null) return false;
             return SelectedTemplate.Stops.Count() > 1 & SelectedTemplate.Stops.Where(x => x != SelectedTemplate.Stops.Last() && !double.TryParse(x.End, out double d)).Count() == 0;
@@ -576,7 +576,7 @@ namespace Exams.ViewModels
         private void _submitEdition(object param)
         {
             // On failure an error is shown and edit mode stays on.
-            if (!canSumbit())
+            if (!canSubmit())
             {
                 
                 Forms.Show(Properties.Resources.Error);
