@@ -88,7 +88,7 @@ namespace Exams.Serialization
             readClass();
 
             readSessions();
-            readExcludedStuents();
+            readExcludedStudents();
 
             readModuleFamilies();
             readModules();
@@ -184,7 +184,7 @@ namespace Exams.Serialization
             }
         }
 
-        private void readExcludedStuents()
+        private void readExcludedStudents()
         {
             Log();
             const string EXCLUDED = "https://schemas.exams.com/2022/relationships/students.exclusions";
@@ -280,34 +280,34 @@ namespace Exams.Serialization
             const string INS = "https://schemas.exams.com/2022/relationships/instance";
             var node = getNodeByFormat(INS);
 
-            InstanceBase I = null;
+            InstanceBase instance = null;
 
             string type = node.GetProperty<string>("Type", null);
             string name = node.GetProperty<string>("Name", string.Empty);
-            double Ceiling = node.GetProperty<double>("Ceiling", 1);
+            double ceiling = node.GetProperty<double>("Ceiling", 1);
 
             if (type == "Instance.A1")
-                I = new InstanceA1(node.Uid, name , Ceiling);
+                instance = new InstanceA1(node.Uid, name , ceiling);
 
-            if (I == null) return;
+            if (instance == null) return;
 
-               I.StartYear = node.GetProperty<int>("StartYear", 0);
-               I.EndYear = node.GetProperty<int>("EndYear", 1);
-               I.Tolerance = node.GetProperty<double>("Tolerance", 0);
+               instance.StartYear = node.GetProperty<int>("StartYear", 0);
+               instance.EndYear = node.GetProperty<int>("EndYear", 1);
+               instance.Tolerance = node.GetProperty<double>("Tolerance", 0);
 
-            if (node.GetProperty<string>("SessionCeiling", string.Empty) == "-") I.SessionCeiling = double.NaN;
-            else I.SessionCeiling = node.GetProperty<double>("SessionCeiling", double.NaN);
+            if (node.GetProperty<string>("SessionCeiling", string.Empty) == "-") instance.SessionCeiling = double.NaN;
+            else instance.SessionCeiling = node.GetProperty<double>("SessionCeiling", double.NaN);
 
-            I.ExamType    = node.GetProperty<string>("ExamType", null);
-            I.SessionType = node.GetProperty<string>("SessionType", null);
-            I.ModuleType  = node.GetProperty<string>("ModuleType", null);
-            Instance = I;
+            instance.ExamType    = node.GetProperty<string>("ExamType", null);
+            instance.SessionType = node.GetProperty<string>("SessionType", null);
+            instance.ModuleType  = node.GetProperty<string>("ModuleType", null);
+            Instance = instance;
 
             if (IsBilingual)
             {
-                I.NameL1   = node.GetProperty<string>("Name", string.Empty, Namespace2);
-                I.StartYearL1 = node.GetProperty<int>("StartYear", 1, Namespace2);
-                I.EndYearL1 = node.GetProperty<int>("EndYear", 1, Namespace2);
+                instance.NameL1   = node.GetProperty<string>("Name", string.Empty, Namespace2);
+                instance.StartYearL1 = node.GetProperty<int>("StartYear", 1, Namespace2);
+                instance.EndYearL1 = node.GetProperty<int>("EndYear", 1, Namespace2);
             }
 
             Document.Instance = Instance;
@@ -348,20 +348,20 @@ namespace Exams.Serialization
                     }
                 }
 
-                Student S = new Student(snode.Uid, name, lastname, sex, birthdate);
-                S.Phone = snode.GetProperty<string>("Phone", string.Empty);
-                S.Email = snode.GetProperty<string>("Email", string.Empty);
-                S.PlaceOfBirth = snode.GetProperty<string>("PlaceOfBirth", string.Empty);
-                S.Id = snode.GetProperty<string>("Id", null);
-                S.NationalId = snode.GetProperty<string>("NationalId", null);
+                Student student = new Student(snode.Uid, name, lastname, sex, birthdate);
+                student.Phone = snode.GetProperty<string>("Phone", string.Empty);
+                student.Email = snode.GetProperty<string>("Email", string.Empty);
+                student.PlaceOfBirth = snode.GetProperty<string>("PlaceOfBirth", string.Empty);
+                student.Id = snode.GetProperty<string>("Id", null);
+                student.NationalId = snode.GetProperty<string>("NationalId", null);
 
-                S.FirstNameL1 = GetL1<string>(snode, "FirstName", string.Empty);
-                S.LastNameL1 = GetL1<string>(snode, "LastName", string.Empty);
-                S.PlaceOfBirthL1 = GetL1<string>(snode, "PlaceOfBirth", string.Empty);
+                student.FirstNameL1 = GetL1<string>(snode, "FirstName", string.Empty);
+                student.LastNameL1 = GetL1<string>(snode, "LastName", string.Empty);
+                student.PlaceOfBirthL1 = GetL1<string>(snode, "PlaceOfBirth", string.Empty);
 
-                _students.Add(S.Uid, S);
+                _students.Add(student.Uid, student);
            
-                Instance.Students.Add(S);
+                Instance.Students.Add(student);
             }
         }
 
