@@ -288,25 +288,20 @@ namespace Exams.ViewModels
         {
             if (!IsValid)
                 return;
-            DateTime b;
+            DateTime birthdate;
+            if (!Year.HasValue || !Month.HasValue || !Day.HasValue)
             {
-                DateTime a;
-                if (!Year.HasValue || !Month.HasValue || !Day.HasValue)
-                {
-                    DateTime? t = null;
-                    a = t.GetValueOrDefault();
-                }
-                else
-                {
-                    a = new DateTime(Year.Value, Month.Value, Day.Value);
-                }
-                b = a;
+                birthdate = default(DateTime);
+            }
+            else
+            {
+                birthdate = new DateTime(Year.Value, Month.Value, Day.Value);
             }
 
             Student.FirstName = ParentModel.IsFullNameOnly ? FullName : FirstName;
             Student.LastName = ParentModel.IsFullNameOnly ? string.Empty : LastName;
             Student.Id = Id;
-            Student.Birthdate = Year.HasValue && Month.HasValue && Day.HasValue ? b : (DateTime?)null;
+            Student.Birthdate = Year.HasValue && Month.HasValue && Day.HasValue ? birthdate : (DateTime?)null;
             Student.PlaceOfBirth = PlaceOfBirth;
             Student.Sex = IsMale ? Sex.Male : Sex.Female;
             Student.Phone = Phone;
@@ -412,13 +407,13 @@ namespace Exams.ViewModels
 
             // True if any of these listed flags is set; a single error among them makes the whole
             // form invalid.
-            var bb = new[] { IsBirthdateError,IsPlaceOfBirthError,IsFirstNameError,IsLastNameError,IsFirstName2Error,IsLastName2Error,
+            var anyError = new[] { IsBirthdateError,IsPlaceOfBirthError,IsFirstNameError,IsLastNameError,IsFirstName2Error,IsLastName2Error,
                 IsPlaceOfBirth2Error,IsIdError,IsPhoneError, IsFullNameError, IsFullName2Error}.Any(x => x);
 
             // Valid requires the name rules in nameOk, no listed error flag set, and a first name
             // (the full name in full-name mode) that is not blank.
             IsValid =  nameOk() && 
-                !bb &&
+                !anyError &&
                 !string.IsNullOrWhiteSpace(ParentModel.IsFullNameOnly ? FullName : FirstName);
 
             // Marks that validation has run at least once; being excluded from the trigger check,
@@ -490,9 +485,9 @@ namespace Exams.ViewModels
                 IsBirthdateError = false; return;
             }
 
-            var cy = DateTime.Now.Year;
+            var currentYear = DateTime.Now.Year;
 
-            if (Year < 1900 || Year > cy || Month < 1 || Month > 12)
+            if (Year < 1900 || Year > currentYear || Month < 1 || Month > 12)
             {
                 IsBirthdateError = true; return;
             }
