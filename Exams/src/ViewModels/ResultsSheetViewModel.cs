@@ -153,8 +153,8 @@ namespace Exams.ViewModels
         {
             // Settings of the page being replaced are saved before the new one takes over, so each
             // mode switch stores the old page's preferences.
-            if (e.OldValue is ResultBase row)
-                PreferenceFactory.Save(row);
+            if (e.OldValue is ResultBase page)
+                PreferenceFactory.Save(page);
 
             // The mode flags are read by _setAssessment here, which is why the callbacks below set
             // IsSession, IsModule or IsFullYear before assigning Page. Setting Page to null skips
