@@ -178,12 +178,12 @@ namespace Exams.Serialization
 				// The ceiling comes from "ceil" and is 1 when that property is absent.
 				var module = new ModuleA1(GetId(item), Instance, item.GetProperty("name", string.Empty), item.GetProperty<double>("ceil", 1d));
 
-				var hasCeil = item.GetProperty("_f", -1);
+				var weightFlag = item.GetProperty("_f", -1);
 				var family = item.GetProperty<string>("family", null);
 
 				// A module is marked unweighted only when "_f" is absent; any value present leaves
 				// the module's default.
-				if (hasCeil == -1)
+				if (weightFlag == -1)
 					module.IsUnweighted = true;
 
 				if (Bilingual)
