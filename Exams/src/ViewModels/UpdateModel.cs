@@ -27,7 +27,7 @@ namespace Exams.ViewModels
 
         private void _saveAs(object obj) {
             if(IsDownloadCompleted) {
-                if (FilePath != null && FilePath != null && File.Exists(FilePath)) {
+                if (FilePath != null && File.Exists(FilePath)) {
                     string path = FileHelper.GetDocXSaveLocation(Path.GetFileName(FilePath));
                     if (path != null) {
                         try {
