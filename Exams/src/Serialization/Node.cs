@@ -398,8 +398,7 @@ namespace Exams.Serialization
             }
             if (last != null)
             {
-                var children = last.Children.Where(x => x.Name == chunks.Last()).ToList();
-                return children;
+                return last.Children.Where(x => x.Name == chunks.Last()).ToList();
             }
             return new List<Node>();
         }
