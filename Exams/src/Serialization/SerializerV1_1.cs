@@ -91,18 +91,18 @@ namespace Exams.Serialization
 				mode = FileMode.Truncate;
 			Stream = new FileStream(FilePath, mode, FileAccess.ReadWrite);
 			using(Stream)
-			using (MemoryStream returns = new MemoryStream())
+			using (MemoryStream zipContent = new MemoryStream())
 			{
-				using (Packaging.Zip zip = _zip = Packaging.Zip.Open(returns)) {
+				using (Packaging.Zip zip = _zip = Packaging.Zip.Open(zipContent)) {
 					serializeToZip();
 				}
 
 				using (var output = new BinaryWriter(Stream, System.Text.Encoding.UTF8, true))
 				{
-					Header.Get(new byte[] { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08 }, (int)returns.Length).Write(output);
+					Header.Get(new byte[] { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08 }, (int)zipContent.Length).Write(output);
 				}
-				returns.Position = 0;
-				returns.CopyTo(Stream);
+				zipContent.Position = 0;
+				zipContent.CopyTo(Stream);
 			}
 		}
 
