@@ -28,11 +28,11 @@ namespace Exams.ViewModels
 
             if (HasFlag)
             {
-                int lefPartIndex = item.Title.IndexOf('[');
+                int leftPartIndex = item.Title.IndexOf('[');
                 int rightPartIndex = item.Title.IndexOf(']');
 
-                Flag = item.Title.Substring(lefPartIndex + 1, rightPartIndex - lefPartIndex - 1);
-                Title = item.Title.Substring(0, lefPartIndex);
+                Flag = item.Title.Substring(leftPartIndex + 1, rightPartIndex - leftPartIndex - 1);
+                Title = item.Title.Substring(0, leftPartIndex);
             }
 
             InitializeComponent();
