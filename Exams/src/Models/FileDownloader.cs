@@ -25,7 +25,7 @@ public class FileDownloader : INotifyPropertyChanged
 
     public void Download()
     {
-        Client.DownloadFileCompleted += Client_DownloadDataCompleted;
+        Client.DownloadFileCompleted += Client_DownloadFileCompleted;
         Client.DownloadProgressChanged += Client_DownloadProgressChanged;
         // Only errors thrown while starting the request, such as a malformed link, land here;
         // errors during the transfer arrive through the completed event.
@@ -40,7 +40,7 @@ public class FileDownloader : INotifyPropertyChanged
         }
     }
 
-    private void Client_DownloadDataCompleted(object sender, AsyncCompletedEventArgs e)
+    private void Client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
     {
         if(e.Cancelled)
         {
@@ -90,7 +90,7 @@ public class FileDownloader : INotifyPropertyChanged
 
     public event PropertyChangedEventHandler PropertyChanged;
 
-    private void OnpropertyChanged( [System.Runtime.CompilerServices.CallerMemberName] string name = null)
+    private void OnPropertyChanged( [System.Runtime.CompilerServices.CallerMemberName] string name = null)
     {
         PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
     }
@@ -107,7 +107,7 @@ public class FileDownloader : INotifyPropertyChanged
         private set
         {
             _downloadCompleted = value;
-            OnpropertyChanged(nameof(IsDownloadCompleted));
+            OnPropertyChanged(nameof(IsDownloadCompleted));
         }
     }
 
@@ -124,7 +124,7 @@ public class FileDownloader : INotifyPropertyChanged
         private set
         {
             _downloadProgress = value;
-            OnpropertyChanged(nameof(DownloadProgress));
+            OnPropertyChanged(nameof(DownloadProgress));
         }
     }
 
@@ -139,7 +139,7 @@ public class FileDownloader : INotifyPropertyChanged
         private set
         {
             _downloadCancelled = value;
-            OnpropertyChanged(nameof(IsDownloadCancelled));
+            OnPropertyChanged(nameof(IsDownloadCancelled));
         }
     }
 
