@@ -17,7 +17,7 @@ namespace Exams.Models
         public string Name { get; set; }
 
         [XmlAttribute("Name", Namespace = "https://schemas.exams.com/2022/localization/fr-fr")]
-        public string FrechName { get; set; }
+        public string FrenchName { get; set; }
 
         [XmlAttribute("Name", Namespace = "https://schemas.exams.com/2022/localization/ar-sa")]
         public string ArabicName { get; set; }

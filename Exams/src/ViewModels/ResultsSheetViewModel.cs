@@ -2,7 +2,7 @@
  * Backs the results screen: the user picks a full year, a session or a module through commands and
  * dialogs, and the matching dependency-property callback sets the three mode flags, builds a new
  * results page and updates IsEmpty. Setting Page saves the outgoing page's preferences and
- * rebuilds Assessement from whichever mode flag is true, so every callback sets the flags before
+ * rebuilds Assessment from whichever mode flag is true, so every callback sets the flags before
  * it assigns Page. Filtering works on the current Page through a dialog seeded with the last
  * FilterRule, and Refresh recomputes both the page and its assessment. All state lives in
  * dependency properties, so callbacks fire only when a value actually changes.
@@ -87,7 +87,7 @@ namespace Exams.ViewModels
 
         /// <summary>
         /// Re-runs the current page's Actualize, skipped when Page is null, then rebuilds
-        /// Assessement from the current mode.
+        /// Assessment from the current mode.
         /// </summary>
         public void Refresh()
         {
@@ -97,7 +97,7 @@ namespace Exams.ViewModels
 
         /// <summary>
         /// Chooses the result source by flag priority: full year, then session, then module, each
-        /// built with default ResultOptions. With no flag set, Assessement keeps its previous value
+        /// built with default ResultOptions. With no flag set, Assessment keeps its previous value
         /// rather than being cleared.
         /// </summary>
         private void _setAssessment()
@@ -109,7 +109,7 @@ namespace Exams.ViewModels
 
             if (result != null)
             {
-                Assessement = new AssessmentViewData(result);
+                Assessment = new AssessmentViewData(result);
                 FemaleCount = result.Students.Count(x => x.Sex == Sex.F);
                 MaleCount = result.Students.Count() - FemaleCount;
             }
@@ -382,13 +382,13 @@ namespace Exams.ViewModels
         /// Assessment data for the current mode, replaced as a whole by _setAssessment, so bindings
         /// see a new object rather than changes to the old one.
         /// </summary>
-        public static readonly DependencyProperty AssessementProperty =
-            DependencyProperty.Register("Assessement", typeof(AssessmentViewData), typeof(ResultsSheetViewModel),
+        public static readonly DependencyProperty AssessmentProperty =
+            DependencyProperty.Register("Assessment", typeof(AssessmentViewData), typeof(ResultsSheetViewModel),
                                         new PropertyMetadata(default(AssessmentViewData)));
-        public AssessmentViewData Assessement
+        public AssessmentViewData Assessment
         {
-            get { return (AssessmentViewData)GetValue(AssessementProperty); }
-            set { SetValue(AssessementProperty, value); }
+            get { return (AssessmentViewData)GetValue(AssessmentProperty); }
+            set { SetValue(AssessmentProperty, value); }
         }
     }
 }
