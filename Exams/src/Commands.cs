@@ -50,9 +50,9 @@ namespace Exams {
                 Dictionary<string, object> newValues = NewValuesArray[i];
                 Dictionary<string, object> oldValues = new Dictionary<string, object>();
                 foreach (string key in newValues.Keys) {
-                    var propertie = properties.FirstOrDefault(x => x.Name == key);
-                    if (propertie != null)
-                        oldValues.Add(key, propertie.GetValue(Items[i]));
+                    var property = properties.FirstOrDefault(x => x.Name == key);
+                    if (property != null)
+                        oldValues.Add(key, property.GetValue(Items[i]));
                 }
                 OldValuesArray.Add(oldValues);
             }
@@ -74,9 +74,9 @@ namespace Exams {
             var properties = typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance);
             for (int i = 0; i < Items.Length; i++) {
                 foreach (string key in NewValuesArray[i].Keys) {
-                    var propertie = properties.FirstOrDefault(x => x.Name == key);
-                    if (propertie != null)
-                        propertie.SetValue(Items[i], NewValuesArray[i][key]);
+                    var property = properties.FirstOrDefault(x => x.Name == key);
+                    if (property != null)
+                        property.SetValue(Items[i], NewValuesArray[i][key]);
                 }
             }
         }
@@ -90,9 +90,9 @@ namespace Exams {
             for (int i = 0; i < Items.Length; i++) {
                 var oldValues = OldValuesArray[i];
                 foreach (string key in oldValues.Keys) {
-                    var propertie = properties.FirstOrDefault(x => x.Name == key);
-                    if (propertie != null)
-                        propertie.SetValue(Items[i], oldValues[key]);
+                    var property = properties.FirstOrDefault(x => x.Name == key);
+                    if (property != null)
+                        property.SetValue(Items[i], oldValues[key]);
                 }
             }
         }

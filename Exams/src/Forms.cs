@@ -9,7 +9,7 @@ namespace Exams
 {
 	public static class Forms
 	{
-		public static void Confirm(string message, Action succesAction, Action failedAction = null, bool IsWarning = false)
+		public static void Confirm(string message, Action successAction, Action failedAction = null, bool IsWarning = false)
 		{
 			var dl = new ConfirmationDialog();
 			dl.Text = message;
@@ -23,8 +23,8 @@ namespace Exams
 				if (failedAction != null)
 					failedAction.Invoke();
 			}
-			else if (dl.Response == 1 && succesAction != null)
-				succesAction.Invoke();
+			else if (dl.Response == 1 && successAction != null)
+				successAction.Invoke();
 		}
 
 

@@ -2,10 +2,10 @@ namespace Exams.Serialization
 {
     public class DeserializationResult
     {
-        public DeserializationResult(string location, bool isSucces, FailReasons failReason)
+        public DeserializationResult(string location, bool isSuccess, FailReasons failReason)
         {
             Location = location;
-            IsSuccess = isSucces;
+            IsSuccess = isSuccess;
             FailReason = failReason;
         }
 
