@@ -30,17 +30,17 @@ namespace Exams
             var path2 = _expand(pth2);
             var path3 = _expand(pth3);
 
-            if (_ex(path1))
+            if (_exists(path1))
             {
                 return _getStream(path1);
             }
 
-            if (_ex(path2))
+            if (_exists(path2))
             {
                 return _getStream(path2);
             }
 
-            if (_ex(path3))
+            if (_exists(path3))
             {
                 return _getStream(path3);
             }
@@ -88,17 +88,17 @@ namespace Exams
             var path2 = _expand(pth2);
             var path3 = _expand(pth3);
 
-            if (_ex(path1))
+            if (_exists(path1))
             {
                 return _getContent(path1);
             }
             
-            if (_ex(path2))
+            if (_exists(path2))
             {
                 return _getContent(path2);
             }
 
-            if (_ex(path3))
+            if (_exists(path3))
             {
                 return _getContent(path3);
             }
@@ -114,6 +114,6 @@ namespace Exams
 
         private static Stream _getStream(string path) => new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
         private static string _getContent(string path) => File.ReadAllText(path);
-        private static bool _ex(string path) => File.Exists(path);
+        private static bool _exists(string path) => File.Exists(path);
     }
 }
